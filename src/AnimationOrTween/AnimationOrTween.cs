@@ -1,0 +1,26 @@
+namespace AnimationOrTween
+{
+	public enum Direction
+	{
+		/// <summary>
+		/// The sign gives the play direction; zero means toggle.
+		/// </summary>
+		Reverse	= -1,
+		Toggle	= 0,
+		Forward	= 1,
+	}
+
+	public enum DisableCondition
+	{
+		DisableAfterReverse	= -1,
+		DoNotDisable		= 0,
+		DisableAfterForward	= 1,
+	}
+
+	public enum EnableCondition
+	{
+		DoNothing			= 0,
+		EnableThenPlay		= 1,
+		IgnoreDisabledState	= 2,
+	}
+}
