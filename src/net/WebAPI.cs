@@ -1,4 +1,4 @@
-using System;
+using Exception = System.Exception;
 using System.Collections.Generic;
 using UniRx;
 

@@ -1,0 +1,7 @@
+namespace net
+{
+	[System.Serializable]
+	public class MasterPuzzleItemDrop
+	{
+	}
+}

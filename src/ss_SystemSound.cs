@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ss_SystemSound : MonoBehaviour
+{
+}
+public class AudioClipData
+{
+}

@@ -1,0 +1,6 @@
+namespace sspackage
+{
+	public static class DateTimeHelper
+	{
+	}
+}

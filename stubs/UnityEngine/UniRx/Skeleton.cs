@@ -1,0 +1,3 @@
+// Stand-in for UniRx, the reactive extensions for Unity.
+namespace UniRx { }
+namespace UniRx { public interface IObservable<T> { } }
