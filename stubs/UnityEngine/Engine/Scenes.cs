@@ -1,0 +1,433 @@
+// Stand-in for the Unity engine: scenes. No scene files exist: each scene and prefab is built from its line of
+// the scene list (host/scenes.txt), and its unset serialized fields are filled as a saved scene would fill them.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive,
+    }
+
+    public struct Scene
+    {
+        internal readonly int m_handle;
+
+        internal Scene(int handle, string name, int buildIndex)
+        {
+            m_handle = handle;
+            this.name = name;
+            this.buildIndex = buildIndex;
+        }
+
+        public string name { get; }
+        public int buildIndex { get; }
+        public bool isLoaded { get { return SceneManager.s_loaded.Contains(this); } }
+
+        public bool IsValid()
+        {
+            return m_handle > 0;
+        }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            Scene self = this;
+            return Player.Objects.Where(o => o.transform.parent == null && o.m_scene == self).ToArray();
+        }
+
+        public static bool operator ==(Scene a, Scene b) { return a.m_handle == b.m_handle; }
+        public static bool operator !=(Scene a, Scene b) { return a.m_handle != b.m_handle; }
+        public override bool Equals(object o) { return o is Scene s && s == this; }
+        public override int GetHashCode() { return m_handle; }
+
+        internal static Scene Active { get { return SceneManager.GetActiveScene(); } }
+        internal static readonly Scene DontDestroyOnLoad = new Scene(-1, "DontDestroyOnLoad", -1);
+        internal static readonly Scene Asset = new Scene(-2, "", -1);
+    }
+
+    public static class SceneManager
+    {
+        internal static readonly List<Scene> s_loaded = new List<Scene>();
+        static readonly List<KeyValuePair<string, LoadSceneMode>> s_pending = new List<KeyValuePair<string, LoadSceneMode>>();
+        static Scene s_active;
+        static int s_next_handle = 1;
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static int sceneCountInBuildSettings { get { return SceneList.Names.Count; } }
+
+        public static Scene GetActiveScene()
+        {
+            return s_active;
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            return s_loaded.LastOrDefault(s => s.name == name);
+        }
+
+        // The change happens at the end of the frame, as in Unity.
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            s_pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode));
+        }
+
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            LoadScene(sceneBuildIndex >= 0 && sceneBuildIndex < SceneList.Names.Count ? SceneList.Names[sceneBuildIndex] : "#" + sceneBuildIndex, mode);
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            Scene s = GetSceneByName(sceneName);
+            foreach (GameObject go in s.GetRootGameObjects())
+            {
+                Player.DestroyNow(go);
+            }
+            s_loaded.Remove(s);
+            return new AsyncOperation();
+        }
+
+        internal static void ResetScenes()
+        {
+            s_loaded.Clear();
+            s_pending.Clear();
+            s_active = default(Scene);
+        }
+
+        internal static void ApplyPending()
+        {
+            while (s_pending.Count > 0)
+            {
+                var load = s_pending[0];
+                s_pending.RemoveAt(0);
+                int index = SceneList.Names.IndexOf(load.Key);
+                if (index < 0)
+                {
+                    Debug.Log("Scene '" + load.Key + "' has no line in the scene list: nothing is loaded");
+                    continue;
+                }
+                Scene scene = new Scene(s_next_handle++, load.Key, index);
+                if (load.Value == LoadSceneMode.Single)
+                {
+                    foreach (GameObject go in Player.Objects.Where(o => o.transform.parent == null && o.m_scene != Scene.DontDestroyOnLoad && o.m_scene != Scene.Asset))
+                    {
+                        Player.DestroyNow(go);
+                    }
+                    s_loaded.Clear();
+                    s_active = scene;
+                }
+                s_loaded.Add(scene);
+                SceneList.Build(load.Key, scene);
+                sceneLoaded?.Invoke(scene, load.Value);
+            }
+        }
+    }
+
+    public static class SceneUtility
+    {
+        public static string GetScenePathByBuildIndex(int buildIndex)
+        {
+            return buildIndex >= 0 && buildIndex < SceneList.Names.Count ? "Assets/Scenes/" + SceneList.Names[buildIndex] + ".unity" : "";
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    using UnityEngine.SceneManagement;
+
+    /// <summary>
+    /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
+    /// root objects separated by "|", each a list of script names, and "Type.field[.member]=value" settings
+    /// (a number, true/false, an enum name or a text; for an array or list, its length).
+    /// </summary>
+    static class SceneList
+    {
+        const int FillDepth = 4;
+        static Dictionary<string, string> s_scenes;
+        static Dictionary<string, string> s_prefabs;
+        static List<string> s_names;
+        static readonly Dictionary<string, GameObject> s_prefab_objects = new Dictionary<string, GameObject>();
+        static string s_file;
+
+        /// <summary>While a scene is built, Awake waits until the whole scene is filled.</summary>
+        internal static bool Building;
+
+        static void Read()
+        {
+            if (s_file == Player.ScenesFile)
+            {
+                return;
+            }
+            s_file = Player.ScenesFile;
+            s_scenes = new Dictionary<string, string>();
+            s_prefabs = new Dictionary<string, string>();
+            s_names = new List<string>();
+            s_prefab_objects.Clear();
+            foreach (string raw in File.ReadAllLines(s_file))
+            {
+                string line = raw.Trim();
+                int colon = line.IndexOf(':');
+                if (line.StartsWith("#") || colon < 0)
+                {
+                    continue;
+                }
+                string[] head = line.Substring(0, colon).Split(new[] { ' ' }, 2);
+                string body = line.Substring(colon + 1);
+                if (head[0] == "scene")
+                {
+                    s_scenes[head[1].Trim()] = body;
+                    s_names.Add(head[1].Trim());
+                }
+                else if (head[0] == "prefab")
+                {
+                    s_prefabs[head[1].Trim()] = body;
+                }
+            }
+        }
+
+        internal static List<string> Names
+        {
+            get { Read(); return s_names; }
+        }
+
+        internal static IEnumerable<string> PrefabPaths
+        {
+            get { Read(); return s_prefabs.Keys; }
+        }
+
+        internal static void Build(string name, Scene scene)
+        {
+            Read();
+            Building = true;
+            List<GameObject> roots = Make(s_scenes[name], name, scene);
+            Building = false;
+            foreach (GameObject root in roots)
+            {
+                Player.ActivateTree(root);
+            }
+        }
+
+        /// <summary>The prefab asset of a path, built once; Instantiate copies it.</summary>
+        internal static GameObject Prefab(string path)
+        {
+            Read();
+            if (!s_prefab_objects.TryGetValue(path, out GameObject go) || go == null)
+            {
+                if (!s_prefabs.TryGetValue(path, out string body))
+                {
+                    return null;
+                }
+                go = Make(body, path.Substring(path.LastIndexOf('/') + 1), Scene.Asset)[0];
+                s_prefab_objects[path] = go;
+            }
+            return go;
+        }
+
+        static List<GameObject> Make(string body, string name, Scene scene)
+        {
+            var roots = new List<GameObject>();
+            var settings = new List<string>();
+            foreach (string group in body.Split('|'))
+            {
+                string[] tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                GameObject go = null;
+                foreach (string token in tokens)
+                {
+                    if (token.Contains("="))
+                    {
+                        settings.Add(token);
+                        continue;
+                    }
+                    if (go == null)
+                    {
+                        go = new GameObject(roots.Count == 0 ? name : token);
+                        go.m_scene = scene;
+                        go.m_placeholder = true;
+                        roots.Add(go);
+                    }
+                    Type type = FindType(token);
+                    if (type == null)
+                    {
+                        Debug.Log("Scene list: no script " + token);
+                        continue;
+                    }
+                    Player.AddComponent(go, type, false);
+                }
+            }
+            foreach (string s in settings)
+            {
+                Apply(roots, s);
+            }
+            foreach (Component c in roots.SelectMany(r => r.m_components.ToArray()))
+            {
+                Fill(c, 0);
+            }
+            return roots;
+        }
+
+        internal static Type FindType(string name)
+        {
+            return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+                .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .Where(t => typeof(Component).IsAssignableFrom(t) && (t.Name == name || t.FullName == name))
+                .OrderBy(t => t.Namespace == null ? 0 : 1).FirstOrDefault();
+        }
+
+        //--------------------
+        // Settings: Type.field[.member...]=value
+        //--------------------
+        static void Apply(List<GameObject> roots, string setting)
+        {
+            string[] kv = setting.Split(new[] { '=' }, 2);
+            string[] path = kv[0].Split('.');
+            object target = roots.SelectMany(r => r.m_components).FirstOrDefault(c => c.GetType().Name == path[0]);
+            for (int i = 1; target != null && i < path.Length; i++)
+            {
+                FieldInfo f = target.GetType().GetField(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (f == null)
+                {
+                    target = null;
+                    break;
+                }
+                if (i < path.Length - 1)
+                {
+                    object next = f.GetValue(target);
+                    if (next == null)
+                    {
+                        next = Activator.CreateInstance(f.FieldType, true);
+                        f.SetValue(target, next);
+                    }
+                    target = next;
+                    continue;
+                }
+                f.SetValue(target, Parse(kv[1], f.FieldType));
+                return;
+            }
+            Debug.Log("Scene list: cannot set " + setting);
+        }
+
+        static object Parse(string text, Type type)
+        {
+            if (Serialization.ElementType(type) != null)
+            {
+                return Serialization.MakeList(type, int.Parse(text));
+            }
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, text);
+            }
+            if (type == typeof(string))
+            {
+                return text.Trim('"').Replace("_", " ");
+            }
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        //--------------------
+        // What a saved scene gives an unset serialized field ([HideInInspector] ones are set by the code):
+        // - a Unity object: a component of that type already in the scene (a listed script, or any script of the
+        //   game's own), else a new child object named after the field holding that component (its own fields
+        //   filled the same way, a few levels deep); a GameObject or Transform: a new child; an asset: a blank one;
+        // - a [Serializable] class: a new instance, filled the same way; a text: ""; an array or list: empty,
+        //   or its elements filled when the scene list gave it a length.
+        //--------------------
+        internal static void Fill(object target, int depth)
+        {
+            GameObject owner = (target as Component)?.gameObject;
+            foreach (FieldInfo f in Serialization.Fields(target.GetType()))
+            {
+                if (f.IsDefined(typeof(HideInInspector)) || target is Transform)
+                {
+                    continue;
+                }
+                object v = f.GetValue(target);
+                Type e = Serialization.ElementType(f.FieldType);
+                if (e != null)
+                {
+                    IList list = (IList)v ?? Serialization.MakeList(f.FieldType, 0);
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        list[i] = list[i] ?? Value(e, f.Name + i, owner, depth);
+                    }
+                    f.SetValue(target, list);
+                }
+                else if (v == null)
+                {
+                    f.SetValue(target, Value(f.FieldType, f.Name, owner, depth));
+                }
+            }
+        }
+
+        static object Value(Type type, string name, GameObject owner, int depth)
+        {
+            if (type == typeof(string))
+            {
+                return "";
+            }
+            if (!typeof(Object).IsAssignableFrom(type))
+            {
+                if (type.IsValueType || depth >= FillDepth || type.IsAbstract || type.IsInterface)
+                {
+                    return type.IsValueType ? Activator.CreateInstance(type) : null;
+                }
+                object obj = Activator.CreateInstance(type, true);
+                Fill(obj, depth + 1);
+                return obj;
+            }
+            if (typeof(Texture).IsAssignableFrom(type))
+            {
+                return new Texture2D(2, 2) { name = name };
+            }
+            if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+            {
+                return type.IsAbstract || type == typeof(Object) ? null : Activator.CreateInstance(type, true);
+            }
+            if (owner == null || depth >= FillDepth)
+            {
+                return null;
+            }
+            if (typeof(Component).IsAssignableFrom(type) && type != typeof(Transform))
+            {
+                Component found = InScene(owner, type);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            GameObject child = Player.MakePlaceholderChild(owner, name);
+            child.m_fill_depth = depth + 1;
+            if (type == typeof(GameObject))
+            {
+                return child;
+            }
+            if (type == typeof(Transform))
+            {
+                return child.transform;
+            }
+            Component comp = Player.MakePlaceholderComponent(child, type);
+            return comp;
+        }
+
+        /// <summary>A listed script (on a root object) of that type, or any script of the game's own, in the owner's scene.</summary>
+        static Component InScene(GameObject owner, Type type)
+        {
+            Transform root = owner.transform.root;
+            Scene scene = root.gameObject.m_scene;
+            bool own = type.Assembly != typeof(Player).Assembly;
+            IEnumerable<GameObject> objects = scene == Scene.Asset
+                ? root.SelfAndDescendants().Select(t => t.gameObject)
+                : Player.Objects.Where(o => o.scene == scene || o.scene == Scene.DontDestroyOnLoad);
+            return objects.Where(o => own || o.transform.parent == null)
+                .SelectMany(o => o.m_components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
+        }
+    }
+}

@@ -1,3 +1,0 @@
-// Stand-in for UniRx, the reactive extensions for Unity.
-namespace UniRx { }
-namespace UniRx { public interface IObservable<T> { } }
