@@ -528,7 +528,7 @@ public class CharacterData : MonoBehaviour
 
 		// The server team id counts from 1; values 1..5 map to index 0..4, anything else falls
 		// back to the first team.
-		int select_num = response.profile.teamId;
+		int select_num = response.mainTeamId;
 		if(select_num > 0 && select_num <= 5) {
 			select_num -= 1;
 		}else{
