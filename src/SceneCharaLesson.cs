@@ -434,7 +434,7 @@ public class SceneCharaLesson : MonoBehaviour
     m_exp_next = m_chara.GetNeedExp();
     Int32 add_lv_dummy = 0;
     //レベルアップ後のレベルを算出
-    Int32 level = m_chara.GetLevelUp(add_exp, out add_lv_dummy) + m_chara.Level;
+    Int32 level = m_chara.GetLevelUp(add_exp, ref add_lv_dummy) + m_chara.Level;
 
     LabelLevelFrom.text  = m_chara.Level.ToString();
     LabelLevelFrom.color = m_chara.Level >= m_chara.LevelMax ? Color.green : Color.black;
@@ -562,7 +562,7 @@ public class SceneCharaLesson : MonoBehaviour
     // power, luck and price are shown.
     if (m_level > m_chara.Level)
     {
-      m_chara.GetLevelParam(m_level - m_chara.Level, out power, out luck, out price);
+      m_chara.GetLevelParam(m_level - m_chara.Level, ref power, ref luck, ref price);
     }
 
     luck += m_chara.GetAddLuckLesson(m_chara_list.ListSelect.ToArray());

@@ -219,8 +219,8 @@ public class SceneCharaLessonAnime : MonoBehaviour
     GaugeRoot.SetActive(true);
     if (card.Level < card.LevelMax)
     {
-      Int32 add_lv;
-      Int32 level = card.GetLevelUp(add_exp, out add_lv);
+      Int32 add_lv = 0;
+      Int32 level = card.GetLevelUp(add_exp, ref add_lv);
 
       // Gauge values are scaled by GaugeValueRate. For example, with a rate of 10, 250 exp needed
       // becomes 2500 units, which gives finer steps.
@@ -303,8 +303,8 @@ public class SceneCharaLessonAnime : MonoBehaviour
     AnimLevelUpText.gameObject.SetActive(false);
     RootParam.SetActive(true);
 
-    Int32 power, luck, price;
-    m_card.GetLevelParam(m_lv_add, out power, out luck, out price);
+    Int32 power = 0, luck = 0, price = 0;
+    m_card.GetLevelParam(m_lv_add, ref power, ref luck, ref price);
 
     LabelLevelFrom.text = m_card.Level.ToString();
     LabelLevelTo.text   = (m_card.Level + m_lv_add).ToString();
