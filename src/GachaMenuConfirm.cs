@@ -56,7 +56,7 @@ public class GachaMenuConfirm : MonoBehaviour
 	private void MakeHud()
 	{
 		// Any mode other than Pay is treated as a coin draw.
-		if(Main.Mode == GachaMenuMain.ModeT.Pay){ MakePayHud(); }
+		if(Main.Mode == GachaMenuMain.ModeT.PayGacha){ MakePayHud(); }
 		else{ MakeFreeHud(); }
 	}
 	

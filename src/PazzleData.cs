@@ -11,7 +11,7 @@ public class PazzleCharaData {
 	public string CardId = String.Empty;
 	public string Name = String.Empty;
 	public string Skill = String.Empty;
-	public PazzleBlock.BlockType Charm = PazzleBlock.BlockType.BLUE;
+	public PazzleBlock.BlockType Charm = PazzleBlock.BlockType.COOL;
 	public CharacterFriendData[] Friends;
 	public int Num = 0;
 	

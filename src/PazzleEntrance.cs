@@ -178,20 +178,20 @@ public class PazzleEntrance : MonoBehaviour
 		HomeEvent.TimeRangeT range = HomeEvent.GetEventTimeRange( ms );
 		// The checks run in order (event period, then weekly day, then sub scenario), and only the
 		// first failure is reported.
-		if ( range != HomeEvent.TimeRangeT.None && range != HomeEvent.TimeRangeT.Open ) {
+		if ( range != HomeEvent.TimeRangeT.NotEvent && range != HomeEvent.TimeRangeT.Open ) {
 			error_index = 1;
 		}
 
 		if ( error_index == 0 ) {
 			HomeEvent.WeeklyQuestT range2 = HomeEvent.GetWeeklyQuest( ms );
-			if ( range2 != HomeEvent.WeeklyQuestT.None && range2 != HomeEvent.WeeklyQuestT.MatchDay ) {
+			if ( range2 != HomeEvent.WeeklyQuestT.NotQuestStage && range2 != HomeEvent.WeeklyQuestT.MatchDay ) {
 				error_index = 2;
 			}
 		}
 
 		if ( error_index == 0 ) {
 			HomeEvent.SubScenarioT range3 = HomeEvent.GetSubScenario( ms );
-			if ( range3 != HomeEvent.SubScenarioT.None && range3 != HomeEvent.SubScenarioT.Open ) {
+			if ( range3 != HomeEvent.SubScenarioT.NotSubScenario && range3 != HomeEvent.SubScenarioT.Open ) {
 				error_index = 3;
 			}
 		}

@@ -352,9 +352,9 @@ public class PazzleFeverCombo : MonoBehaviour
 	/// </summary>
 	private void SetupCharaSprite(bool success)
 	{
-		// A success shows the FAIL face and anything else the FOCUS face, which is the reverse of
+		// A success shows the SHOCK face and anything else the WINK face, which is the reverse of
 		// the parameter name.
-		PazzleBlock.CharaFaceType type = success ? PazzleBlock.CharaFaceType.FAIL : PazzleBlock.CharaFaceType.FOCUS;
+		PazzleBlock.CharaFaceType type = success ? PazzleBlock.CharaFaceType.SHOCK : PazzleBlock.CharaFaceType.WINK;
 		int num = 0;
 		for (int i = 0; i < this.SpriteCharaArray.Length; i++) {
 			UISprite sp = this.SpriteCharaArray[i];

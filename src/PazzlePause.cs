@@ -278,7 +278,7 @@ public class PazzlePause : MonoBehaviour {
 
 		ss_DebugLog.I("Web response : ResponsePazzleRetire",true);
 
-		if(error != (int)WebAPI.EResponse.SUCCESS){
+		if(error != drop.AppErrorCode.SUCCESS){
 			// Retrying and closing the error dialog both resend the retire request, so there is no
 			// path back into the puzzle after a failed report.
 			WebApiErrorDialogCommand.Instance.SetRetryAction(this.RetryCallback);

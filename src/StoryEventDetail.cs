@@ -127,9 +127,9 @@ public class StoryEventDetail : MonoBehaviour
 			begin_label.gameObject.SetActive(true);
 			
 			string event_start= string.Empty;
-			// Relies on TimeRangeT ordering, where values up to StayBefore come before the
+			// Relies on TimeRangeT ordering, where values up to Announce come before the
 			// opening.
-			if(range_type <= HomeEvent.TimeRangeT.StayBefore)
+			if(range_type <= HomeEvent.TimeRangeT.Announce)
 			{
 				event_start= WebMasterData.Instance.GetMessage(183) + Main.GetLeftTime(event_data.open_at);
 			}

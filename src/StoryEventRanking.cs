@@ -64,7 +64,7 @@ public class StoryEventRanking : MonoBehaviour
 		string label = "あと" + Main.GetLeftTime(event_data.close_at);
 		period_label.GetComponent<UILabel>().text = label;
 
-		begin_label.gameObject.SetActive(range_type <= HomeEvent.TimeRangeT.StayBefore);
+		begin_label.gameObject.SetActive(range_type <= HomeEvent.TimeRangeT.Announce);
 		string label2 = "スタートまであと" + Main.GetLeftTime(event_data.open_at);
 		begin_label.GetComponent<UILabel>().text = label2;
 

@@ -326,9 +326,9 @@ public class StoryMain : MonoBehaviour
 		case ModeT.EventDetail:					// イベントシナリオ中
 		case ModeT.EventRanking:				// イベントランキング表示中
 			// Leaving an event view goes to Home when the screen was opened from the Home banner
-			// or when the event has reached BeforeEnd or later in its time range; otherwise it
+			// or when the event has reached Close or later in its time range; otherwise it
 			// returns to the scenario list.
-			if (FromHomeEvent || (HomeEvent.GetEventTimeRange(Data.EpisodeList[SelectScenarioNo].Event) >= net.EventInfo.TimeRangeType.BeforeEnd)) {
+			if (FromHomeEvent || (HomeEvent.GetEventTimeRange(Data.EpisodeList[SelectScenarioNo].Event) >= HomeEvent.TimeRangeT.Close)) {
 				StartCoroutine(ExitScene(NextScene.GoHome));
 			}
 			else {
@@ -450,7 +450,7 @@ public class StoryMain : MonoBehaviour
 
 		// 掲載期限終了「またきてね」
 		if (Mode == ModeT.EventDifficulty || Mode == ModeT.EventRanking) {
-			if (HomeEvent.GetEventTimeRange(Data.EpisodeList[SelectScenarioNo].Event) >= net.EventInfo.TimeRangeType.BeforeEnd) {
+			if (HomeEvent.GetEventTimeRange(Data.EpisodeList[SelectScenarioNo].Event) >= HomeEvent.TimeRangeT.Close) {
 				StartCoroutine(GoTitle());
 				yield break;
 			}
@@ -673,7 +673,7 @@ public class StoryMain : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 
 		// 掲載期限終了「またきてね」
-		if (HomeEvent.GetEventTimeRange(Data.EpisodeList[SelectScenarioNo].Event) >= net.EventInfo.TimeRangeType.BeforeEnd) {
+		if (HomeEvent.GetEventTimeRange(Data.EpisodeList[SelectScenarioNo].Event) >= HomeEvent.TimeRangeT.Close) {
 			StartCoroutine(GoTitle());
 			yield break;
 		}
