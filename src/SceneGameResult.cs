@@ -360,7 +360,7 @@ public class SceneGameResult : MonoBehaviour
 
 			case Phase.END:
 				{
-					if (m_pad.CheckTrigger(SystemPad.Bitmask.BUTTON_DECIDE))
+					if (m_pad.CheckTrigger(ss_PadButtonEx.Decide))
 					{
 						PushOk();
 					}
