@@ -1,0 +1,10 @@
+namespace sspackage
+{
+	public static class LogHelper
+	{
+		public static void Debug(string msg)
+		{
+			UnityEngine.Debug.Log(msg);
+		}
+	}
+}
