@@ -25,7 +25,7 @@ public class ss_SystemPad : MonoBehaviour
 
 	public bool CheckTrigger(CheckType type)
 	{
-		return Input.GetKeyDown(KeyCode.Escape);
+		return type == CheckType.BACK && Input.GetKeyDown(KeyCode.Escape);
 	}
 
 	public bool CheckPress(int mask)
