@@ -1,5 +1,5 @@
-// Stand-in for the asset bundle download plug-in and the namespaces the scripts import.
-namespace RestbClient { public class DownloadManager { } }
+// Stand-in for the namespaces of the plug-ins that the scripts import but take nothing from.
+namespace RestbClient { internal class Namespace { } }
 namespace SsAdvantage { internal class Namespace { } }
 namespace SsSerializableClass { internal class Namespace { } }
 namespace CommonDefine { internal class Namespace { } }

@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UISprite: a widget showing one sprite of an atlas by name.
+public class UISprite : UIWidget
+{
+	public UIAtlas atlas;
+	public string spriteName = string.Empty;
+}

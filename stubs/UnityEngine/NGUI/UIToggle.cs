@@ -1,0 +1,22 @@
+// Stand-in for NGUI's UIToggle: an on/off check box that takes its first state from startsActive.
+using UnityEngine;
+
+public class UIToggle : MonoBehaviour
+{
+	public bool startsActive;
+
+	bool m_started;
+	bool m_active;
+
+	public bool value
+	{
+		get { return m_started ? m_active : startsActive; }
+		set { if (m_started) m_active = value; else startsActive = value; }
+	}
+
+	void Start()
+	{
+		m_active = startsActive;
+		m_started = true;
+	}
+}

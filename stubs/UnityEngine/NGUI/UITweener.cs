@@ -1,0 +1,63 @@
+// Stand-in for NGUI's UITweener: plays a value from 'from' to 'to' over duration seconds of game time.
+using System.Collections.Generic;
+using UnityEngine;
+
+public abstract class UITweener : MonoBehaviour
+{
+	public float delay = 0f;
+	public float duration = 1f;
+
+	/// <summary>
+	/// Run when the tween reaches its end, after it has turned itself off.
+	/// </summary>
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
+
+	bool m_started;
+	float m_wait;
+	float m_factor;
+
+	/// <summary>
+	/// Applies the value at factor (0 = from, 1 = to).
+	/// </summary>
+	protected abstract void OnUpdate(float factor);
+
+	void Update()
+	{
+		float delta = Time.deltaTime;
+		if (!m_started)
+		{
+			m_started = true;
+			m_wait = delay;
+		}
+		if (m_wait > 0f)
+		{
+			m_wait -= delta;
+			return;
+		}
+
+		m_factor = (duration > 0f) ? Mathf.Clamp01(m_factor + delta / duration) : 1f;
+		OnUpdate(m_factor);
+
+		if (m_factor >= 1f)
+		{
+			enabled = false;
+			EventDelegate.Execute(onFinished);
+		}
+	}
+
+	/// <summary>
+	/// Goes back to the start value; the delay is waited again.
+	/// </summary>
+	public void ResetToBeginning()
+	{
+		m_started = false;
+		m_factor = 0f;
+		OnUpdate(0f);
+	}
+
+	public void PlayForward()
+	{
+		enabled = true;
+		Update();
+	}
+}
