@@ -3,13 +3,18 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public MonoBehaviour target;
 	public string methodName;
-	public object[] parameters;
+	public Object[] parameters;
 
-	public EventDelegate(MonoBehaviour target, string methodName, params object[] parameters)
+	EventDelegate()
+	{
+	}
+
+	public EventDelegate(MonoBehaviour target, string methodName, params Object[] parameters)
 	{
 		this.target = target;
 		this.methodName = methodName;

@@ -8,6 +8,6 @@ public class TweenRotation : UITweener
 
 	protected override void OnUpdate(float factor)
 	{
-		transform.localRotation = Quaternion.Euler(Vector3.Lerp(from, to, factor));
+		transform.localEulerAngles = Vector3.Lerp(from, to, factor);
 	}
 }

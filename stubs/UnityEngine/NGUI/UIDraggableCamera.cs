@@ -4,7 +4,7 @@ using UnityEngine;
 [RequireComponent(typeof(Camera))]
 public class UIDraggableCamera : MonoBehaviour
 {
-	public Vector2 scale = Vector2.one;
+	public Vector2 scale = new Vector2(1f, 1f);
 
 	/// <summary>
 	/// Press or release of the drag; there is no drag momentum to stop or bounds to spring back to.

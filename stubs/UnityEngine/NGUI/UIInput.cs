@@ -12,6 +12,7 @@ public class UIInput : MonoBehaviour
 	public UILabel label;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
+	[SerializeField]
 	string m_value = string.Empty;
 
 	/// <summary>

@@ -5,18 +5,18 @@ public class UIToggle : MonoBehaviour
 {
 	public bool startsActive;
 
-	bool m_started;
+	bool m_begun;
 	bool m_active;
 
 	public bool value
 	{
-		get { return m_started ? m_active : startsActive; }
-		set { if (m_started) m_active = value; else startsActive = value; }
+		get { return m_begun ? m_active : startsActive; }
+		set { if (m_begun) m_active = value; else startsActive = value; }
 	}
 
 	void Start()
 	{
 		m_active = startsActive;
-		m_started = true;
+		m_begun = true;
 	}
 }

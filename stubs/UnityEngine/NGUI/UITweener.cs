@@ -12,7 +12,7 @@ public abstract class UITweener : MonoBehaviour
 	/// </summary>
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
-	bool m_started;
+	bool m_begun;
 	float m_wait;
 	float m_factor;
 
@@ -24,9 +24,9 @@ public abstract class UITweener : MonoBehaviour
 	void Update()
 	{
 		float delta = Time.deltaTime;
-		if (!m_started)
+		if (!m_begun)
 		{
-			m_started = true;
+			m_begun = true;
 			m_wait = delay;
 		}
 		if (m_wait > 0f)
@@ -50,7 +50,7 @@ public abstract class UITweener : MonoBehaviour
 	/// </summary>
 	public void ResetToBeginning()
 	{
-		m_started = false;
+		m_begun = false;
 		m_factor = 0f;
 		OnUpdate(0f);
 	}
