@@ -19,6 +19,7 @@ static class Program
     static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
+        Assembly.Load("Game");      // the game's scripts
         Player.Start(args.Length > 0 ? args[0] : null);
         string line;
         while (!Player.QuitRequested && (line = Console.ReadLine()) != null)

@@ -110,6 +110,10 @@ namespace UnityEngine
             m_start = Time.time;
         }
 
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
+
         public void Stop()
         {
             m_playing = false;

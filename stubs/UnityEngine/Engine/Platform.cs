@@ -26,6 +26,11 @@ namespace UnityEngine
         }
     }
 
+    public enum KeyCode
+    {
+        Escape = 27,
+    }
+
     public enum TouchPhase
     {
         Began,
@@ -84,6 +89,8 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>There is no keyboard (nor the Android back key) on this player.</summary>
+        public static bool GetKeyDown(KeyCode key) { return false; }
         public static Vector3 mousePosition { get { return new Vector3(s_pos.x, s_pos.y, 0); } }
         public static bool GetMouseButton(int button) { return button == 0 && s_held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
