@@ -69,8 +69,7 @@ static class Program
                 Show();
                 break;
             case "scene":
-                SceneManager.LoadScene(cmd[1]);
-                Frames(1);
+                Player.Start(cmd[1]);
                 break;
             case "itest":
                 IntegrationTests(cmd[1]);

@@ -12,7 +12,6 @@ public static class Play
 	/// <summary>Starts afresh at a scene, with PlayerPrefs in a new folder (or the one given, for a second start).</summary>
 	public static string Start(string scene, string prefs = null)
 	{
-		Player.Reset();
 		Player.PrefsFolder = prefs ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 		Player.Start(scene);
 		return Player.PrefsFolder;

@@ -42,9 +42,19 @@ namespace UnityEngine
         //--------------------
         // Start: the first scene of the list, or the one named.
         //--------------------
+        /// <summary>
+        /// A fresh start at a scene, as the editor's Play button with that scene open. The first scene's other
+        /// root objects (the persistent systems it lists after its own) come first, as if it had run before.
+        /// </summary>
         public static void Start(string scene = null)
         {
-            SceneManager.LoadScene(scene ?? SceneList.Names.FirstOrDefault());
+            Reset();
+            string first = SceneList.Names.FirstOrDefault();
+            if (scene != null && scene != first)
+            {
+                SceneList.BuildSystems(first);
+            }
+            SceneManager.LoadScene(scene ?? first);
             SceneManager.ApplyPending();
         }
 

@@ -216,6 +216,19 @@ namespace UnityEngine
             }
         }
 
+        internal static void BuildSystems(string name)
+        {
+            Read();
+            Building = true;
+            List<GameObject> roots = Make(s_scenes[name], name, SceneManager.GetActiveScene());
+            Building = false;
+            Player.DestroyNow(roots[0]);
+            foreach (GameObject root in roots.Skip(1))
+            {
+                Player.ActivateTree(root);
+            }
+        }
+
         /// <summary>The prefab asset of a path, built once; Instantiate copies it.</summary>
         internal static GameObject Prefab(string path)
         {
