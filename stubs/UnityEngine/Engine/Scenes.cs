@@ -146,8 +146,9 @@ namespace UnityEngine
 
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
-    /// root objects separated by "|", each a list of script names, and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length).
+    /// root objects separated by "|", each a list of script names ("ROOT/PATH:" alone is an object below a root), and
+    /// "Type.field[.member]=value" settings (a number, true/false, an enum name or a text; for an array or list, its
+    /// length or its elements separated by commas; the name of a root object of the line for an object field).
     /// </summary>
     static class SceneList
     {
@@ -249,9 +250,16 @@ namespace UnityEngine
         {
             var roots = new List<GameObject>();
             var settings = new List<string>();
+            var children = new List<string>();
             foreach (string group in body.Split('|'))
             {
                 string[] tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                // "ROOT/PATH:" is an object below a root, made after the roots
+                if (tokens.Length == 1 && tokens[0].EndsWith(":") && tokens[0].Contains("/"))
+                {
+                    children.Add(tokens[0].TrimEnd(':'));
+                    continue;
+                }
                 GameObject go = null;
                 foreach (string token in tokens)
                 {
@@ -284,6 +292,11 @@ namespace UnityEngine
             {
                 Fill(c, 0);
             }
+            foreach (string child in children)
+            {
+                string[] path = child.Split(new[] { '/' }, 2);
+                roots.First(r => r.name == path[0]).transform.Find(path[1]);
+            }
             return roots;
         }
 
@@ -296,7 +309,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
+        // component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -322,6 +336,12 @@ namespace UnityEngine
                     target = next;
                     continue;
                 }
+                GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
+                if (named != null && typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
+                    return;
+                }
                 f.SetValue(target, Parse(kv[1], f.FieldType));
                 return;
             }
@@ -332,7 +352,18 @@ namespace UnityEngine
         {
             if (Serialization.ElementType(type) != null)
             {
-                return Serialization.MakeList(type, int.Parse(text));
+                // A length, or the elements themselves separated by commas.
+                if (int.TryParse(text, out int length))
+                {
+                    return Serialization.MakeList(type, length);
+                }
+                string[] items = text.Split(',');
+                IList list = Serialization.MakeList(type, items.Length);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    list[i] = Parse(items[i], Serialization.ElementType(type));
+                }
+                return list;
             }
             if (type.IsEnum)
             {
