@@ -1,0 +1,92 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : IDisposable
+{
+	private readonly GameServer.Server m_server;
+
+	public StartTests()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		m_server = GameServer.Server.Start(port);
+		Player.BaseUrl = m_server.BaseUrl;
+	}
+
+	public void Dispose()
+	{
+		m_server.Stop();
+		Player.BaseUrl = null;
+		Player.NetworkOn = true;
+	}
+
+	/// <summary>A fresh launch at the scene: the saved user is read again.</summary>
+	private static string Start(string scene, string prefs = null)
+	{
+		prefs = Play.Start(scene, prefs);
+		UserPrefs.Instance.Load();
+		return prefs;
+	}
+
+	/// <summary>Presses until the screen opens its dialog (input opens after the fade and the server's answer).</summary>
+	private static CommonDialog PressForDialog(Action press)
+	{
+		Assert.True(Play.Until(() => !CommonDialog.Instance.IsOpen()));
+		Assert.True(Play.Until(() => { press(); return CommonDialog.Instance.IsOpen(); }));
+		return CommonDialog.Instance;
+	}
+
+	[Fact]
+	public void StartReachesHomeWithTheProfileAndMasterDataFromTheServer()
+	{
+		Start("Boot");
+		Assert.True(Play.Until(() => Play.Scene == "Title", 3000));
+		Play.Frames(30);
+		Input.SetPointer(true, new Vector2(320, 568));
+		Input.SetPointer(false, new Vector2(320, 568));
+		Assert.True(Play.Until(() => Play.Scene == "LoginBonus"));
+		Assert.NotEmpty(WebMasterData.Instance.Master.masterCard);
+		Assert.Equal("Player", UserPrefs.Instance.User.Profile.name);
+		CharacterCardData first = CharacterData.Instance.Team.Deck[0];
+		Assert.NotEqual(0L, first.Id);
+		Assert.Equal(WebMasterData.Instance.GetCardName(first.CardId), first.Name);
+
+		PressForDialog(() => Play.Find<LoginBonusMain>().PushOK()).OnClickOk();
+		Assert.True(Play.Until(() => Play.Scene == "FriendSelect"));
+		PressForDialog(() => Play.Find<FriendMain>().OnClickForwardButton()).OnClickYes();
+		Assert.True(Play.Until(() => Play.Scene == "FriendWelcome"));
+		PressForDialog(() => Play.Find<FriendWelcomeMain>().OnClickForwardButton()).OnClickYes();
+		Assert.True(Play.Until(() => Play.Scene == "News"));
+		Assert.True(Play.Until(() => { Play.Find<NewsMain>()?.OnClickOkButton(); return Play.Scene == "Home"; }));
+	}
+
+	[Fact]
+	public void SecondStartLogsInWithTheSavedAccount()
+	{
+		string prefs = Start("CoLogo");
+		Assert.True(Play.Until(() => Play.Scene == "BundleLoading", 3000));
+		long account = UserPrefs.Instance.User.AccountId;
+		Assert.NotEqual(0L, account);
+
+		Start("CoLogo", prefs);
+		Assert.True(Play.Until(() => Play.Scene == "BundleLoading", 3000));
+		Assert.Equal(account, UserPrefs.Instance.User.AccountId);
+	}
+
+	[Fact]
+	public void NoNetworkGives9001AndTheRetryDialog()
+	{
+		Start("Title");
+		Player.NetworkOn = false;
+		int code = 0;
+		net.WebAPI.AccountBoot((res, error_code) => code = error_code);
+		Assert.Equal(9001, code);
+		Assert.True(CommonDialog.Instance.IsOpen());
+		Assert.True(CommonDialog.Instance.Buttons[(int)CommonDialog.ButtonId.RETRY].gameObject.activeSelf);
+	}
+}
