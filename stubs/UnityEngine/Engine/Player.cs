@@ -52,6 +52,7 @@ namespace UnityEngine
             string first = SceneList.Names.FirstOrDefault();
             if (scene != null && scene != first)
             {
+                SceneManager.StartAt(scene);
                 SceneList.BuildSystems(first);
             }
             SceneManager.LoadScene(scene ?? first);

@@ -102,6 +102,12 @@ namespace UnityEngine.SceneManagement
             s_active = default(Scene);
         }
 
+        /// <summary>A start at this scene: it is the active one while the persistent systems wake, as in Unity.</summary>
+        internal static void StartAt(string name)
+        {
+            s_active = new Scene(s_next_handle++, name, SceneList.Names.IndexOf(name));
+        }
+
         internal static void ApplyPending()
         {
             while (s_pending.Count > 0)
