@@ -275,7 +275,7 @@ namespace GameServer
 				MasterCard mm = m_master.Card(material.cardId);
 				MasterRarity mr = m_master.Rarity(material.cardId);
 				int add = material.level * (mm.card_type == 2 ? mr.sp_exp : mr.base_exp);
-				if (CharaNumber(mm.id) == CharaNumber(master.id))
+				if (CharacterCardData.GetCharaId(mm.id) == CharacterCardData.GetCharaId(master.id))
 				{
 					add = (int)(add * same);
 					luck += material.luckPoint;
@@ -289,14 +289,8 @@ namespace GameServer
 			int roll = m_random.Next(10);
 			int state = (roll < 7) ? 1 : (roll < 9) ? 2 : 3;
 			card.luckPoint = Math.Min(card.luckPoint + luck, m_master.Rarity(card.cardId).max_luck_point);
-			LevelUp(card, exp * (state + 1) / 2);
+			LevelUp(card, CharacterCardData.GetLessonExpSuccess(exp, state));
 			return new ResponseCardComposite(u.Resource, state, card, RemoveCards(u, materials));
-		}
-
-		/// <summary>The character number of a card id (cad_RARITY_CHARA_VARIANT).</summary>
-		private static int CharaNumber(string card_id)
-		{
-			return int.Parse(card_id.Split('_')[2]);
 		}
 
 		private void LevelUp(CardInfo card, int exp)

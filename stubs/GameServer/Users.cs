@@ -369,10 +369,10 @@ namespace GameServer
 			return uids;
 		}
 
-		/// <summary>Grade 1 (N) to 5 (PPR) of a master rarity: three rarity steps a grade.</summary>
+		/// <summary>Grade 1 (N) to 5 (PPR) of a master rarity, as CharacterCardData.SetRarity counts it.</summary>
 		private static int Grade(int rarity)
 		{
-			return (rarity - 1) / 3 + 1;
+			return (rarity - 1) / (CharacterCardData.RARE_PLUS_MAX + 1) + 1;
 		}
 	}
 }
