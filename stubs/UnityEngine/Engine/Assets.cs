@@ -104,15 +104,23 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>A prefab that host/scenes.txt lists under that path, else null (said on the output).</summary>
+        /// <summary>
+        /// A prefab or blank asset that host/scenes.txt lists under that path, or a text file (.txt, .csv, .bytes) of
+        /// the Resources folder as a TextAsset, as Unity imports it; else null (said on the output).
+        /// </summary>
         public static Object Load(string path)
         {
-            GameObject prefab = SceneList.Prefab(path);
-            if (prefab == null)
+            Object asset = (Object)SceneList.Prefab(path) ?? SceneList.Asset(path);
+            string file = new[] { ".txt", ".csv", ".bytes" }.Select(e => System.IO.Path.Combine(Player.ResourcesFolder, path + e)).FirstOrDefault(System.IO.File.Exists);
+            if (asset == null && file != null)
             {
-                Debug.Log("Resources.Load: no prefab '" + path + "' in the scene list");
+                asset = new TextAsset(System.IO.File.ReadAllBytes(file)) { name = System.IO.Path.GetFileName(path) };
             }
-            return prefab;
+            if (asset == null)
+            {
+                Debug.Log("Resources.Load: nothing at '" + path + "' in the scene list or the Resources folder");
+            }
+            return asset;
         }
 
         public static AsyncOperation UnloadUnusedAssets()

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.SceneManagement
 {
@@ -145,15 +146,17 @@ namespace UnityEngine
     using UnityEngine.SceneManagement;
 
     /// <summary>
-    /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
-    /// root objects separated by "|", each a list of script names, and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length).
+    /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
+    /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
+    /// quotes names the object), and "Type.field[.member]=value" settings (a number, true/false, an enum name or a
+    /// text; for an array or list, its length, then Type.field.N[.member]=value for an element).
     /// </summary>
     static class SceneList
     {
         const int FillDepth = 4;
         static Dictionary<string, string> s_scenes;
         static Dictionary<string, string> s_prefabs;
+        static Dictionary<string, string> s_assets;
         static List<string> s_names;
         static readonly Dictionary<string, GameObject> s_prefab_objects = new Dictionary<string, GameObject>();
         static string s_file;
@@ -170,6 +173,7 @@ namespace UnityEngine
             s_file = Player.ScenesFile;
             s_scenes = new Dictionary<string, string>();
             s_prefabs = new Dictionary<string, string>();
+            s_assets = new Dictionary<string, string>();
             s_names = new List<string>();
             s_prefab_objects.Clear();
             foreach (string raw in File.ReadAllLines(s_file))
@@ -190,6 +194,10 @@ namespace UnityEngine
                 else if (head[0] == "prefab")
                 {
                     s_prefabs[head[1].Trim()] = body;
+                }
+                else if (head[0] == "asset")
+                {
+                    s_assets[head[1].Trim()] = body.Trim();
                 }
             }
         }
@@ -245,13 +253,21 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A blank asset of the engine type that the scene list names under a path ("asset PATH: AudioClip").</summary>
+        internal static Object Asset(string path)
+        {
+            Read();
+            Type type = s_assets.TryGetValue(path, out string name) ? typeof(Object).Assembly.GetType("UnityEngine." + name) : null;
+            return type == null ? null : (Object)Activator.CreateInstance(type, true);
+        }
+
         static List<GameObject> Make(string body, string name, Scene scene)
         {
             var roots = new List<GameObject>();
             var settings = new List<string>();
             foreach (string group in body.Split('|'))
             {
-                string[] tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                IEnumerable<string> tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value);
                 GameObject go = null;
                 foreach (string token in tokens)
                 {
@@ -260,12 +276,18 @@ namespace UnityEngine
                         settings.Add(token);
                         continue;
                     }
+                    // A first token in quotes ("3D Effect Back") is the object's own name.
+                    bool named = go == null && token.StartsWith("\"");
                     if (go == null)
                     {
-                        go = new GameObject(roots.Count == 0 ? name : token);
+                        go = new GameObject(named ? token.Trim('"') : roots.Count == 0 ? name : token);
                         go.m_scene = scene;
                         go.m_placeholder = true;
                         roots.Add(go);
+                    }
+                    if (named)
+                    {
+                        continue;
                     }
                     Type type = FindType(token);
                     if (type == null)
@@ -305,6 +327,18 @@ namespace UnityEngine
             object target = roots.SelectMany(r => r.m_components).FirstOrDefault(c => c.GetType().Name == path[0]);
             for (int i = 1; target != null && i < path.Length; i++)
             {
+                if (target is IList list && int.TryParse(path[i], out int n))
+                {
+                    // An element of an array or list given a length before: Type.field.N[.member]=value.
+                    Type e = Serialization.ElementType(list.GetType());
+                    if (i == path.Length - 1)
+                    {
+                        list[n] = Parse(kv[1], e);
+                        return;
+                    }
+                    target = list[n] = list[n] ?? Activator.CreateInstance(e, true);
+                    continue;
+                }
                 FieldInfo f = target.GetType().GetField(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null)
                 {

@@ -19,6 +19,9 @@ namespace UnityEngine
         /// <summary>SCENES_FILE: the scene and prefab list, by default host/scenes.txt above the program.</summary>
         public static string ScenesFile = Environment.GetEnvironmentVariable("SCENES_FILE") ?? FindUp(Path.Combine("host", "scenes.txt"));
 
+        /// <summary>The game's Resources folder (src/Resources above the program): its text files load as TextAssets.</summary>
+        public static string ResourcesFolder = FindUp(Path.Combine("src", "Resources"));
+
         static string FindUp(string relative)
         {
             foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
@@ -26,7 +29,7 @@ namespace UnityEngine
                 for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
                 {
                     string p = Path.Combine(d.FullName, relative);
-                    if (File.Exists(p))
+                    if (File.Exists(p) || Directory.Exists(p))
                     {
                         return p;
                     }
