@@ -464,7 +464,10 @@ namespace UnityEngine
             return comp;
         }
 
-        /// <summary>A listed script (on a root object) of that type, or any script of the game's own, in the owner's scene.</summary>
+        /// <summary>
+        /// A listed script (on a root object) of that type, or any script of the game's own, in the owner's scene; the
+        /// persistent objects lend only the game's own scripts (an engine or NGUI field never takes their widgets).
+        /// </summary>
         static Component InScene(GameObject owner, Type type)
         {
             Transform root = owner.transform.root;
@@ -472,7 +475,7 @@ namespace UnityEngine
             bool own = type.Assembly != typeof(Player).Assembly;
             IEnumerable<GameObject> objects = scene == Scene.Asset
                 ? root.SelfAndDescendants().Select(t => t.gameObject)
-                : Player.Objects.Where(o => o.scene == scene || o.scene == Scene.DontDestroyOnLoad);
+                : Player.Objects.Where(o => o.scene == scene || own && o.scene == Scene.DontDestroyOnLoad);
             return objects.Where(o => own || o.transform.parent == null)
                 .SelectMany(o => o.m_components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
         }
