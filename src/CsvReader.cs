@@ -41,7 +41,7 @@ public class CsvReader
 		return m_line >= m_csv.GetSizeY();
 	}
 
-	/// <summary>The next cell as T; past the line's end, or an empty cell for a number, gives default(T).</summary>
+	/// <summary>The next cell as T; past the line's end, or an empty or text cell for a number, gives default(T).</summary>
 	public T GetItem<T>()
 	{
 		int x = m_item++;
@@ -58,6 +58,13 @@ public class CsvReader
 		{
 			return default(T);
 		}
-		return (T)Convert.ChangeType(item.Trim(), typeof(T), CultureInfo.InvariantCulture);
+		try
+		{
+			return (T)Convert.ChangeType(item.Trim(), typeof(T), CultureInfo.InvariantCulture);
+		}
+		catch (FormatException)
+		{
+			return default(T);
+		}
 	}
 }
