@@ -52,6 +52,12 @@ public static class Play
 		}
 	}
 
+	/// <summary>Starts at another scene as the host's scene command does: the game's static state (a login) stays.</summary>
+	public static void Jump(string scene)
+	{
+		Player.Start(scene);
+	}
+
 	public static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++)
