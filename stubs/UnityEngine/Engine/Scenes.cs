@@ -147,7 +147,8 @@ namespace UnityEngine
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
     /// root objects separated by "|", each a list of script names, and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length).
+    /// (a number, true/false, an enum name or a text; for an array or list, its length; field.N.member for an element;
+    /// the name of a root object of the line for a GameObject or component field); "/path" after a script makes that child.
     /// </summary>
     static class SceneList
     {
@@ -260,6 +261,11 @@ namespace UnityEngine
                         settings.Add(token);
                         continue;
                     }
+                    if (token.StartsWith("/") && go != null)
+                    {
+                        go.transform.Find(token.Substring(1));
+                        continue;
+                    }
                     if (go == null)
                     {
                         go = new GameObject(roots.Count == 0 ? name : token);
@@ -296,7 +302,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value
+        // Settings: Type.field[.member...]=value; a member may be an element index of an array or list given a length,
+        // and a value naming a root object of the line sets a GameObject or component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -305,6 +312,11 @@ namespace UnityEngine
             object target = roots.SelectMany(r => r.m_components).FirstOrDefault(c => c.GetType().Name == path[0]);
             for (int i = 1; target != null && i < path.Length; i++)
             {
+                if (target is IList list && int.TryParse(path[i], out int n) && i < path.Length - 1)
+                {
+                    target = list[n] ?? (list[n] = Activator.CreateInstance(Serialization.ElementType(list.GetType()), true));
+                    continue;
+                }
                 FieldInfo f = target.GetType().GetField(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null)
                 {
@@ -321,6 +333,12 @@ namespace UnityEngine
                     }
                     target = next;
                     continue;
+                }
+                GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
+                if (named != null && typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
+                    return;
                 }
                 f.SetValue(target, Parse(kv[1], f.FieldType));
                 return;
