@@ -33,7 +33,7 @@ public class HomeMain : MonoBehaviour
 	private HomeZoomButton  ZoomButton;
 	private HomeInputFlick  InputFlick;
 
-	private bool WebDataDone;
+	private bool WebDataDone = true;
 
 	private bool Exit = true;
 
@@ -89,7 +89,7 @@ public class HomeMain : MonoBehaviour
 		}
 
 		// 再度HOMEに来たときにWeb自動更新
-		if (UserPrefs.Instance.WebAPIUserHomeCallAfterTime > UpdateWebDataTime)
+		if (WebDataDone && UserPrefs.Instance.WebAPIUserHomeCallAfterTime > UpdateWebDataTime)
 		{
 			WebDataDone = false;
 			StartCoroutine(UpdateWebData());
