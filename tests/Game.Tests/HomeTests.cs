@@ -160,9 +160,10 @@ public class HomeTests : IDisposable
 		Play.Frames(60);
 		Transform buttons = Footer.Instance.transform.GetChild(0).GetChild(0);
 		Assert.Equal("22", buttons.Find("Child2/Child1/Child0/Child0").GetComponent<UILabel>().text);
+		HomeMain home = Play.Find<HomeMain>();
 		Footer.Instance.OnClickHomeButton();
 		Play.Frames(60);
-		Assert.Equal("Home", Play.Scene);
+		Assert.Same(home, Play.Find<HomeMain>());
 		Footer.Instance.OnClickGachaButton();
 		Assert.True(Play.Until(() => Play.Scene == "GachaMenu"));
 	}
