@@ -152,9 +152,10 @@ namespace UnityEngine
 
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
-    /// root objects separated by "|", each a list of script names, and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length; field.N.member for an element;
-    /// the name of a root object of the line for a GameObject or component field); "/path" after a script makes that child.
+    /// root objects separated by "|", each a list of script names ("ROOT/PATH:" alone is an object below a root), and
+    /// "Type.field[.member]=value" settings (a number, true/false, an enum name or a text; for an array or list, its
+    /// length or its elements separated by commas, and field.N.member for an element; the name of a root object of the
+    /// line for an object field).
     /// </summary>
     static class SceneList
     {
@@ -256,20 +257,22 @@ namespace UnityEngine
         {
             var roots = new List<GameObject>();
             var settings = new List<string>();
+            var children = new List<string>();
             foreach (string group in body.Split('|'))
             {
                 string[] tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                // "ROOT/PATH:" is an object below a root, made after the roots
+                if (tokens.Length == 1 && tokens[0].EndsWith(":") && tokens[0].Contains("/"))
+                {
+                    children.Add(tokens[0].TrimEnd(':'));
+                    continue;
+                }
                 GameObject go = null;
                 foreach (string token in tokens)
                 {
                     if (token.Contains("="))
                     {
                         settings.Add(token);
-                        continue;
-                    }
-                    if (token.StartsWith("/") && go != null)
-                    {
-                        go.transform.Find(token.Substring(1));
                         continue;
                     }
                     if (go == null)
@@ -295,6 +298,11 @@ namespace UnityEngine
             foreach (Component c in roots.SelectMany(r => r.m_components.ToArray()))
             {
                 Fill(c, 0);
+            }
+            foreach (string child in children)
+            {
+                string[] path = child.Split(new[] { '/' }, 2);
+                roots.First(r => r.name == path[0]).transform.Find(path[1]);
             }
             return roots;
         }
@@ -356,7 +364,18 @@ namespace UnityEngine
         {
             if (Serialization.ElementType(type) != null)
             {
-                return Serialization.MakeList(type, int.Parse(text));
+                // A length, or the elements themselves separated by commas.
+                if (int.TryParse(text, out int length))
+                {
+                    return Serialization.MakeList(type, length);
+                }
+                string[] items = text.Split(',');
+                IList list = Serialization.MakeList(type, items.Length);
+                for (int i = 0; i < items.Length; i++)
+                {
+                    list[i] = Parse(items[i], Serialization.ElementType(type));
+                }
+                return list;
             }
             if (type.IsEnum)
             {
