@@ -23,6 +23,7 @@ public class StartTests : IDisposable
 		m_server.Stop();
 		Player.BaseUrl = null;
 		Player.NetworkOn = true;
+		Logined.Instance.IsLogined = false;
 	}
 
 	/// <summary>A fresh launch at the scene: the saved user is read again.</summary>
