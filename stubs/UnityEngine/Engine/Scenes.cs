@@ -155,8 +155,8 @@ namespace UnityEngine
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
     /// quotes names the object; "ROOT/PATH:" alone is an object below a root), and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length or its elements separated by
-    /// commas, then Type.field.N[.member]=value for an element; the name of a root object of the line for an object field).
+    /// (a number, true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value
+    /// for an element; the name of a root object of the line for an object field).
     /// </summary>
     static class SceneList
     {
@@ -337,8 +337,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value; a member may be an element index of an array or list given a length,
-        // and a value naming a root object of the line sets a GameObject or component field to it
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
+        // component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -392,18 +392,7 @@ namespace UnityEngine
         {
             if (Serialization.ElementType(type) != null)
             {
-                // A length, or the elements themselves separated by commas.
-                if (int.TryParse(text, out int length))
-                {
-                    return Serialization.MakeList(type, length);
-                }
-                string[] items = text.Split(',');
-                IList list = Serialization.MakeList(type, items.Length);
-                for (int i = 0; i < items.Length; i++)
-                {
-                    list[i] = Parse(items[i], Serialization.ElementType(type));
-                }
-                return list;
+                return Serialization.MakeList(type, int.Parse(text));
             }
             if (type.IsEnum)
             {
