@@ -15,7 +15,6 @@ public class HomeTests : IDisposable
 		m_server?.Stop();
 		Player.BaseUrl = null;
 		Player.NetworkOn = true;
-		Logined.Instance.IsLogined = false;
 	}
 
 	/// <summary>A new account on a new server, logged in as the start does (master data, the profile; user/home as LoginBonus does), then the scene.</summary>
@@ -81,8 +80,8 @@ public class HomeTests : IDisposable
 	[Fact]
 	public void NewsOpensAPageSendsTheReadStateAndGoesHome()
 	{
-		NewsMain.FromTitle = true;
 		LogInTo("News");
+		NewsMain.FromTitle = true;
 		Play.Frames(60);
 		NewsMain main = Play.Find<NewsMain>();
 		Transform grid = Play.Find<NewsBanner>().BannerGrid;
