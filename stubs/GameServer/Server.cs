@@ -142,11 +142,18 @@ namespace GameServer
 				body = "{}";
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
-			context.Response.StatusCode = status;
-			context.Response.ContentType = type + "; charset=utf-8";
-			context.Response.ContentLength64 = bytes.Length;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			try
+			{
+				context.Response.StatusCode = status;
+				context.Response.ContentType = type + "; charset=utf-8";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception e) when (e is ObjectDisposedException || e is HttpListenerException)
+			{
+				// The server was stopped while the request was served: the answer goes nowhere.
+			}
 		}
 
 		/// <summary>
