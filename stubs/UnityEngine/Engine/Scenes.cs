@@ -296,7 +296,7 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value
+        // Settings: Type.field[.member...]=value (an object field: a path under the first root)
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -322,10 +322,17 @@ namespace UnityEngine
                     target = next;
                     continue;
                 }
-                f.SetValue(target, Parse(kv[1], f.FieldType));
+                f.SetValue(target, typeof(Object).IsAssignableFrom(f.FieldType) ? At(roots[0], kv[1], f.FieldType) : Parse(kv[1], f.FieldType));
                 return;
             }
             Debug.Log("Scene list: cannot set " + setting);
+        }
+
+        /// <summary>An object field set to a path: the object at that path under the first root (as the saved scene placed it).</summary>
+        static object At(GameObject root, string path, Type type)
+        {
+            Transform t = root.transform.Find(path);
+            return type == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(type);
         }
 
         static object Parse(string text, Type type)
