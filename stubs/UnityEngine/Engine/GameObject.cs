@@ -101,7 +101,8 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component c = m_components.FirstOrDefault(x => type.IsInstanceOfType(x) && !x.m_destroyed);
-            if (c == null && m_placeholder)
+            // A scene's own script (the first of its line) is in no other scene: elsewhere it is missing, as in Unity.
+            if (c == null && m_placeholder && !SceneList.IsSceneScript(type))
             {
                 c = Player.MakePlaceholderComponent(this, type);
             }

@@ -155,6 +155,7 @@ namespace UnityEngine
         static Dictionary<string, string> s_scenes;
         static Dictionary<string, string> s_prefabs;
         static List<string> s_names;
+        static HashSet<string> s_scene_scripts;
         static readonly Dictionary<string, GameObject> s_prefab_objects = new Dictionary<string, GameObject>();
         static string s_file;
 
@@ -171,6 +172,7 @@ namespace UnityEngine
             s_scenes = new Dictionary<string, string>();
             s_prefabs = new Dictionary<string, string>();
             s_names = new List<string>();
+            s_scene_scripts = new HashSet<string>();
             s_prefab_objects.Clear();
             foreach (string raw in File.ReadAllLines(s_file))
             {
@@ -186,6 +188,7 @@ namespace UnityEngine
                 {
                     s_scenes[head[1].Trim()] = body;
                     s_names.Add(head[1].Trim());
+                    s_scene_scripts.Add(body.Split(new[] { ' ', '\t', '|' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? "");
                 }
                 else if (head[0] == "prefab")
                 {
@@ -197,6 +200,13 @@ namespace UnityEngine
         internal static List<string> Names
         {
             get { Read(); return s_names; }
+        }
+
+        /// <summary>The first script of a scene line, the scene's own.</summary>
+        internal static bool IsSceneScript(Type type)
+        {
+            Read();
+            return s_scene_scripts.Contains(type.Name);
         }
 
         internal static IEnumerable<string> PrefabPaths
