@@ -158,7 +158,7 @@ public class CommonDialog : MonoBehaviour
 	private static CommonDialog _Instance = null;
 	/// <summary>
 	/// Uses a scene instance if one exists, otherwise loads the prefab under the 2D system root.
-	/// Either way the object starts inactive, so Open only activates DialogRoot. Returns null if
+	/// Either way the object stays active, and Open activates DialogRoot. Returns null if
 	/// neither is found.
 	/// </summary>
 	public static CommonDialog Instance
@@ -171,7 +171,7 @@ public class CommonDialog : MonoBehaviour
 				
 				if (instance)
 				{
-					instance.gameObject.SetActive(false);
+					instance.gameObject.SetActive(true);
 					_Instance = instance;
 				}
 				else
@@ -183,7 +183,7 @@ public class CommonDialog : MonoBehaviour
 						GameObject new_object = UnityEngine.Object.Instantiate(obj) as GameObject;
 						new_object.name = "CommonDialog";
 						new_object.transform.SetParent(ss_uo.GetRootSystem2D().transform, false);
-						new_object.SetActive(false);
+						new_object.SetActive(true);
 						
 						_Instance = new_object.GetComponent<CommonDialog>();
 					}
