@@ -158,8 +158,8 @@ public class CommonDialog : MonoBehaviour
 	private static CommonDialog _Instance = null;
 	/// <summary>
 	/// Uses a scene instance if one exists, otherwise loads the prefab under the 2D system root.
-	/// Either way the object stays active, and Open activates DialogRoot. Returns null if
-	/// neither is found.
+	/// Either way the object starts inactive, and Open activates it and DialogRoot. Returns null
+	/// if neither is found.
 	/// </summary>
 	public static CommonDialog Instance
 	{
@@ -171,7 +171,7 @@ public class CommonDialog : MonoBehaviour
 				
 				if (instance)
 				{
-					instance.gameObject.SetActive(true);
+					instance.gameObject.SetActive(false);
 					_Instance = instance;
 				}
 				else
@@ -183,7 +183,7 @@ public class CommonDialog : MonoBehaviour
 						GameObject new_object = UnityEngine.Object.Instantiate(obj) as GameObject;
 						new_object.name = "CommonDialog";
 						new_object.transform.SetParent(ss_uo.GetRootSystem2D().transform, false);
-						new_object.SetActive(true);
+						new_object.SetActive(false);
 						
 						_Instance = new_object.GetComponent<CommonDialog>();
 					}
@@ -204,6 +204,7 @@ public class CommonDialog : MonoBehaviour
 		// Cancels a CloseExec still waiting from an earlier dialog, so it cannot hide this new
 		// one.
 		StopAllCoroutines();
+		base.gameObject.SetActive(true);
 		DialogRoot.SetActive(true);
 		
 		// 「はい」ボタンのサイズを取得する
