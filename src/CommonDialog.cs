@@ -158,8 +158,8 @@ public class CommonDialog : MonoBehaviour
 	private static CommonDialog _Instance = null;
 	/// <summary>
 	/// Uses a scene instance if one exists, otherwise loads the prefab under the 2D system root.
-	/// Either way the object starts inactive, and Open activates it and DialogRoot. Returns null
-	/// if neither is found.
+	/// Either way the object starts inactive, so Open only activates DialogRoot. Returns null if
+	/// neither is found.
 	/// </summary>
 	public static CommonDialog Instance
 	{
@@ -204,7 +204,6 @@ public class CommonDialog : MonoBehaviour
 		// Cancels a CloseExec still waiting from an earlier dialog, so it cannot hide this new
 		// one.
 		StopAllCoroutines();
-		base.gameObject.SetActive(true);
 		DialogRoot.SetActive(true);
 		
 		// 「はい」ボタンのサイズを取得する
