@@ -51,7 +51,7 @@ public class FriendTests : IDisposable
 	/// <summary>A button of the friend menu, pressed until its scene is loaded.</summary>
 	private static void Menu(Action<FriendMenuMain> press, string scene)
 	{
-		Play.Start("DebugFriendMenu");
+		Play.Jump("DebugFriendMenu");
 		Assert.True(Play.Until(() => { FriendMenuMain menu = Play.Find<FriendMenuMain>(); if (menu) press(menu); return Play.Scene == scene; }));
 	}
 
@@ -79,7 +79,7 @@ public class FriendTests : IDisposable
 	{
 		LogIn("hello");
 		FriendMain.ExecMode = FriendMain.ExecModeT.Hello;
-		Play.Start("FriendSelect");
+		Play.Jump("FriendSelect");
 		FriendHello hello = Filled(Play.Find<FriendHello>());
 		UISprite gauge = Banner(hello, 0).transform.GetChild(5).GetChild(2).GetChild(1).GetComponent<UISprite>();
 		Assert.Equal(20, gauge.width);	// 120 in "Friends" (100 to 199)
@@ -94,9 +94,7 @@ public class FriendTests : IDisposable
 	[Fact]
 	public void HelloOfflineAddsTenToTheSecondFriend()
 	{
-		Logined.Instance.IsLogined = false;
-		FriendMain.ExecMode = FriendMain.ExecModeT.Hello;
-		Play.Start("FriendSelect");
+		Play.Start("FriendSelect");	// a new play: not logged in, ExecMode Hello
 		FriendHello hello = Filled(Play.Find<FriendHello>());
 		Play.Find<FriendMain>().OnClickHelloButton(Banner(hello, 1));
 		Assert.True(Play.Until(() => Play.Find<FriendData>().HelloList[1].Friend.likePoint == 25));
@@ -188,7 +186,7 @@ public class FriendTests : IDisposable
 	public void WelcomeRequestsARecommendedPlayer()
 	{
 		LogIn("welcome");
-		Play.Start("FriendWelcome");
+		Play.Jump("FriendWelcome");
 		FriendWelcome welcome = Filled(Play.Find<FriendWelcome>());
 		Play.Find<FriendWelcomeMain>().OnClickConfirmButton(Banner(welcome, 1));
 		Answer("Rin", d => d.OnClickYes());
