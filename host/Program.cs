@@ -181,7 +181,10 @@ static class Program
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            Transform t = owner.transform.root.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == text);
+            // NAME#N: the N-th object of that name (from 0), for lists of banners that share one name.
+            string[] nameIndex = text.Split('#');
+            Transform t = owner.transform.root.GetComponentsInChildren<Transform>(true).Where(x => x.name == nameIndex[0])
+                .Skip(nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 0).FirstOrDefault();
             if (t == null)
             {
                 throw new ArgumentException("no object " + text + " under " + owner.name);
