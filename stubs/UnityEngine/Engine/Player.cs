@@ -62,7 +62,8 @@ namespace UnityEngine
         /// <summary>Ends every object and forgets the scenes, so that a new Start begins afresh.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in s_objects.ToArray())
+            // The scene's objects go first, as when a scene is left; the persistent ones after them.
+            foreach (GameObject go in s_objects.ToArray().OrderBy(o => o.m_scene == Scene.DontDestroyOnLoad))
             {
                 DestroyNow(go);
             }
