@@ -156,7 +156,7 @@ namespace UnityEngine
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
     /// quotes names the object; "ROOT/PATH:" alone is an object below a root), and "Type.field[.member]=value" settings
     /// (a number, true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value
-    /// for an element; the name of a root object of the line for an object field).
+    /// for an element; for an object field, the name of a root object of the line or a path below the first root).
     /// </summary>
     static class SceneList
     {
@@ -165,6 +165,7 @@ namespace UnityEngine
         static Dictionary<string, string> s_prefabs;
         static Dictionary<string, string> s_assets;
         static List<string> s_names;
+        static HashSet<string> s_scene_scripts;
         static readonly Dictionary<string, GameObject> s_prefab_objects = new Dictionary<string, GameObject>();
         static string s_file;
 
@@ -182,6 +183,7 @@ namespace UnityEngine
             s_prefabs = new Dictionary<string, string>();
             s_assets = new Dictionary<string, string>();
             s_names = new List<string>();
+            s_scene_scripts = new HashSet<string>();
             s_prefab_objects.Clear();
             foreach (string raw in File.ReadAllLines(s_file))
             {
@@ -197,6 +199,7 @@ namespace UnityEngine
                 {
                     s_scenes[head[1].Trim()] = body;
                     s_names.Add(head[1].Trim());
+                    s_scene_scripts.Add(body.Split(new[] { ' ', '\t', '|' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? "");
                 }
                 else if (head[0] == "prefab")
                 {
@@ -212,6 +215,13 @@ namespace UnityEngine
         internal static List<string> Names
         {
             get { Read(); return s_names; }
+        }
+
+        /// <summary>The first script of a scene line, the scene's own.</summary>
+        internal static bool IsSceneScript(Type type)
+        {
+            Read();
+            return s_scene_scripts.Contains(type.Name);
         }
 
         internal static IEnumerable<string> PrefabPaths
@@ -337,8 +347,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
-        // component field to it
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line, or else a path below the
+        // first root, sets a GameObject or component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -382,10 +392,17 @@ namespace UnityEngine
                     f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
                     return;
                 }
-                f.SetValue(target, Parse(kv[1], f.FieldType));
+                f.SetValue(target, typeof(Object).IsAssignableFrom(f.FieldType) ? At(roots[0], kv[1], f.FieldType) : Parse(kv[1], f.FieldType));
                 return;
             }
             Debug.Log("Scene list: cannot set " + setting);
+        }
+
+        /// <summary>An object field set to a path: the object at that path under the first root (as the saved scene placed it).</summary>
+        static object At(GameObject root, string path, Type type)
+        {
+            Transform t = root.transform.Find(path);
+            return type == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(type);
         }
 
         static object Parse(string text, Type type)
