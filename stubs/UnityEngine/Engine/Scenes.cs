@@ -154,8 +154,9 @@ namespace UnityEngine
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
-    /// quotes names the object), and "Type.field[.member]=value" settings (a number, true/false, an enum name or a
-    /// text; for an array or list, its length, then Type.field.N[.member]=value for an element).
+    /// quotes names the object; "ROOT/PATH:" alone is an object below a root), and "Type.field[.member]=value" settings
+    /// (a number, true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value
+    /// for an element; the name of a root object of the line for an object field).
     /// </summary>
     static class SceneList
     {
@@ -271,9 +272,16 @@ namespace UnityEngine
         {
             var roots = new List<GameObject>();
             var settings = new List<string>();
+            var children = new List<string>();
             foreach (string group in body.Split('|'))
             {
                 IEnumerable<string> tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value);
+                // "ROOT/PATH:" is an object below a root, made after the roots
+                if (tokens.Count() == 1 && tokens.First().EndsWith(":") && tokens.First().Contains("/"))
+                {
+                    children.Add(tokens.First().TrimEnd(':'));
+                    continue;
+                }
                 GameObject go = null;
                 foreach (string token in tokens)
                 {
@@ -312,6 +320,11 @@ namespace UnityEngine
             {
                 Fill(c, 0);
             }
+            foreach (string child in children)
+            {
+                string[] path = child.Split(new[] { '/' }, 2);
+                roots.First(r => r.name == path[0]).transform.Find(path[1]);
+            }
             return roots;
         }
 
@@ -324,7 +337,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
+        // component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -361,6 +375,12 @@ namespace UnityEngine
                     }
                     target = next;
                     continue;
+                }
+                GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
+                if (named != null && typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
+                    return;
                 }
                 f.SetValue(target, Parse(kv[1], f.FieldType));
                 return;
