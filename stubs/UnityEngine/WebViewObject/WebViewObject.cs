@@ -35,6 +35,7 @@ public class WebViewObject : MonoBehaviour
 		string error = www.error;
 		www.Dispose();
 
+		Debug.Log("WebViewObject: " + url + (string.IsNullOrEmpty(error) ? " loaded" : " failed: " + error));
 		if (!string.IsNullOrEmpty(error))
 		{
 			if (m_onError != null)
