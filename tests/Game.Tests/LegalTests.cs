@@ -92,6 +92,9 @@ public class LegalTests : IDisposable
 		Assert.False(agreement.WebView.ViewActive);
 		CommonDialog.Instance.OnClickOk();
 		Assert.True(Play.Until(() => !agreement.WebView.ErrorDialogActive));
+		Player.NetworkOn = true;
+		agreement.PushCopyright();
+		Assert.True(Play.Until(() => agreement.WebView.ViewActive));
 	}
 
 	[Fact]
