@@ -52,6 +52,8 @@ namespace UnityEngine
             string first = SceneList.Names.FirstOrDefault();
             if (scene != null && scene != first)
             {
+                // The systems wake with the started scene active (a scene history starts with it)
+                SceneManager.SetStartScene(scene);
                 SceneList.BuildSystems(first);
             }
             SceneManager.LoadScene(scene ?? first);

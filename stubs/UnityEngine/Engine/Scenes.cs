@@ -95,6 +95,12 @@ namespace UnityEngine.SceneManagement
             return new AsyncOperation();
         }
 
+        /// <summary>Names the active scene before it loads, as the scene open in the editor.</summary>
+        internal static void SetStartScene(string name)
+        {
+            s_active = new Scene(0, name, SceneList.Names.IndexOf(name));
+        }
+
         internal static void ResetScenes()
         {
             s_loaded.Clear();
@@ -149,7 +155,8 @@ namespace UnityEngine
     /// root objects separated by "|", each a list of script names (after "NAME:", the object's name; "ROOT/PATH:" is an
     /// object below a root, saved inactive with "active=false" or renamed with "name=NAME"), and
     /// "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_" for a space unless
-    /// quoted; for an array or list, its length; a number as member picks an element).
+    /// quoted; for an array or list, its length; for an object, the name of a root object; a number as member picks an
+    /// element).
     /// </summary>
     static class SceneList
     {
@@ -373,7 +380,10 @@ namespace UnityEngine
                     target = next;
                     continue;
                 }
-                f.SetValue(target, Parse(kv[1], f.FieldType));
+                GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
+                // A field holding an object or component takes the root object of that name
+                f.SetValue(target, named != null && typeof(Object).IsAssignableFrom(f.FieldType)
+                    ? (f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType)) : Parse(kv[1], f.FieldType));
                 return;
             }
             Debug.Log("Scene list: cannot set " + setting);
