@@ -426,7 +426,7 @@ public class CharacterCardData
         // 進化元をマスタデータから検索
         net.ResponseMasterGetList md = WebMasterData.Instance.Master;
         net.MasterCard mc = null;
-        if (md != null) {
+        if (md != null && md.masterCard != null) {
             mc = md.masterCard.Find(dt => { return dt.id == chara.CardId; });
         }
         if (mc != null) {
