@@ -95,17 +95,17 @@ namespace UnityEngine.SceneManagement
             return new AsyncOperation();
         }
 
-        /// <summary>Names the active scene before it loads, as the scene open in the editor.</summary>
-        internal static void SetStartScene(string name)
-        {
-            s_active = new Scene(0, name, SceneList.Names.IndexOf(name));
-        }
-
         internal static void ResetScenes()
         {
             s_loaded.Clear();
             s_pending.Clear();
             s_active = default(Scene);
+        }
+
+        /// <summary>A start at this scene: it is the active one while the persistent systems wake, as in Unity.</summary>
+        internal static void StartAt(string name)
+        {
+            s_active = new Scene(s_next_handle++, name, SceneList.Names.IndexOf(name));
         }
 
         internal static void ApplyPending()
