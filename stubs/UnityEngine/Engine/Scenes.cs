@@ -357,7 +357,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
+        // component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -396,9 +397,12 @@ namespace UnityEngine
                     continue;
                 }
                 GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
-                // A field holding an object or component takes the root object of that name
-                f.SetValue(target, named != null && typeof(Object).IsAssignableFrom(f.FieldType)
-                    ? (f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType)) : Parse(kv[1], f.FieldType));
+                if (named != null && typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
+                    return;
+                }
+                f.SetValue(target, Parse(kv[1], f.FieldType));
                 return;
             }
             Debug.Log("Scene list: cannot set " + setting);
