@@ -1,10 +1,92 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-public class CharaTests
+public class CharaTests : IDisposable
 {
+	private GameServer.Server m_server;
+
+	public void Dispose()
+	{
+		m_server?.Stop();
+		Player.BaseUrl = null;
+	}
+
+	/// <summary>Starts the game against the server, taps the title, then opens the screen from the character menu.</summary>
+	private T Online<T>(string scene) where T : UnityEngine.Object
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		m_server = GameServer.Server.Start(port);
+		Player.BaseUrl = m_server.BaseUrl;
+		Play.Start("Boot");
+		Assert.True(Play.Until(() => Play.Scene == "Title", 3000));
+		Play.Frames(30);
+		Tap();
+		Assert.True(Play.Until(() => Play.Scene == "LoginBonus" && UserPrefs.Instance.UserHomeCallbackDone));
+		Assert.True(Play.Until(() => Play.Find<ss_SceneManager>().LoadSceneRoot("CharaMenu")));
+		return Next<T>(m => Play.Find<ss_SceneManager>().LoadSceneNextAdd(scene), scene);
+	}
+
+	private static T Next<T>(Action<SceneCharaMenu> push, string scene) where T : UnityEngine.Object
+	{
+		ss_SceneManager mana = Play.Find<ss_SceneManager>();
+		Assert.True(Play.Until(() => Play.Scene == "CharaMenu" && !mana.IsBusy()));
+		push(Play.Find<SceneCharaMenu>());
+		Assert.True(Play.Until(() => Play.Scene == scene && !mana.IsBusy() && !ss_uo.IsFade()));
+		return Play.Find<T>();
+	}
+
+	private static net.ResponseUserProfile Profile()
+	{
+		net.ResponseUserProfile got = null;
+		net.WebAPI.UserProfile((r, e) => got = r);
+		Assert.True(Play.Until(() => got != null));
+		return got;
+	}
+
+	private static GameObject Cell(CharacterList list, int i)
+	{
+		return list.Grid.gameObject.FindChildContains("_" + i + "_idx", false);
+	}
+
+	private static GameObject Toggle(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<UIToggle>().value = true;
+		return go;
+	}
+
+	private static void Tap()
+	{
+		Input.SetPointer(true, new Vector2(320, 568));
+		Input.SetPointer(false, new Vector2(320, 568));
+		Play.Frames(2);
+	}
+
+	/// <summary>A lesson of the card in cell main with the partner cells; the level-up plays and a tap ends it.</summary>
+	private static void Lesson(int main, params int[] partners)
+	{
+		SceneCharaLesson lesson = Play.Find<SceneCharaLesson>();
+		CharacterList list = Play.Find<CharacterList>();
+		list.PushChara(Cell(list, main));
+		lesson.PushCharaOk();
+		foreach (int i in partners)
+		{
+			list.PushChara(Cell(list, i));
+		}
+		lesson.PushListOk();
+		lesson.PushStart();
+		SceneCharaLessonAnime anime = Play.Find<SceneCharaLessonAnime>();
+		Assert.True(Play.Until(() => anime.RootParam.activeSelf, 3000));
+		Assert.True(Play.Until(() => { Tap(); return lesson.LabelDesc.text == lesson.DescMessage[0]; }));
+	}
 	private static CharacterCardData Card(long id, int chara, int level = 1, int power = 0, int luck = 0, int charm = 1)
 	{
 		return new CharacterCardData { Id = id, CharaId = chara, Level = level, Power = power, Luck = luck, Charm = charm, RareBase = 1 };
@@ -19,33 +101,149 @@ public class CharaTests
 		Play.Start("CharaMenu");
 		var menu = new List<(Action<SceneCharaMenu>, string)> { (m => m.PushTeam(), "CharaTeam"), (m => m.PushLesson(), "CharaLesson"),
 			(m => m.PushEvolution(), "CharaEvolution"), (m => m.PushSale(), "CharaSale"), (m => m.PushList(), "CharaList"), (m => m.PushBook(), "CharaBook") };
-		ss_SceneManager mana = Play.Find<ss_SceneManager>();
 		foreach (var (push, scene) in menu)
 		{
-			Assert.True(Play.Until(() => !mana.IsBusy()));
-			push(Play.Find<SceneCharaMenu>());
-			Assert.True(Play.Until(() => Play.Scene == scene));
-			Assert.True(Play.Until(() => mana.LoadSceneBack()));
-			Assert.True(Play.Until(() => Play.Scene == "CharaMenu"));
+			Next<SceneCharaMenu>(push, scene);
+			Assert.True(Play.Until(() => Play.Find<ss_SceneManager>().LoadSceneBack()));
 		}
+		Assert.True(Play.Until(() => Play.Scene == "CharaMenu"));
 	}
 
 	[Fact]
-	public void BookPagesThroughOwnedAndUnownedCards()
+	public void ListSortsOpensTheStatusFlicksAndSendsTheLock()
 	{
-		Play.Start("CharaBook");
-		Play.Frames(2);
-		SceneCharaBook book = Play.Find<SceneCharaBook>();
-		Assert.Equal("8/200", book.LabelCount.text);
-		book.PushLeft();
-		Assert.Equal("17/17", book.LabelPage.text);
-		book.PushRight();
-		book.PushCard(book.RootCard.transform.GetChild(2).GetComponent<CharacterListObj>());
-		Assert.Equal("Chika", book.Status.LabelName.text);
+		CharacterList list = Online<CharacterList>("CharaList");
+		Assert.Equal("Chika SR", list.ListChara[0].Name);
+		list.PushSort();
+		list.ChangeSortActive(Toggle("btn_sort_1"));
+		list.ChangeSortUpper(Toggle("btn_upper"));
+		list.PushSortOk();
+		Assert.Equal("Aoi N", list.ListChara[0].Name);
+		Assert.True(list.ListChara[7].SynthesisOnly);
+
+		list.PushChara(Cell(list, 0));
+		CharacterStatus status = Play.Find<CharacterStatus>();
+		Assert.Same(list.ListChara[0], status.Chara);
+		Input.SetPointer(true, new Vector2(500, 600));
+		Input.SetPointer(false, new Vector2(100, 600));
+		Play.Frames(3);
+		Assert.Same(list.ListChara[1], status.Chara);
+		status.PushLock();
+		status.Window.PushBack();
+		long uid = list.ListChara[1].Id;
+		Play.Find<SceneCharaList>().PushBack();
+		Assert.True(Play.Until(() => Play.Scene == "CharaMenu"));
+		Assert.Equal(1, Profile().cards.Find(c => c.uid == uid).favorite);
+	}
+
+	[Fact]
+	public void TeamReplacesSwapsRecommendsAndSendsTheTeamOnLeaving()
+	{
+		CharacterTeamRoot root = Online<CharacterTeamRoot>("CharaTeam");
+		CharacterList list = Play.Find<CharacterList>();
+		CharacterTeamData team = CharacterData.Instance.GetTeam(0);
+		root.PushCharacter(root.TexCharaArray[1].gameObject);
+		root.PushWindowOk();
+		list.PushChara(Cell(list, 2));
+		Play.Find<CharacterChange>().PushOk();
+		root.PushCharacter(root.TexCharaArray[2].gameObject);
+		root.PushWindowOk();
+		list.PushChara(Cell(list, 5));
+		Play.Find<CharacterChange>().PushOk();
+		Assert.Equal(new[] { "Chika SR", "Emi N", "Aoi N" }, team.Deck.ConvertAll(c => c.Name));
+
+		root.PushRight();
+		root.PushOsusume();
+		Assert.Equal(3, CharacterData.Instance.GetTeam(1).Deck.ConvertAll(c => c.CharaId).Distinct().Count());
+		root.PushMain();
+		root.InputTeamName.value = "Second Stage";
+		root.UpdateTeamName();
+		root.PushClear();
+		Assert.Equal(1, CharacterData.Instance.GetTeam(1).GetMemberCount());
+		root.PushRight();
+		root.PushMain();
+		Assert.Equal(1, CharacterData.Instance.TeamNum);
+		Assert.Equal("0/0/0", string.Join("/", CharacterData.Instance.GetTeam(2).GetWebTeamInfo().memberUids));
+
+		Play.Find<SceneCharaTeam>().PushBack();
+		Assert.True(Play.Until(() => Play.Scene == "CharaMenu"));
+		net.ResponseUserProfile profile = Profile();
+		Assert.Equal(2, profile.mainTeamId);
+		Assert.Equal("Second Stage", profile.teams[1].name);
+		Assert.Equal(team.Deck.ConvertAll(c => c.Id), profile.teams[0].memberUids);
+	}
+
+	[Fact]
+	public void LessonSendsTheCompositeAndPlaysTheLevelUp()
+	{
+		SceneCharaLesson lesson = Online<SceneCharaLesson>("CharaLesson");
+		CharacterCardData aoi = Play.Find<CharacterList>().ListChara[5];
+		Lesson(5, 6, 7);
+		Assert.Equal("+900", lesson.LabelExp.text);
+		Assert.Equal("200", lesson.LabelMoney.text);
+		Assert.Equal(10, aoi.Level);
+		Assert.Equal(6, CharacterData.Instance.GetCharaCount());
+		Assert.Equal(4800, Profile().resource.ageageCoin);
+	}
+
+	[Fact]
+	public void EvolutionRefusesALowLevelCardThenSendsAndTakesTheNewCard()
+	{
+		Online<SceneCharaLesson>("CharaLesson");
+		Lesson(5, 6, 7);
+		Play.Find<SceneCharaLesson>().PushBack();
+		SceneCharaEvolution evolution = Next<SceneCharaEvolution>(m => m.PushEvolution(), "CharaEvolution");
+		CharacterList list = Play.Find<CharacterList>();
+		list.PushChara(Cell(list, 4));
+		Assert.True(evolution.LabelMsgLack.gameObject.activeSelf);
+		evolution.PushEvolutionOk();
+		Assert.False(CommonDialog.Instance.IsOpen());
+		evolution.PushEvolutionCancel();
+
+		CharacterCardData aoi = list.ListChara[5];
+		list.PushChara(Cell(list, 5));
+		Assert.False(evolution.LabelMsgLack.gameObject.activeSelf);
+		evolution.PushEvolutionOk();
+		CommonDialog.Instance.OnClickOk();
+		SceneCharaEvolutionAnime anime = Play.Find<SceneCharaEvolutionAnime>();
+		Assert.True(Play.Until(() => anime.Root.gameObject.activeSelf));
+		Assert.True(Play.Until(() => { Tap(); return !anime.Root.gameObject.activeSelf; }));
+		Assert.Equal(("cad_02_0001_0001", 1), (aoi.CardId, aoi.Level));
+		Assert.Equal(5, CharacterData.Instance.GetCharaCount());
+	}
+
+	[Fact]
+	public void SaleSkipsTeamCardsSendsTheSaleAndPaysTheCoins()
+	{
+		SceneCharaSale sale = Online<SceneCharaSale>("CharaSale");
+		CharacterList list = Play.Find<CharacterList>();
+		foreach (int i in new[] { 0, 3, 4 })
+		{
+			list.PushChara(Cell(list, i));
+		}
+		Assert.Equal(2, list.ListSelect.Count);
+		Assert.Equal("200", sale.LabelMoney.text);
+		int coins = UserPrefs.Instance.User.Resource.ageageCoin;
+		sale.PushListOk();
+		sale.PushLastOk();
+		Assert.True(Play.Until(() => CommonDialog.Instance.IsOpen()));
+		Assert.StartsWith("200", CommonDialog.Instance.Body.text);
+		CommonDialog.Instance.OnClickOk();
+		Assert.True(Play.Until(() => list.LabelListCount.text == "6/50"));
+		Assert.Equal(coins + 200, Profile().resource.ageageCoin);
+	}
+
+	[Fact]
+	public void BookCountsOwnedCardsAndPagesThroughThem()
+	{
+		SceneCharaBook book = Online<SceneCharaBook>("CharaBook");
+		Assert.Equal("6/22", book.LabelCount.text);
+		book.PushCard(book.RootCard.transform.GetChild(0).GetComponent<CharacterListObj>());
+		Assert.Equal("Aoi N", book.Status.LabelName.text);
 		book.Status.Window.PushBack();
 		book.PushRight();
+		Assert.Equal("2/2", book.LabelPage.text);
 		book.PushCard(book.RootCard.transform.GetChild(0).GetComponent<CharacterListObj>());
-		Assert.Equal("2/17", book.LabelPage.text);
 		Assert.False(book.Status.gameObject.activeSelf);
 	}
 
