@@ -19,6 +19,7 @@ public class ss_ManageValueGauge : MonoBehaviour
 	private int				m_value;
 	private int				m_aim;
 	private int				m_over;
+	private bool			m_wrap;
 	private int				m_speed = 1;
 	private FuncDrawGauge	m_call_draw;
 	private Action			m_call_limit_over;
@@ -38,7 +39,8 @@ public class ss_ManageValueGauge : MonoBehaviour
 		{
 			m_call_max(gameObject);
 		}
-		if (m_value >= m_max && m_over > 0)
+		// A value added past (or exactly to) the max wraps: a full gauge counts as one limit over.
+		if (m_value >= m_max && (m_over > 0 || m_wrap))
 		{
 			m_value = 0;
 			SetAim(m_over);
@@ -53,6 +55,7 @@ public class ss_ManageValueGauge : MonoBehaviour
 		m_value = value;
 		m_aim = value;
 		m_over = 0;
+		m_wrap = false;
 		Draw();
 	}
 
@@ -67,12 +70,14 @@ public class ss_ManageValueGauge : MonoBehaviour
 	{
 		m_aim = Mathf.Clamp(aim, 0, m_max);
 		m_over = 0;
+		m_wrap = false;
 		SetSpeedFor(speed);
 	}
 
 	public void AddValueLimitOver(int add)
 	{
 		SetAim(m_aim + m_over + add);
+		m_wrap = true;
 		SetSpeedFor(0);
 	}
 
