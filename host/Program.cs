@@ -176,12 +176,16 @@ static class Program
         }
     }
 
-    /// <summary>A number, a text, or the name of a GameObject under the component (for a GameObject or component argument).</summary>
+    /// <summary>A number, a text, or the name of a GameObject under the component (for a GameObject or component argument;
+    /// NAME#N is the N-th active one of that name, counted from 0 in the order show prints them, e.g. one of a list's entries).</summary>
     static object Value(string text, Type type, Component owner)
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            Transform t = owner.transform.root.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == text);
+            string[] at = text.Split('#');
+            Transform t = at.Length == 2
+                ? owner.transform.root.GetComponentsInChildren<Transform>().Where(x => x.name == at[0]).ElementAtOrDefault(int.Parse(at[1]))
+                : owner.transform.root.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == text);
             if (t == null)
             {
                 throw new ArgumentException("no object " + text + " under " + owner.name);
