@@ -156,7 +156,8 @@ namespace UnityEngine
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
     /// quotes names the object; "ROOT/PATH:" alone is an object below a root), and "Type.field[.member]=value" settings
     /// (a number, true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value
-    /// for an element; the name of a root object of the line for an object field).
+    /// for an element; the name of a root object of the line, or ROOT/PATH of
+    /// an object below it, for an object field).
     /// </summary>
     static class SceneList
     {
@@ -337,8 +338,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
-        // component field to it
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line, or ROOT/PATH an object
+        // below it (made if missing), sets a GameObject or component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -376,7 +377,12 @@ namespace UnityEngine
                     target = next;
                     continue;
                 }
-                GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
+                string[] at = kv[1].Split(new[] { '/' }, 2);
+                GameObject named = roots.FirstOrDefault(r => r.name == at[0]);
+                if (named != null && at.Length == 2)
+                {
+                    named = named.transform.Find(at[1]).gameObject;
+                }
                 if (named != null && typeof(Object).IsAssignableFrom(f.FieldType))
                 {
                     f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
