@@ -1,0 +1,149 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Story select, the event screens and the stage entrance, on the server stand-in or offline.</summary>
+public class StoryTests : IDisposable
+{
+	private GameServer.Server m_server;
+
+	public void Dispose()
+	{
+		m_server?.Stop();
+		Player.BaseUrl = null;
+		Logined.Instance.IsLogined = false;
+	}
+
+	/// <summary>A new player by the debug login, with master data and profile, then the scene through the scene manager.</summary>
+	private void LogIn(string scene)
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		m_server = GameServer.Server.Start(port);
+		Player.BaseUrl = m_server.BaseUrl;
+		Play.Start("LoginTest");
+		new GameObject("Login").AddComponent<WebApiBase>().PushTest("story");
+		Assert.True(Play.Until(() => Logined.Instance.IsLogined));
+		bool master = false;
+		WebMasterData.Instance.RequestGetList(error => master = true);
+		Assert.True(Play.Until(() => master));
+		UserPrefs.Instance.WebAPIUserProfile();
+		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		Play.Find<ss_SceneManager>().LoadSceneRoot(scene);
+		Assert.True(Play.Until(() => Play.Scene == scene));
+		Play.Frames(1);
+	}
+
+	/// <summary>Presses until the screen answers: input is ignored during fades and while the last press runs.</summary>
+	private static void Press(Action press, Func<bool> done)
+	{
+		Assert.True(Play.Until(() => { if (done()) return true; press(); return false; }));
+	}
+
+	private static string Label(Transform t)
+	{
+		return t.GetComponent<UILabel>().text;
+	}
+
+	[Fact]
+	public void ChapterOfAScenarioOpensTheStageEntrance()
+	{
+		LogIn("StorySelect");
+		StoryMain main = Play.Find<StoryMain>();
+		Assert.Equal(new[] { 3, 2, 1 }, main.Data.EpisodeList.Select(a => a.Category));
+		Press(() => main.OnClickScenarioButton(main.ScenarioSelect.BannerGrid.GetChild(2).gameObject), () => main.Mode == StoryMain.ModeT.ChapterSelect);
+		Transform chapter = main.ChapterSelect.BannerGrid.GetChild(0);
+		Assert.Equal("First audition", Label(chapter.GetChild(1)));
+		Assert.Equal("5", Label(chapter.GetChild(5)));
+		Press(() => main.OnClickChapterButton(chapter.gameObject), () => Play.Scene == "PazzleEntrance");
+		Assert.Equal("stg_01_0101", PazzleEntrance.StoryId);
+	}
+
+	[Fact]
+	public void TooLittleStaminaOffersToBuyAndGoesToTheShop()
+	{
+		LogIn("StorySelect");
+		UserPrefs.Instance.User.Resource.stamina = 3;
+		StoryMain main = Play.Find<StoryMain>();
+		Press(() => main.OnClickScenarioButton(main.ScenarioSelect.BannerGrid.GetChild(2).gameObject), () => main.Mode == StoryMain.ModeT.ChapterSelect);
+		Press(() => main.OnClickChapterButton(main.ChapterSelect.BannerGrid.GetChild(0).gameObject), () => CommonDialog.Instance.IsOpen());
+		Assert.Equal("5 stamina is needed.\nYou have 3.\nBuy stamina?", CommonDialog.Instance.Body.text);
+		CommonDialog.Instance.OnClickYes();
+		Assert.True(Play.Until(() => Play.Scene == "Shop"));
+	}
+
+	[Fact]
+	public void OfflineChaptersComeFromTheSampleDataAndNoStaminaGivesOnlyANotice()
+	{
+		Play.Start("StorySelect");
+		UserPrefs.Instance.DeleteAll();
+		WebMasterData.Instance.ClearRecv();
+		StoryMain main = Play.Find<StoryMain>();
+		Press(() => main.OnClickScenarioButton(main.ScenarioSelect.BannerGrid.GetChild(2).gameObject), () => main.Mode == StoryMain.ModeT.ChapterSelect);
+		Assert.Equal(3, main.ChapterSelect.BannerGrid.childCount);
+		Assert.Equal("メインステージ1-2", Label(main.ChapterSelect.BannerGrid.GetChild(1).GetChild(1)));
+		Press(() => main.OnClickChapterButton(main.ChapterSelect.BannerGrid.GetChild(1).gameObject), () => CommonDialog.Instance.IsOpen());
+		Assert.False(CommonDialog.Instance.Buttons[(int)CommonDialog.ButtonId.YES].gameObject.activeSelf);
+		CommonDialog.Instance.OnClickOk();
+		Play.Frames(60);
+		Assert.Equal("StorySelect", Play.Scene);
+		Assert.Equal(StoryMain.ModeT.ChapterSelect, main.Mode);
+	}
+
+	[Fact]
+	public void EventScreensShowRewardsProgressAndPointsStillNeeded()
+	{
+		LogIn("StorySelect");
+		UserPrefs.Instance.User.EventScoreInfo = new net.EventScoreInfo { eventId = "evt_0001", score = 8000 };
+		StoryMain main = Play.Find<StoryMain>();
+		Press(() => main.OnClickScenarioButton(main.ScenarioSelect.BannerGrid.GetChild(0).gameObject), () => main.Mode == StoryMain.ModeT.EventDetail);
+		Transform rewards = main.EventDetail.DetailObj.GetChild(2);
+		Assert.Equal(new[] { true, true, true, true, false }, rewards.Cast<Transform>().Select(a => a.gameObject.activeSelf));
+		Assert.Equal("×500", Label(rewards.GetChild(0).GetChild(0)));
+		Assert.Equal("Stones (free)×20", Label(main.EventDetail.EventReward.GetChild(0)));
+		Assert.Equal("30%", Label(main.EventDetail.EventReward.GetChild(1)));
+
+		Press(main.OnClickEventRankingDetail, () => main.Mode == StoryMain.ModeT.EventRankingDetail);
+		Assert.Equal("Stones (free)×50", Label(main.EventRankingDetail.BannerGrid.GetChild(0).GetChild(2)));
+		Press(main.OnClickRankingDetailBackButton, () => main.Mode == StoryMain.ModeT.EventRanking);
+		Assert.Equal("8000いいね❤", Label(main.EventRanking.RankingObj.GetChild(2)));
+		Assert.Equal("7000いいね❤", Label(main.EventRanking.RankingObj.GetChild(3)));
+
+		Press(main.OnClickEventRankingChallenge, () => Play.Scene == "PazzleEntrance");
+		Assert.Equal("stg_03_0101", PazzleEntrance.StoryId);
+	}
+
+	[Fact]
+	public void EntranceSendsTheTeamAndStartsThePuzzle()
+	{
+		PazzleEntrance.StoryId = "stg_01_0101";
+		LogIn("PazzleEntrance");
+		Assert.Equal("First audition", Play.Find<PazzleEntranceStage>().LabelTitle.text);
+		Assert.Equal("5", Play.Find<PazzleEntranceTeam>().LabelStamina.text);
+		Play.Find<PazzleEntranceStage>().PushNext();
+		Assert.True(Play.Until(() => !Play.Find<PazzleEntranceStage>()));
+
+		// the second team is empty: three cards are asked for
+		CharacterTeamRoot root = Play.Find<CharacterTeamRoot>();
+		root.PushRight();
+		Play.Find<PazzleEntranceTeam>().PushNext();
+		Assert.Equal("Set three cards to start the live.", CommonDialog.Instance.Body.text);
+		CommonDialog.Instance.OnClickOk();
+
+		root.PushOsusume();
+		Play.Find<PazzleEntranceTeam>().PushNext();
+		Assert.True(Play.Until(() => Play.Scene == "Game"));
+		Assert.Equal(1, CharacterData.Instance.TeamSelectNum);
+		Assert.Equal(16, UserPrefs.Instance.User.Resource.stamina);
+		net.ResponseUserProfile profile = null;
+		net.WebAPI.UserProfile((res, error) => profile = res);
+		Assert.True(Play.Until(() => profile != null));
+		Assert.Equal(3, profile.teams[1].memberUids.Count(a => a != 0));
+		Assert.Equal(2, profile.mainTeamId);
+	}
+}
