@@ -14,11 +14,10 @@ public class StoryTests : IDisposable
 	{
 		m_server?.Stop();
 		Player.BaseUrl = null;
-		Logined.Instance.IsLogined = false;
 	}
 
-	/// <summary>A new player by the debug login, with master data and profile, then the scene through the scene manager.</summary>
-	private void LogIn(string scene)
+	/// <summary>A new player by the debug login, with master data and profile, then the scene (and stage) through the scene manager.</summary>
+	private void LogIn(string scene, string story_id = null)
 	{
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
@@ -34,6 +33,7 @@ public class StoryTests : IDisposable
 		Assert.True(Play.Until(() => master));
 		UserPrefs.Instance.WebAPIUserProfile();
 		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		PazzleEntrance.StoryId = story_id ?? PazzleEntrance.StoryId;
 		Play.Find<ss_SceneManager>().LoadSceneRoot(scene);
 		Assert.True(Play.Until(() => Play.Scene == scene));
 		Play.Frames(1);
@@ -81,8 +81,6 @@ public class StoryTests : IDisposable
 	public void OfflineChaptersComeFromTheSampleDataAndNoStaminaGivesOnlyANotice()
 	{
 		Play.Start("StorySelect");
-		UserPrefs.Instance.DeleteAll();
-		WebMasterData.Instance.ClearRecv();
 		StoryMain main = Play.Find<StoryMain>();
 		Press(() => main.OnClickScenarioButton(main.ScenarioSelect.BannerGrid.GetChild(2).gameObject), () => main.Mode == StoryMain.ModeT.ChapterSelect);
 		Assert.Equal(3, main.ChapterSelect.BannerGrid.childCount);
@@ -121,8 +119,7 @@ public class StoryTests : IDisposable
 	[Fact]
 	public void EntranceSendsTheTeamAndStartsThePuzzle()
 	{
-		PazzleEntrance.StoryId = "stg_01_0101";
-		LogIn("PazzleEntrance");
+		LogIn("PazzleEntrance", "stg_01_0101");
 		Assert.Equal("First audition", Play.Find<PazzleEntranceStage>().LabelTitle.text);
 		Assert.Equal("5", Play.Find<PazzleEntranceTeam>().LabelStamina.text);
 		Play.Find<PazzleEntranceStage>().PushNext();
