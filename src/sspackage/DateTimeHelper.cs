@@ -34,10 +34,12 @@ namespace sspackage
 			return (long)Math.Floor((jst - JST_OFFSET - UNIX_EPOCH).TotalSeconds);
 		}
 
-		/// <summary>A date written in JST, e.g. "2016-04-01 12:00:00" or "2016/04/01 12:00:00".</summary>
+		/// <summary>A date written in JST, e.g. "2016-04-01 12:00:00" or "2016/04/01 12:00:00"; an unset one (the offline
+		/// sample event has no dates) gives DateTime.MinValue.</summary>
 		public static DateTime ConvertStringDate(string date)
 		{
-			return DateTime.Parse(date, CultureInfo.InvariantCulture);
+			DateTime.TryParse(date, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result);
+			return result;
 		}
 
 		public static long ConvertStringDateToUnixtime(string date)
