@@ -78,7 +78,7 @@ public class StoryTests : IDisposable
 	}
 
 	[Fact]
-	public void OfflineChaptersComeFromTheSampleDataAndNoStaminaGivesOnlyANotice()
+	public void OfflineSampleDataGivesChaptersAStaminaNoticeAndTheEventRanking()
 	{
 		Play.Start("StorySelect");
 		StoryMain main = Play.Find<StoryMain>();
@@ -91,6 +91,11 @@ public class StoryTests : IDisposable
 		Play.Frames(60);
 		Assert.Equal("StorySelect", Play.Scene);
 		Assert.Equal(StoryMain.ModeT.ChapterSelect, main.Mode);
+
+		// the sample event is not active: its ranking opens
+		Press(main.OnClickBackButton, () => main.Mode == StoryMain.ModeT.ScenarioSelect);
+		Press(() => main.OnClickScenarioButton(main.ScenarioSelect.BannerGrid.GetChild(0).gameObject), () => main.Mode == StoryMain.ModeT.EventRanking);
+		Assert.StartsWith("スタートまであと", Label(main.EventRanking.EventObj.GetChild(5)));
 	}
 
 	[Fact]
