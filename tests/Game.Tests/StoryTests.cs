@@ -99,6 +99,26 @@ public class StoryTests : IDisposable
 	}
 
 	[Fact]
+	public void SubScenariosAndWeeklyQuestsAreListedOnlyInTheirWindow()
+	{
+		LogIn("StorySelect");
+		StoryMain main = Play.Find<StoryMain>();
+		net.MasterStage sub = WebMasterData.Instance.Master.masterStage.Find(a => a.id == "stg_02_0101");
+		sub.open_at = "2016-01-01 00:00:00";
+		sub.close_at = "2016-12-31 00:00:00";
+		main.Data.Init();
+		Assert.DoesNotContain(main.Data.EpisodeList, a => a.Category == 2);
+
+		int today = (int)sspackage.DateTimeHelper.JstNow().DayOfWeek;
+		sub.condition_week = (today == 0) ? 7 : today;
+		main.Data.Init();
+		Assert.Contains(main.Data.EpisodeList, a => a.Category == 2);
+		sub.condition_week = today + 1;
+		main.Data.Init();
+		Assert.DoesNotContain(main.Data.EpisodeList, a => a.Category == 2);
+	}
+
+	[Fact]
 	public void EventScreensShowRewardsProgressAndPointsStillNeeded()
 	{
 		LogIn("StorySelect");
