@@ -176,16 +176,15 @@ static class Program
         }
     }
 
-    /// <summary>A number, a text, or the name of a GameObject under the component (for a GameObject or component argument;
-    /// NAME#N is the N-th active one of that name, counted from 0 in the order show prints them, e.g. one of a list's entries).</summary>
+    /// <summary>A number, a text, or the name of a GameObject under the component (for a GameObject or component argument).</summary>
     static object Value(string text, Type type, Component owner)
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
-            string[] at = text.Split('#');
-            Transform t = at.Length == 2
-                ? owner.transform.root.GetComponentsInChildren<Transform>().Where(x => x.name == at[0]).ElementAtOrDefault(int.Parse(at[1]))
-                : owner.transform.root.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == text);
+            // NAME#N: the N-th object of that name (from 0), for lists of banners that share one name.
+            string[] nameIndex = text.Split('#');
+            Transform t = owner.transform.root.GetComponentsInChildren<Transform>(true).Where(x => x.name == nameIndex[0])
+                .Skip(nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 0).FirstOrDefault();
             if (t == null)
             {
                 throw new ArgumentException("no object " + text + " under " + owner.name);
