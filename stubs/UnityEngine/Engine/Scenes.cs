@@ -154,9 +154,10 @@ namespace UnityEngine
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
-    /// quotes names the object; "ROOT/PATH:" alone is an object below a root), and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value
-    /// for an element; for an object field, the name of a root object of the line or a path below the first root).
+    /// quotes names the object; "ROOT/PATH:" is an object below a root, saved inactive with "active=false" or renamed
+    /// with "name=NAME"), and "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_"
+    /// for a space unless quoted; for an array or list, its length, then Type.field.N[.member]=value for an element;
+    /// for an object field, the name of a root object of the line or a path below the first root).
     /// </summary>
     static class SceneList
     {
@@ -282,14 +283,14 @@ namespace UnityEngine
         {
             var roots = new List<GameObject>();
             var settings = new List<string>();
-            var children = new List<string>();
+            var children = new List<string[]>();
             foreach (string group in body.Split('|'))
             {
-                IEnumerable<string> tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value);
+                var tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value).ToList();
                 // "ROOT/PATH:" is an object below a root, made after the roots
-                if (tokens.Count() == 1 && tokens.First().EndsWith(":") && tokens.First().Contains("/"))
+                if (tokens.Count > 0 && tokens[0].EndsWith(":") && tokens[0].Contains("/"))
                 {
-                    children.Add(tokens.First().TrimEnd(':'));
+                    children.Add(tokens.ToArray());
                     continue;
                 }
                 GameObject go = null;
@@ -309,17 +310,10 @@ namespace UnityEngine
                         go.m_placeholder = true;
                         roots.Add(go);
                     }
-                    if (named)
+                    if (!named)
                     {
-                        continue;
+                        AddScript(go, token);
                     }
-                    Type type = FindType(token);
-                    if (type == null)
-                    {
-                        Debug.Log("Scene list: no script " + token);
-                        continue;
-                    }
-                    Player.AddComponent(go, type, false);
                 }
             }
             foreach (string s in settings)
@@ -330,12 +324,38 @@ namespace UnityEngine
             {
                 Fill(c, 0);
             }
-            foreach (string child in children)
+            foreach (string[] tokens in children)
             {
-                string[] path = child.Split(new[] { '/' }, 2);
-                roots.First(r => r.name == path[0]).transform.Find(path[1]);
+                string[] path = tokens[0].TrimEnd(':').Split(new[] { '/' }, 2);
+                GameObject go = roots.First(r => r.name == path[0]).transform.Find(path[1]).gameObject;
+                foreach (string token in tokens.Skip(1))
+                {
+                    if (token == "active=false")
+                    {
+                        go.SetActive(false);
+                    }
+                    else if (token.StartsWith("name="))
+                    {
+                        go.name = token.Substring(5);
+                    }
+                    else if (AddScript(go, token) is Component c)
+                    {
+                        Fill(c, go.m_fill_depth);
+                    }
+                }
             }
             return roots;
+        }
+
+        static Component AddScript(GameObject go, string name)
+        {
+            Type type = FindType(name);
+            if (type == null)
+            {
+                Debug.Log("Scene list: no script " + name);
+                return null;
+            }
+            return Player.AddComponent(go, type, false);
         }
 
         internal static Type FindType(string name)
@@ -417,7 +437,7 @@ namespace UnityEngine
             }
             if (type == typeof(string))
             {
-                return text.Trim('"').Replace("_", " ");
+                return text.StartsWith("\"") ? text.Trim('"') : text.Replace("_", " ");
             }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
