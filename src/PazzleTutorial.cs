@@ -1,10 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// The in-play tutorial of a tutorial stage. While it shows, play input and the start wait hold.
+/// The in-play tutorial of a tutorial stage: the pages of prefab Pazzle/Tutorial/PazzleTutorial_N,
+/// shown by CommonTutorial. While it shows, play input and the start wait hold.
 /// </summary>
 public class PazzleTutorial : MonoBehaviour
 {
+	public CommonTutorial Tutorial;
+	public CommonTutorialPageData[] PageArray;
+
 	/// <summary>
 	/// Number 0 is not a tutorial stage and gives no tutorial.
 	/// </summary>
@@ -14,16 +18,24 @@ public class PazzleTutorial : MonoBehaviour
 		{
 			return null;
 		}
-		throw new System.NotImplementedException( "PazzleTutorial.LoadData: loading the tutorial" );
+		GameObject res = Resources.Load( "Pazzle/Tutorial/PazzleTutorial_" + num ) as GameObject;
+		if( res == null )
+		{
+			ss_DebugLog.W( "No tutorial " + num, true );
+			return null;
+		}
+		GameObject go = Instantiate( res, parent );
+		return go.GetComponent<PazzleTutorial>();
 	}
 
 	public void Play( int num, System.Action func )
 	{
-		throw new System.NotImplementedException( "PazzleTutorial.Play: showing the tutorial" );
+		ss_DebugLog.I( "Pazzle tutorial " + num, true );
+		Tutorial.Play( PageArray, func );
 	}
 
 	public bool IsBusy()
 	{
-		throw new System.NotImplementedException( "PazzleTutorial.IsBusy: tutorial state" );
+		return Tutorial.IsBusy();
 	}
 }
