@@ -152,8 +152,10 @@ namespace UnityEngine
 
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
-    /// root objects separated by "|", each a list of script names, and "Type.field[.member]=value" settings
-    /// (a number, true/false, an enum name or a text; for an array or list, its length).
+    /// root objects separated by "|", each a list of script names (after "NAME:", the object's name; "ROOT/PATH:" is an
+    /// object below a root, saved inactive with "active=false" or renamed with "name=NAME"), and
+    /// "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_" for a space unless
+    /// quoted; for an array or list, its length; a number as member picks an element).
     /// </summary>
     static class SceneList
     {
@@ -255,10 +257,22 @@ namespace UnityEngine
         {
             var roots = new List<GameObject>();
             var settings = new List<string>();
+            var children = new List<string[]>();
             foreach (string group in body.Split('|'))
             {
-                string[] tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                var tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                // A first token "NAME:" names the object; "ROOT/PATH:" is an object below a root, made after the roots
+                string head = tokens.Count > 0 && tokens[0].EndsWith(":") ? tokens[0].TrimEnd(':') : null;
+                if (head != null && head.Contains("/"))
+                {
+                    children.Add(tokens.ToArray());
+                    continue;
+                }
                 GameObject go = null;
+                if (head != null)
+                {
+                    tokens.RemoveAt(0);
+                }
                 foreach (string token in tokens)
                 {
                     if (token.Contains("="))
@@ -268,18 +282,12 @@ namespace UnityEngine
                     }
                     if (go == null)
                     {
-                        go = new GameObject(roots.Count == 0 ? name : token);
+                        go = new GameObject(head ?? (roots.Count == 0 ? name : token));
                         go.m_scene = scene;
                         go.m_placeholder = true;
                         roots.Add(go);
                     }
-                    Type type = FindType(token);
-                    if (type == null)
-                    {
-                        Debug.Log("Scene list: no script " + token);
-                        continue;
-                    }
-                    Player.AddComponent(go, type, false);
+                    AddScript(go, token);
                 }
             }
             foreach (string s in settings)
@@ -290,7 +298,38 @@ namespace UnityEngine
             {
                 Fill(c, 0);
             }
+            foreach (string[] tokens in children)
+            {
+                string[] path = tokens[0].TrimEnd(':').Split(new[] { '/' }, 2);
+                GameObject go = roots.First(r => r.name == path[0]).transform.Find(path[1]).gameObject;
+                foreach (string token in tokens.Skip(1))
+                {
+                    if (token == "active=false")
+                    {
+                        go.SetActive(false);
+                    }
+                    else if (token.StartsWith("name="))
+                    {
+                        go.name = token.Substring(5);
+                    }
+                    else if (AddScript(go, token) is Component c)
+                    {
+                        Fill(c, go.m_fill_depth);
+                    }
+                }
+            }
             return roots;
+        }
+
+        static Component AddScript(GameObject go, string name)
+        {
+            Type type = FindType(name);
+            if (type == null)
+            {
+                Debug.Log("Scene list: no script " + name);
+                return null;
+            }
+            return Player.AddComponent(go, type, false);
         }
 
         internal static Type FindType(string name)
@@ -311,6 +350,18 @@ namespace UnityEngine
             object target = roots.SelectMany(r => r.m_components).FirstOrDefault(c => c.GetType().Name == path[0]);
             for (int i = 1; target != null && i < path.Length; i++)
             {
+                // A number picks an element of an array or list
+                if (target is IList list && int.TryParse(path[i], out int n) && n < list.Count)
+                {
+                    Type e = Serialization.ElementType(list.GetType());
+                    if (i == path.Length - 1)
+                    {
+                        list[n] = Parse(kv[1], e);
+                        return;
+                    }
+                    target = list[n] = list[n] ?? Activator.CreateInstance(e, true);
+                    continue;
+                }
                 FieldInfo f = target.GetType().GetField(path[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 if (f == null)
                 {
@@ -346,7 +397,7 @@ namespace UnityEngine
             }
             if (type == typeof(string))
             {
-                return text.Trim('"').Replace("_", " ");
+                return text.StartsWith("\"") ? text.Trim('"') : text.Replace("_", " ");
             }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
@@ -436,7 +487,7 @@ namespace UnityEngine
             return comp;
         }
 
-        /// <summary>A listed script (on a root object) of that type, or any script of the game's own, in the owner's scene.</summary>
+        /// <summary>A listed script (on a root object of the owner's scene) of that type, or any script of the game's own, in the owner's scene or kept.</summary>
         static Component InScene(GameObject owner, Type type)
         {
             Transform root = owner.transform.root;
@@ -445,7 +496,7 @@ namespace UnityEngine
             IEnumerable<GameObject> objects = scene == Scene.Asset
                 ? root.SelfAndDescendants().Select(t => t.gameObject)
                 : Player.Objects.Where(o => o.scene == scene || o.scene == Scene.DontDestroyOnLoad);
-            return objects.Where(o => own || o.transform.parent == null)
+            return objects.Where(o => own || o.transform.parent == null && o.scene == scene)
                 .SelectMany(o => o.m_components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
         }
     }
