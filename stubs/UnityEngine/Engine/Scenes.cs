@@ -496,7 +496,8 @@ namespace UnityEngine
             IEnumerable<GameObject> objects = scene == Scene.Asset
                 ? root.SelfAndDescendants().Select(t => t.gameObject)
                 : Player.Objects.Where(o => o.scene == scene || o.scene == Scene.DontDestroyOnLoad);
-            return objects.Where(o => own || o.transform.parent == null && o.scene == scene)
+            // An object made for one field is not what another field finds: in a saved scene each holds its own.
+            return objects.Where(o => (own || o.transform.parent == null && o.scene == scene) && o.m_fill_depth == 0)
                 .SelectMany(o => o.m_components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
         }
     }
