@@ -1,0 +1,144 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PuzzleTests
+{
+	/// <summary>A stage from the puzzle menu, in play after READY/START, its board laid out so that
+	/// equal tiles run only down-right: (x + 2y) % 3.</summary>
+	static PazzleBlockRoot StartStage()
+	{
+		Play.Start("PazzleMenu");
+		Play.Frames(2);
+		Play.Find<ScenePazzleMenu>().PushGame(Play.Find<ScenePazzleMenu>().LabelVer.gameObject);
+		Assert.True(Play.Until(() => Play.Find<PazzleTime>() != null && Play.Find<PazzleTime>().IsPlay(), 600));
+		return Layout(Play.Find<PazzleBlockRoot>());
+	}
+
+	static PazzleBlockRoot Layout(PazzleBlockRoot root)
+	{
+		Assert.True(Play.Until(() => !root.IsBlockFall(), 300));
+		foreach (PazzleBlock b in root.List)
+		{
+			b.ChangeBlock((PazzleBlock.BlockType)((b.Px + 2 * b.Py) % 3), (b.Px + 2 * b.Py) % 3);
+		}
+		return root;
+	}
+
+	static PazzleBlock At(PazzleBlockRoot root, int x, int y)
+	{
+		return root.List.Single(b => b.Px == x && b.Py == y);
+	}
+
+	/// <summary>The finger down on the first cell, over the others, then up; a cell's screen point is its
+	/// board position from the screen's centre.</summary>
+	static void Trace(PazzleBlockRoot root, params (int x, int y)[] cells)
+	{
+		for (int i = 0; i < cells.Length; i++)
+		{
+			Vector3 p = At(root, cells[i].x, cells[i].y).transform.localPosition;
+			Input.SetPointer(i == 0 ? true : (bool?)null, new Vector2(p.x + 320, p.y + 568));
+			Play.Frames(2);
+		}
+		Input.SetPointer(false, Input.mousePosition);
+		Play.Frames(2);
+	}
+
+	[Fact]
+	public void AStagePlaysThroughToTheResultAndBackToTheMenu()
+	{
+		PazzleBlockRoot root = StartStage();
+		Trace(root, (0, 0), (1, 1), (2, 2));
+		int score = Play.Find<PazzleScore>().Score;
+		Assert.True(score > 0);
+
+		Play.Find<PazzleTime>().ChangeGameSec(1);
+		SceneGameResult result = Play.Find<SceneGameResult>();
+		Assert.True(Play.Until(() => result.CountTotal.GetComponent<UILabel>().text == score.ToString(), 600));
+		Assert.True(Play.Until(() => result.SpriteJudge.gameObject.activeSelf, 300));
+		Assert.Equal("RST_failed", result.SpriteJudge.spriteName);
+
+		Assert.True(Play.Until(() =>
+		{
+			Input.SetPointer(true, new Vector2(320, 500));
+			Input.SetPointer(false, new Vector2(320, 500));
+			return Play.Scene == "PazzleMenu";
+		}, 900));
+	}
+
+	[Fact]
+	public void ChainsEraseFromTheMinimumAndRefillTheirColumns()
+	{
+		PazzleBlockRoot root = StartStage();
+		PazzleScore score = Play.Find<PazzleScore>();
+		PazzleBlock above = At(root, 1, 0);
+
+		Trace(root, (0, 0), (1, 1));
+		Assert.True(score.Score > 0);
+		Assert.Equal(1, above.Py);
+		Assert.Equal(30, root.List.Select(b => b.Px * 10 + b.Py).Distinct().Count());
+		Assert.True(Play.Until(() => !root.IsBlockFall(), 300));
+		Assert.Equal(88f * -1 + 50, above.transform.localPosition.y);
+
+		int before = score.Score;
+		Layout(root);
+		Trace(root, (0, 0), (1, 0));
+		Assert.Equal(before - 10, score.Score);
+		Assert.Equal(PazzleBlock.BlockType.LOVELY, At(root, 0, 0).Type);
+	}
+
+	[Fact]
+	public void AChainOfFiveLeavesABombThatErasesItsNeighbours()
+	{
+		PazzleBlockRoot root = StartStage();
+		PazzleScore score = Play.Find<PazzleScore>();
+		Trace(root, (0, 0), (1, 1), (2, 2), (3, 3), (4, 4));
+		Assert.Equal(PazzleBlock.BlockType.BOMB, At(root, 4, 4).Type);
+		Assert.Single(root.List, b => b.Type == PazzleBlock.BlockType.BOMB);
+
+		Assert.True(Play.Until(() => !root.IsBlockFall(), 300));
+		int before = score.Score;
+		Trace(root, (4, 4));
+		Assert.Equal(before + score.EraseBombScoreList[5], score.Score);
+		Assert.DoesNotContain(root.List, b => b.Type == PazzleBlock.BlockType.BOMB);
+	}
+
+	[Fact]
+	public void AFullTensionGaugeStartsTheFeverForItsTime()
+	{
+		PazzleBlockRoot root = StartStage();
+		PazzleTensionGauge tension = Play.Find<PazzleTensionGauge>();
+		tension.AddValue(29, false);
+		Assert.False(root.IsFever());
+		tension.AddValue(1, false);
+		Assert.True(root.IsFever());
+		Assert.Equal(1, root.FeverCount);
+		Assert.True(Play.Find<PazzleFeverCombo>().IsActive());
+
+		Play.Frames(60 * 10 - 10);
+		Assert.True(root.IsFever());
+		Assert.True(Play.Until(() => !root.IsFever(), 120));
+		Assert.False(tension.CheckBonusMode());
+	}
+
+	[Fact]
+	public void TheClockStopsForASkillAndTimeUpEndsPlay()
+	{
+		PazzleBlockRoot root = StartStage();
+		PazzleTime time = Play.Find<PazzleTime>();
+		UILabel sec = Play.Find<PazzlePanelInfo>().LabelGameSec;
+		time.ChangeGameSec(3);
+		string left = sec.text;
+		time.SetStopSec(1, null);
+		Play.Frames(50);
+		Assert.True(time.IsStop());
+		Assert.Equal(left, sec.text);
+
+		Assert.True(Play.Until(() => !time.IsPlay(), 300));
+		Assert.Equal("0", sec.text);
+		PazzleBlock first = At(root, 0, 0);
+		Trace(root, (0, 0), (1, 1));
+		Assert.Equal(0, Play.Find<PazzleScore>().Score);
+		Assert.Same(first, At(root, 0, 0));
+	}
+}
