@@ -137,8 +137,9 @@ public class PuzzleTests
 		Assert.True(Play.Until(() => !time.IsPlay(), 300));
 		Assert.Equal("0", sec.text);
 		PazzleBlock first = At(root, 0, 0);
+		int score = Play.Find<PazzleScore>().Score;
 		Trace(root, (0, 0), (1, 1));
-		Assert.Equal(0, Play.Find<PazzleScore>().Score);
+		Assert.Equal(score, Play.Find<PazzleScore>().Score);
 		Assert.Same(first, At(root, 0, 0));
 	}
 }

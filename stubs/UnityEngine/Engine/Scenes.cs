@@ -7,6 +7,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.SceneManagement
 {
@@ -151,17 +152,19 @@ namespace UnityEngine
     using UnityEngine.SceneManagement;
 
     /// <summary>
-    /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order) and "prefab PATH: ...". After the colon,
-    /// root objects separated by "|", each a list of script names (after "NAME:", the object's name; "ROOT/PATH:" is an
-    /// object below a root, saved inactive with "active=false" or renamed with "name=NAME"), and
-    /// "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_" for a space unless
-    /// quoted; for an array or list, its length; a number as member picks an element).
+    /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
+    /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
+    /// quotes names the object; a group "ROOT/PATH: ..." is an object below a root, holding the scripts listed, saved
+    /// inactive with "active=false" or renamed with "name=NAME"), and "Type.field[.member]=value" settings (a number,
+    /// true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value for an
+    /// element).
     /// </summary>
     static class SceneList
     {
         const int FillDepth = 4;
         static Dictionary<string, string> s_scenes;
         static Dictionary<string, string> s_prefabs;
+        static Dictionary<string, string> s_assets;
         static List<string> s_names;
         static readonly Dictionary<string, GameObject> s_prefab_objects = new Dictionary<string, GameObject>();
         static string s_file;
@@ -178,6 +181,7 @@ namespace UnityEngine
             s_file = Player.ScenesFile;
             s_scenes = new Dictionary<string, string>();
             s_prefabs = new Dictionary<string, string>();
+            s_assets = new Dictionary<string, string>();
             s_names = new List<string>();
             s_prefab_objects.Clear();
             foreach (string raw in File.ReadAllLines(s_file))
@@ -198,6 +202,10 @@ namespace UnityEngine
                 else if (head[0] == "prefab")
                 {
                     s_prefabs[head[1].Trim()] = body;
+                }
+                else if (head[0] == "asset")
+                {
+                    s_assets[head[1].Trim()] = body.Trim();
                 }
             }
         }
@@ -253,6 +261,14 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>A blank asset of the engine type that the scene list names under a path ("asset PATH: AudioClip").</summary>
+        internal static Object Asset(string path)
+        {
+            Read();
+            Type type = s_assets.TryGetValue(path, out string name) ? typeof(Object).Assembly.GetType("UnityEngine." + name) : null;
+            return type == null ? null : (Object)Activator.CreateInstance(type, true);
+        }
+
         static List<GameObject> Make(string body, string name, Scene scene)
         {
             var roots = new List<GameObject>();
@@ -260,19 +276,14 @@ namespace UnityEngine
             var children = new List<string[]>();
             foreach (string group in body.Split('|'))
             {
-                var tokens = group.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).ToList();
-                // A first token "NAME:" names the object; "ROOT/PATH:" is an object below a root, made after the roots
-                string head = tokens.Count > 0 && tokens[0].EndsWith(":") ? tokens[0].TrimEnd(':') : null;
-                if (head != null && head.Contains("/"))
+                IEnumerable<string> tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value);
+                // "ROOT/PATH:" is an object below a root, made after the roots are filled
+                if (tokens.FirstOrDefault() is string head && head.EndsWith(":") && head.Contains("/"))
                 {
                     children.Add(tokens.ToArray());
                     continue;
                 }
                 GameObject go = null;
-                if (head != null)
-                {
-                    tokens.RemoveAt(0);
-                }
                 foreach (string token in tokens)
                 {
                     if (token.Contains("="))
@@ -280,14 +291,26 @@ namespace UnityEngine
                         settings.Add(token);
                         continue;
                     }
+                    // A first token in quotes ("3D Effect Back") is the object's own name.
+                    bool named = go == null && token.StartsWith("\"");
                     if (go == null)
                     {
-                        go = new GameObject(head ?? (roots.Count == 0 ? name : token));
+                        go = new GameObject(named ? token.Trim('"') : roots.Count == 0 ? name : token);
                         go.m_scene = scene;
                         go.m_placeholder = true;
                         roots.Add(go);
                     }
-                    AddScript(go, token);
+                    if (named)
+                    {
+                        continue;
+                    }
+                    Type type = FindType(token);
+                    if (type == null)
+                    {
+                        Debug.Log("Scene list: no script " + token);
+                        continue;
+                    }
+                    Player.AddComponent(go, type, false);
                 }
             }
             foreach (string s in settings)
@@ -312,24 +335,13 @@ namespace UnityEngine
                     {
                         go.name = token.Substring(5);
                     }
-                    else if (AddScript(go, token) is Component c)
+                    else if (FindType(token) is Type type)
                     {
-                        Fill(c, go.m_fill_depth);
+                        Fill(Player.AddComponent(go, type, false), go.m_fill_depth);
                     }
                 }
             }
             return roots;
-        }
-
-        static Component AddScript(GameObject go, string name)
-        {
-            Type type = FindType(name);
-            if (type == null)
-            {
-                Debug.Log("Scene list: no script " + name);
-                return null;
-            }
-            return Player.AddComponent(go, type, false);
         }
 
         internal static Type FindType(string name)
@@ -350,9 +362,9 @@ namespace UnityEngine
             object target = roots.SelectMany(r => r.m_components).FirstOrDefault(c => c.GetType().Name == path[0]);
             for (int i = 1; target != null && i < path.Length; i++)
             {
-                // A number picks an element of an array or list
-                if (target is IList list && int.TryParse(path[i], out int n) && n < list.Count)
+                if (target is IList list && int.TryParse(path[i], out int n))
                 {
+                    // An element of an array or list given a length before: Type.field.N[.member]=value.
                     Type e = Serialization.ElementType(list.GetType());
                     if (i == path.Length - 1)
                     {
@@ -397,7 +409,7 @@ namespace UnityEngine
             }
             if (type == typeof(string))
             {
-                return text.StartsWith("\"") ? text.Trim('"') : text.Replace("_", " ");
+                return text.Trim('"').Replace("_", " ");
             }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
@@ -487,7 +499,10 @@ namespace UnityEngine
             return comp;
         }
 
-        /// <summary>A listed script (on a root object of the owner's scene) of that type, or any script of the game's own, in the owner's scene or kept.</summary>
+        /// <summary>
+        /// A listed script (on a root object) of that type, or any script of the game's own, in the owner's scene; the
+        /// persistent objects lend only the game's own scripts (an engine or NGUI field never takes their widgets).
+        /// </summary>
         static Component InScene(GameObject owner, Type type)
         {
             Transform root = owner.transform.root;
@@ -495,9 +510,9 @@ namespace UnityEngine
             bool own = type.Assembly != typeof(Player).Assembly;
             IEnumerable<GameObject> objects = scene == Scene.Asset
                 ? root.SelfAndDescendants().Select(t => t.gameObject)
-                : Player.Objects.Where(o => o.scene == scene || o.scene == Scene.DontDestroyOnLoad);
+                : Player.Objects.Where(o => o.scene == scene || own && o.scene == Scene.DontDestroyOnLoad);
             // An object made for one field is not what another field finds: in a saved scene each holds its own.
-            return objects.Where(o => (own || o.transform.parent == null && o.scene == scene) && o.m_fill_depth == 0)
+            return objects.Where(o => (own || o.transform.parent == null) && o.m_fill_depth == 0)
                 .SelectMany(o => o.m_components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
         }
     }
