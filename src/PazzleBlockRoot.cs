@@ -423,7 +423,7 @@ public class PazzleBlockRoot : MonoBehaviour
 
 		int score = m_score.AddScore( count, head.Type, head.CharaType );
 		m_score.AddMoney( count, head.Type );
-		AddTension( count, true );
+		AddTension( count );
 		m_deck.AddBlockPoint( count, head.Type, m_fever );
 		if( m_stage != null )
 		{
@@ -460,7 +460,7 @@ public class PazzleBlockRoot : MonoBehaviour
 		List<PazzleBlock> erase = m_list.FindAll( b => IsNext( block, b ) );
 		int score = m_score.AddScore( erase.Count, PazzleBlock.BlockType.BOMB );
 		m_score.AddMoney( erase.Count, PazzleBlock.BlockType.BOMB );
-		AddTension( erase.Count, true );
+		AddTension( erase.Count );
 		if( m_stage != null )
 		{
 			m_stage.PlayLiveScreen( PazzleBlock.BlockType.BOMB );
@@ -485,7 +485,10 @@ public class PazzleBlockRoot : MonoBehaviour
 		return true;
 	}
 
-	void AddTension( int count, bool is_erase )
+	/// <summary>
+	/// An erasure's tension, GirthRate times while the girth lasts, then its combo shown.
+	/// </summary>
+	void AddTension( int count )
 	{
 		int value = count;
 		if( m_girth_count > 0 )
@@ -496,7 +499,7 @@ public class PazzleBlockRoot : MonoBehaviour
 				Call( ref m_girth_func );
 			}
 		}
-		m_tension.AddValue( value, is_erase );
+		m_tension.AddValue( value, true );
 		m_front.PlayCombo();
 	}
 
