@@ -61,9 +61,11 @@ public class PuzzleTests
 		Assert.True(Play.Until(() =>
 		{
 			Input.SetPointer(true, new Vector2(320, 500));
+			Play.Frames(1);
 			Input.SetPointer(false, new Vector2(320, 500));
+			Play.Frames(1);
 			return Play.Scene == "PazzleMenu";
-		}, 900));
+		}, 600));
 	}
 
 	[Fact]

@@ -157,7 +157,7 @@ namespace UnityEngine
     /// quotes names the object; a group "ROOT/PATH: ..." is an object below a root, holding the scripts listed, saved
     /// inactive with "active=false" or renamed with "name=NAME"), and "Type.field[.member]=value" settings (a number,
     /// true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value for an
-    /// element).
+    /// element; the name of a root object of the line for an object field).
     /// </summary>
     static class SceneList
     {
@@ -353,7 +353,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
+        // component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -390,6 +391,12 @@ namespace UnityEngine
                     }
                     target = next;
                     continue;
+                }
+                GameObject named = roots.FirstOrDefault(r => r.name == kv[1]);
+                if (named != null && typeof(Object).IsAssignableFrom(f.FieldType))
+                {
+                    f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
+                    return;
                 }
                 f.SetValue(target, Parse(kv[1], f.FieldType));
                 return;
