@@ -154,10 +154,10 @@ namespace UnityEngine
     /// <summary>
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
-    /// quotes names the object; a group "ROOT/PATH: ..." is an object below a root, holding the scripts listed, saved
-    /// inactive with "active=false" or renamed with "name=NAME"), and "Type.field[.member]=value" settings (a number,
-    /// true/false, an enum name or a text; for an array or list, its length, then Type.field.N[.member]=value for an
-    /// element; the name of a root object of the line for an object field).
+    /// quotes names the object; "ROOT/PATH:" is an object below a root, saved inactive with "active=false" or renamed
+    /// with "name=NAME"), and "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_"
+    /// for a space unless quoted; for an array or list, its length, then Type.field.N[.member]=value for an element;
+    /// for an object field, the name of a root object of the line or a path below the first root).
     /// </summary>
     static class SceneList
     {
@@ -166,6 +166,7 @@ namespace UnityEngine
         static Dictionary<string, string> s_prefabs;
         static Dictionary<string, string> s_assets;
         static List<string> s_names;
+        static HashSet<string> s_scene_scripts;
         static readonly Dictionary<string, GameObject> s_prefab_objects = new Dictionary<string, GameObject>();
         static string s_file;
 
@@ -183,6 +184,7 @@ namespace UnityEngine
             s_prefabs = new Dictionary<string, string>();
             s_assets = new Dictionary<string, string>();
             s_names = new List<string>();
+            s_scene_scripts = new HashSet<string>();
             s_prefab_objects.Clear();
             foreach (string raw in File.ReadAllLines(s_file))
             {
@@ -198,6 +200,7 @@ namespace UnityEngine
                 {
                     s_scenes[head[1].Trim()] = body;
                     s_names.Add(head[1].Trim());
+                    s_scene_scripts.Add(body.Split(new[] { ' ', '\t', '|' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? "");
                 }
                 else if (head[0] == "prefab")
                 {
@@ -213,6 +216,13 @@ namespace UnityEngine
         internal static List<string> Names
         {
             get { Read(); return s_names; }
+        }
+
+        /// <summary>The first script of a scene line, the scene's own.</summary>
+        internal static bool IsSceneScript(Type type)
+        {
+            Read();
+            return s_scene_scripts.Contains(type.Name);
         }
 
         internal static IEnumerable<string> PrefabPaths
@@ -276,9 +286,9 @@ namespace UnityEngine
             var children = new List<string[]>();
             foreach (string group in body.Split('|'))
             {
-                IEnumerable<string> tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value);
-                // "ROOT/PATH:" is an object below a root, made after the roots are filled
-                if (tokens.FirstOrDefault() is string head && head.EndsWith(":") && head.Contains("/"))
+                var tokens = Regex.Matches(group, "\"[^\"]*\"|\\S+").Select(m => m.Value).ToList();
+                // "ROOT/PATH:" is an object below a root, made after the roots
+                if (tokens.Count > 0 && tokens[0].EndsWith(":") && tokens[0].Contains("/"))
                 {
                     children.Add(tokens.ToArray());
                     continue;
@@ -300,17 +310,10 @@ namespace UnityEngine
                         go.m_placeholder = true;
                         roots.Add(go);
                     }
-                    if (named)
+                    if (!named)
                     {
-                        continue;
+                        AddScript(go, token);
                     }
-                    Type type = FindType(token);
-                    if (type == null)
-                    {
-                        Debug.Log("Scene list: no script " + token);
-                        continue;
-                    }
-                    Player.AddComponent(go, type, false);
                 }
             }
             foreach (string s in settings)
@@ -335,13 +338,24 @@ namespace UnityEngine
                     {
                         go.name = token.Substring(5);
                     }
-                    else if (FindType(token) is Type type)
+                    else if (AddScript(go, token) is Component c)
                     {
-                        Fill(Player.AddComponent(go, type, false), go.m_fill_depth);
+                        Fill(c, go.m_fill_depth);
                     }
                 }
             }
             return roots;
+        }
+
+        static Component AddScript(GameObject go, string name)
+        {
+            Type type = FindType(name);
+            if (type == null)
+            {
+                Debug.Log("Scene list: no script " + name);
+                return null;
+            }
+            return Player.AddComponent(go, type, false);
         }
 
         internal static Type FindType(string name)
@@ -353,8 +367,8 @@ namespace UnityEngine
         }
 
         //--------------------
-        // Settings: Type.field[.member...]=value; a value naming a root object of the line sets a GameObject or
-        // component field to it
+        // Settings: Type.field[.member...]=value; a value naming a root object of the line, or else a path below the
+        // first root, sets a GameObject or component field to it
         //--------------------
         static void Apply(List<GameObject> roots, string setting)
         {
@@ -398,10 +412,17 @@ namespace UnityEngine
                     f.SetValue(target, f.FieldType == typeof(GameObject) ? named : (object)named.GetComponent(f.FieldType));
                     return;
                 }
-                f.SetValue(target, Parse(kv[1], f.FieldType));
+                f.SetValue(target, typeof(Object).IsAssignableFrom(f.FieldType) ? At(roots[0], kv[1], f.FieldType) : Parse(kv[1], f.FieldType));
                 return;
             }
             Debug.Log("Scene list: cannot set " + setting);
+        }
+
+        /// <summary>An object field set to a path: the object at that path under the first root (as the saved scene placed it).</summary>
+        static object At(GameObject root, string path, Type type)
+        {
+            Transform t = root.transform.Find(path);
+            return type == typeof(GameObject) ? t.gameObject : (object)t.GetComponent(type);
         }
 
         static object Parse(string text, Type type)
@@ -416,7 +437,7 @@ namespace UnityEngine
             }
             if (type == typeof(string))
             {
-                return text.Trim('"').Replace("_", " ");
+                return text.StartsWith("\"") ? text.Trim('"') : text.Replace("_", " ");
             }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
