@@ -296,7 +296,7 @@ public class CharacterData : MonoBehaviour
 	public static void RecvCharaMaster(CharacterCardData chara)
 	{
 		var master = WebMasterData.Instance.Master;
-		if(master == null) {
+		if(master == null || master.masterCard == null) {
 			return;
 		}
 		var card_st = master.masterCard.Find(dt => dt.id == chara.CardId);
