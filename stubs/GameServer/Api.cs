@@ -372,7 +372,7 @@ namespace GameServer
 			{
 				throw new ApiError(SystemErrorCode.GACHA_NOT_EXIST, "This gacha is not available.");
 			}
-			if (u.Cards.Count + gacha.draw_count > u.BoxSize)
+			if (u.Cards.Count > u.BoxSize)
 			{
 				throw new ApiError(SystemErrorCode.CARD_LIMIT_COUNT, "The card box is full.");
 			}
