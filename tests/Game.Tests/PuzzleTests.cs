@@ -1,9 +1,20 @@
+using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
-public class PuzzleTests
+public class PuzzleTests : IDisposable
 {
+	GameServer.Server m_server;
+
+	public void Dispose()
+	{
+		m_server?.Stop();
+		Player.BaseUrl = null;
+	}
+
 	/// <summary>A stage from the puzzle menu, in play after READY/START, its board laid out so that
 	/// equal tiles run only down-right: (x + 2y) % 3.</summary>
 	static PazzleBlockRoot StartStage()
@@ -143,5 +154,41 @@ public class PuzzleTests
 		Trace(root, (0, 0), (1, 1));
 		Assert.Equal(score, Play.Find<PazzleScore>().Score);
 		Assert.Same(first, At(root, 0, 0));
+	}
+
+	[Fact]
+	public void OnlineTheResultIsSentAndAClearOpensTheNextStage()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		m_server = GameServer.Server.Start(port);
+		Player.BaseUrl = m_server.BaseUrl;
+		Play.Start("LoginTest");
+		new GameObject("Login").AddComponent<WebApiBase>().PushTest("puzzle");
+		Assert.True(Play.Until(() => Logined.Instance.IsLogined));
+		bool master = false;
+		WebMasterData.Instance.RequestGetList(error => master = true);
+		Assert.True(Play.Until(() => master));
+		UserPrefs.Instance.WebAPIUserProfile();
+		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		PazzleEntrance.StoryId = "stg_01_0101";
+		ss_SceneManager mana = Play.Find<ss_SceneManager>();
+		mana.LoadSceneRoot("StorySelect");
+		Assert.True(Play.Until(() => Play.Scene == "StorySelect" && !mana.IsBusy()));
+		mana.LoadSceneNextAdd("PazzleEntrance");
+		Assert.True(Play.Until(() => Play.Find<PazzleEntranceStage>() != null));
+		Assert.True(Play.Until(() => { Play.Find<PazzleEntranceStage>()?.PushNext(); return !Play.Find<PazzleEntranceStage>(); }));
+		Assert.True(Play.Until(() => { Play.Find<PazzleEntranceTeam>()?.PushNext(); return Play.Scene == "Game"; }));
+
+		Assert.True(Play.Until(() => Play.Find<PazzleTime>() != null && Play.Find<PazzleTime>().IsPlay(), 900));
+		Play.Find<PazzleScore>().AddScore(PazzleData.ClearScore);
+		Play.Find<PazzleTime>().ChangeGameSec(1);
+		SceneGameResult result = Play.Find<SceneGameResult>();
+		Assert.True(Play.Until(() => result.SpriteJudge.gameObject.activeSelf, 900));
+		Assert.Equal("RST_success", result.SpriteJudge.spriteName);
+		Assert.Equal(3, UserPrefs.Instance.User.StoryInfo.Find(a => a.storyId == "stg_01_0101").state);
+		Assert.Equal(1, UserPrefs.Instance.User.StoryInfo.Find(a => a.storyId == "stg_01_0102").state);
 	}
 }
