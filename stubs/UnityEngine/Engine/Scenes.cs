@@ -467,6 +467,7 @@ namespace UnityEngine
                     for (int i = 0; i < list.Count; i++)
                     {
                         list[i] = list[i] ?? Value(e, f.Name + i, owner, depth);
+                        FillPlain(list[i], depth);
                     }
                     f.SetValue(target, list);
                 }
@@ -474,6 +475,19 @@ namespace UnityEngine
                 {
                     f.SetValue(target, Value(f.FieldType, f.Name, owner, depth));
                 }
+                else
+                {
+                    FillPlain(v, depth);
+                }
+            }
+        }
+
+        /// <summary>A [Serializable] class already there (made by the code or the scene list) gets its unset fields too.</summary>
+        static void FillPlain(object v, int depth)
+        {
+            if (v != null && !(v is Object) && !(v is string) && !v.GetType().IsValueType && v.GetType().IsDefined(typeof(SerializableAttribute), false) && depth < FillDepth)
+            {
+                Fill(v, depth + 1);
             }
         }
 
