@@ -66,6 +66,13 @@ namespace UnityEngine
 
         static readonly Queue<Vector2> s_positions = new Queue<Vector2>();
 
+        internal static void Reset()
+        {
+            s_events.Clear();
+            s_positions.Clear();
+            s_held = s_down = s_up = false;
+        }
+
         internal static void BeginFrame()
         {
             s_down = s_up = false;

@@ -75,6 +75,7 @@ namespace UnityEngine
             }
             SceneManager.ResetScenes();
             Time.Reset();
+            Input.Reset();
             QuitRequested = false;
         }
 
