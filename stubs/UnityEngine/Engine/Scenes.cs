@@ -467,6 +467,7 @@ namespace UnityEngine
                     for (int i = 0; i < list.Count; i++)
                     {
                         list[i] = list[i] ?? Value(e, f.Name + i, owner, depth);
+                        FillPlain(list[i], depth);
                     }
                     f.SetValue(target, list);
                 }
@@ -474,6 +475,19 @@ namespace UnityEngine
                 {
                     f.SetValue(target, Value(f.FieldType, f.Name, owner, depth));
                 }
+                else
+                {
+                    FillPlain(v, depth);
+                }
+            }
+        }
+
+        /// <summary>A [Serializable] class already there (made by the code or the scene list) gets its unset fields too.</summary>
+        static void FillPlain(object v, int depth)
+        {
+            if (v != null && !(v is Object) && !(v is string) && !v.GetType().IsValueType && v.GetType().IsDefined(typeof(SerializableAttribute), false) && depth < FillDepth)
+            {
+                Fill(v, depth + 1);
             }
         }
 
@@ -539,7 +553,8 @@ namespace UnityEngine
             IEnumerable<GameObject> objects = scene == Scene.Asset
                 ? root.SelfAndDescendants().Select(t => t.gameObject)
                 : Player.Objects.Where(o => o.scene == scene || own && o.scene == Scene.DontDestroyOnLoad);
-            return objects.Where(o => own || o.transform.parent == null)
+            // An object made for one field is not what another field finds: in a saved scene each holds its own.
+            return objects.Where(o => (own || o.transform.parent == null) && o.m_fill_depth == 0)
                 .SelectMany(o => o.m_components).FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed);
         }
     }
