@@ -155,7 +155,7 @@ namespace UnityEngine
     /// The scene list, host/scenes.txt: "scene NAME: ..." (in build order), "prefab PATH: ..." and "asset PATH: Type"
     /// (a blank asset). After the colon, root objects separated by "|", each a list of script names (a first "Name" in
     /// quotes names the object; "ROOT/PATH:" is an object below a root, saved inactive with "active=false" or renamed
-    /// with "name=NAME"), and "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_"
+    /// with "name=NAME", its scripts' settings on its own group), and "Type.field[.member]=value" settings (a number, true/false, an enum name or a text, "_"
     /// for a space unless quoted; for an array or list, its length, then Type.field.N[.member]=value for an element;
     /// for an object field, the name of a root object of the line or a path below the first root).
     /// </summary>
@@ -328,6 +328,7 @@ namespace UnityEngine
             {
                 string[] path = tokens[0].TrimEnd(':').Split(new[] { '/' }, 2);
                 GameObject go = roots.First(r => r.name == path[0]).transform.Find(path[1]).gameObject;
+                var added = new List<Component>();
                 foreach (string token in tokens.Skip(1))
                 {
                     if (token == "active=false")
@@ -338,10 +339,19 @@ namespace UnityEngine
                     {
                         go.name = token.Substring(5);
                     }
+                    else if (token.Contains("="))
+                    {
+                        // a setting of a script of this object, before its fields are filled
+                        Apply(new List<GameObject> { go }, token);
+                    }
                     else if (AddScript(go, token) is Component c)
                     {
-                        Fill(c, go.m_fill_depth);
+                        added.Add(c);
                     }
+                }
+                foreach (Component c in added)
+                {
+                    Fill(c, go.m_fill_depth);
                 }
             }
             return roots;
