@@ -85,6 +85,7 @@ public class TestScreenTests : IDisposable
 		Assert.True(Play.Until(() => saved));
 
 		Play.Start("LoginTest", prefs);
+		Play.Frames(1);
 		SceneLoginTest login = Play.Find<SceneLoginTest>();
 		login.PushLogin(GameObject.Find("Login02"));
 		Assert.True(Play.Until(() => login.LoginedObj.activeSelf));
