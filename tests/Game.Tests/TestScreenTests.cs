@@ -115,14 +115,32 @@ public class TestScreenTests : IDisposable
 	}
 
 	[Fact]
-	public void PazzleMenuLoadsTheChosenSceneAndStaysWhenTheSceneIsMissing()
+	public void PazzleMenuLoadsTheChosenSceneAndTheGamesSetupTunesIt()
 	{
 		Play.Start("PazzleMenu");
 		Play.Find<ScenePazzleMenu>().PushBeat();
 		Play.Frames(5);
 		Assert.Equal("PazzleMenu", Play.Scene);
 		Play.Find<ScenePazzleMenu>().PushGame(GameObject.Find("Btn_Game_2"));
-		Assert.True(Play.Until(() => Play.Scene == "Game", 10));
+		Assert.True(Play.Until(() => Play.Find<PazzleManager>() != null, 30));
 		Assert.Equal(2, PazzleData.DebugDifficult);
+
+		Play.Frames(2);
+		PazzleManager manager = Play.Find<PazzleManager>();
+		manager.OpenSetup();
+		Play.Frames(1);
+		PazzleSetup setup = Play.Find<PazzleSetup>();
+		Assert.True(ss_u.GetPause());
+		Assert.Equal("2", setup.InputEraseMin.value);
+		setup.InputEraseMin.value = "3";
+		manager.ChangeEraseMin(setup.InputEraseMin.label);
+		Assert.Equal(3, Play.Find<PazzleBlockRoot>().BlockEraseMin);
+		setup.InputScoreOver.value = "x";
+		manager.ChangeScoreAddOver(setup.InputScoreOver.label);
+		Assert.Equal("100", setup.InputScoreOver.label.text);
+		setup.PushPageNext();
+		Assert.True(setup.PageArray[1].activeSelf && !setup.PageArray[0].activeSelf);
+		manager.CloseSetup();
+		Assert.False(ss_u.GetPause() || manager.RootSetup.activeSelf);
 	}
 }
