@@ -1,22 +1,20 @@
 // Stand-in for NGUI's UIInput: an editable text field shown through its label.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	/// <summary>
-	/// The input whose onChange handlers are running.
+	/// The input whose change handlers (wired in a scene) are running; there are no scene files to wire them.
 	/// </summary>
 	public static UIInput current;
 
 	public UILabel label;
-	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField]
 	string m_value = string.Empty;
 
 	/// <summary>
-	/// Setting a new text shows it in the label and runs the onChange handlers.
+	/// Setting a new text shows it in the label.
 	/// </summary>
 	public string value
 	{
@@ -32,10 +30,6 @@ public class UIInput : MonoBehaviour
 			{
 				label.text = value;
 			}
-			UIInput last = current;
-			current = this;
-			EventDelegate.Execute(onChange);
-			current = last;
 		}
 	}
 }

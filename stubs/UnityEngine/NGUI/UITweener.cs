@@ -1,16 +1,10 @@
 // Stand-in for NGUI's UITweener: plays a value from 'from' to 'to' over duration seconds of game time.
-using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
 	public float delay = 0f;
 	public float duration = 1f;
-
-	/// <summary>
-	/// Run when the tween reaches its end, after it has turned itself off.
-	/// </summary>
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	bool m_begun;
 	float m_wait;
@@ -41,7 +35,6 @@ public abstract class UITweener : MonoBehaviour
 		if (m_factor >= 1f)
 		{
 			enabled = false;
-			EventDelegate.Execute(onFinished);
 		}
 	}
 
