@@ -344,11 +344,11 @@ public class FriendData : MonoBehaviour
 
 	public void InitPetition()
 	{
-		//わたし->友達 リスト
+		//わたし<-友達 リスト
 		PetitionList.Clear();
 		for (int i=0; i<FriendList.Count; i++)
 		{
-			if (FriendList[i].friendState == (int)FriendDataDefine.StatusType.Requesting)
+			if (FriendList[i].friendState == (int)FriendDataDefine.StatusType.Applied)
 			{
 				FriendInfoT one = new FriendInfoT();
 				one.Friend = FriendList[i];
@@ -359,11 +359,11 @@ public class FriendData : MonoBehaviour
 
 	public void InitRequest()
 	{
-		//わたし<-友達 リスト
+		//わたし->友達 リスト
 		RequestList.Clear();
 		for (int i=0; i<FriendList.Count; i++)
 		{
-			if (FriendList[i].friendState == (int)FriendDataDefine.StatusType.Applied)
+			if (FriendList[i].friendState == (int)FriendDataDefine.StatusType.Requesting)
 			{
 				FriendInfoT one = new FriendInfoT();
 				one.Friend = FriendList[i];

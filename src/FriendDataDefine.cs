@@ -7,8 +7,8 @@ public class FriendDataDefine
 	public enum StatusType
 	{
 		NoRelation = 0,		// 関係なし
-		Requesting = 1,		// 申請を出している
-		Applied = 2,		// 申請を受けている
+		Applied = 1,		// 申請を出している
+		Requesting = 2,		// 申請を受けている (FriendData counts these as received)
 		Friend = 3,			// ともだち
 	}
 }

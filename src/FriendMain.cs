@@ -842,11 +842,11 @@ public class FriendMain : MonoBehaviour
 				switch( search.OtherProfileInfoFriendState )
 				{
 				// The state suffix is added to the body. Any other state adds nothing.
-				case (int)FriendDataDefine.StatusType.Requesting: // 申請出している
+				case (int)FriendDataDefine.StatusType.Applied: // 申請出している
 					dialog.Body.Sentence += WebMasterData.Instance.GetMessage( 142 );
 					break;
 					
-				case (int)FriendDataDefine.StatusType.Applied: // 申請を受けている
+				case (int)FriendDataDefine.StatusType.Requesting: // 申請を受けている
 					dialog.Body.Sentence += WebMasterData.Instance.GetMessage( 143 );
 					break;
 				
