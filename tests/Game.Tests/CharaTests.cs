@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -12,19 +10,13 @@ public class CharaTests : IDisposable
 
 	public void Dispose()
 	{
-		m_server?.Stop();
-		Player.BaseUrl = null;
+		Play.Unserve(m_server);
 	}
 
 	/// <summary>Starts the game against the server, taps the title, then opens the screen from the character menu.</summary>
 	private T Online<T>(string scene) where T : UnityEngine.Object
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 		Play.Start("Boot");
 		Assert.True(Play.Until(() => Play.Scene == "Title", 3000));
 		Play.Frames(30);

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -10,18 +8,12 @@ public class FriendTests : IDisposable
 
 	public FriendTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 	}
 
 	public void Dispose()
 	{
-		m_server.Stop();
-		Player.BaseUrl = null;
+		Play.Unserve(m_server);
 		Logined.Instance.IsLogined = false;
 	}
 
@@ -30,13 +22,7 @@ public class FriendTests : IDisposable
 	{
 		Play.Start("DebugFriendMenu");
 		Logined.Instance.IsLogined = false;
-		new GameObject("login").AddComponent<WebApiBase>().PushTest(id);
-		Assert.True(Play.Until(() => Logined.Instance.IsLogined));
-		int master = -1;
-		WebMasterData.Instance.RequestGetList(e => master = e);
-		Assert.True(Play.Until(() => master == 0));
-		UserPrefs.Instance.WebAPIUserProfile();
-		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		Play.LogIn(id);
 	}
 
 	/// <summary>Waits for the dialog, checks its text, presses a button and waits until it closes.</summary>

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -12,32 +10,19 @@ public class GachaShopTests : IDisposable
 
 	public void Dispose()
 	{
-		m_server?.Stop();
-		Player.BaseUrl = null;
+		Play.Unserve(m_server);
 		Logined.Instance.IsLogined = false;
 	}
 
 	/// <summary>A new account on a new server, logged in as the start does (master data, the profile), then the scene.</summary>
 	private void LogInTo(string scene, Action before = null)
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 		Play.Start("Menu");
 		UserPrefs.Instance.Load();
-		bool done = false;
-		net.WebAPI.AccountCreate((res, err) => done = true, Guid.NewGuid().ToString("N"), "Tester");
-		Assert.True(Play.Until(() => done));
-		Logined.Instance.IsLogined = true;
-		done = false;
-		WebMasterData.Instance.RequestGetList(err => done = true);
-		Assert.True(Play.Until(() => done));
+		Play.NewAccount();
 		before?.Invoke();
-		UserPrefs.Instance.WebAPIUserProfile();
-		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		Play.TakeData();
 		Play.Find<ss_SceneManager>().LoadSceneRoot(scene);
 		Assert.True(Play.Until(() => Play.Scene == scene));
 	}

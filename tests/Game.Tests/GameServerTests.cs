@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using net;
 using UnityEngine;
@@ -16,16 +14,12 @@ public class GameServerTests : IDisposable
 
 	public GameServerTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
+		m_server = Play.Serve();
 	}
 
 	public void Dispose()
 	{
-		m_server.Stop();
+		Play.Unserve(m_server);
 		m_http.Dispose();
 	}
 

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -12,30 +10,16 @@ public class HomeTests : IDisposable
 
 	public void Dispose()
 	{
-		m_server?.Stop();
-		Player.BaseUrl = null;
-		Player.NetworkOn = true;
+		Play.Unserve(m_server);
 	}
 
 	/// <summary>A new account on a new server, logged in as the start does (master data, the profile; user/home as LoginBonus does), then the scene.</summary>
 	private void LogInTo(string scene, bool network = true)
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 		Play.Start("Menu");
-		bool done = false;
-		net.WebAPI.AccountCreate((res, err) => done = true, Guid.NewGuid().ToString("N"), "Tester");
-		Assert.True(Play.Until(() => done));
-		Logined.Instance.IsLogined = true;
-		done = false;
-		WebMasterData.Instance.RequestGetList(err => done = true);
-		Assert.True(Play.Until(() => done));
-		UserPrefs.Instance.WebAPIUserProfile();
-		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		Play.NewAccount();
+		Play.TakeData();
 		if (scene != "LoginBonus")
 		{
 			UserPrefs.Instance.WebAPIUserHome();

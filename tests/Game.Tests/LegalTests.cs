@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -14,21 +12,14 @@ public class LegalTests : IDisposable
 
 	public LegalTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 		Debug.Logged += m_log.Add;
 	}
 
 	public void Dispose()
 	{
 		Debug.Logged -= m_log.Add;
-		m_server.Stop();
-		Player.BaseUrl = null;
-		Player.NetworkOn = true;
+		Play.Unserve(m_server);
 	}
 
 	/// <summary>A new device's first start: account created, master data held.</summary>

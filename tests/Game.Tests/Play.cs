@@ -3,10 +3,13 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -79,6 +82,59 @@ public static class Play
 			Thread.Sleep(2);
 		}
 		return condition();
+	}
+
+	/// <summary>A port on the loopback that nothing listens on.</summary>
+	public static int FreePort()
+	{
+		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		return port;
+	}
+
+	/// <summary>Starts the server stand-in on a free port and points the game at it.</summary>
+	public static GameServer.Server Serve()
+	{
+		GameServer.Server server = GameServer.Server.Start(FreePort());
+		Player.BaseUrl = server.BaseUrl;
+		return server;
+	}
+
+	/// <summary>Stops the server (if one runs) and leaves the game offline with the network on.</summary>
+	public static void Unserve(GameServer.Server server)
+	{
+		server?.Stop();
+		Player.BaseUrl = null;
+		Player.NetworkOn = true;
+	}
+
+	/// <summary>Logs a new player in by the debug login, then takes master data and the profile.</summary>
+	public static void LogIn(string login_id)
+	{
+		new GameObject("Login").AddComponent<WebApiBase>().PushTest(login_id);
+		Assert.True(Until(() => Logined.Instance.IsLogined));
+		TakeData();
+	}
+
+	/// <summary>Makes a new account on the server and takes it as logged in.</summary>
+	public static void NewAccount()
+	{
+		bool done = false;
+		net.WebAPI.AccountCreate((res, err) => done = true, Guid.NewGuid().ToString("N"), "Tester");
+		Assert.True(Until(() => done));
+		Logined.Instance.IsLogined = true;
+	}
+
+	/// <summary>Takes master data and the profile, as the start does after a login.</summary>
+	public static void TakeData()
+	{
+		int master = -1;
+		WebMasterData.Instance.RequestGetList(e => master = e);
+		Assert.True(Until(() => master == 0));
+		UserPrefs.Instance.WebAPIUserProfile();
+		Assert.True(Until(() => UserPrefs.Instance.UserProfileCallbackOk));
 	}
 
 	public static string Scene

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +9,7 @@ public class PuzzleTests : IDisposable
 
 	public void Dispose()
 	{
-		m_server?.Stop();
-		Player.BaseUrl = null;
+		Play.Unserve(m_server);
 	}
 
 	/// <summary>A stage from the puzzle menu, in play after READY/START, its board laid out so that
@@ -159,20 +156,9 @@ public class PuzzleTests : IDisposable
 	[Fact]
 	public void OnlineTheResultIsSentAndAClearOpensTheNextStage()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 		Play.Start("LoginTest");
-		new GameObject("Login").AddComponent<WebApiBase>().PushTest("puzzle");
-		Assert.True(Play.Until(() => Logined.Instance.IsLogined));
-		bool master = false;
-		WebMasterData.Instance.RequestGetList(error => master = true);
-		Assert.True(Play.Until(() => master));
-		UserPrefs.Instance.WebAPIUserProfile();
-		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		Play.LogIn("puzzle");
 		PazzleEntrance.StoryId = "stg_01_0101";
 		ss_SceneManager mana = Play.Find<ss_SceneManager>();
 		mana.LoadSceneRoot("StorySelect");

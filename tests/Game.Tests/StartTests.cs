@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -10,19 +8,12 @@ public class StartTests : IDisposable
 
 	public StartTests()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 	}
 
 	public void Dispose()
 	{
-		m_server.Stop();
-		Player.BaseUrl = null;
-		Player.NetworkOn = true;
+		Play.Unserve(m_server);
 	}
 
 	/// <summary>A fresh launch at the scene: the saved user is read again.</summary>

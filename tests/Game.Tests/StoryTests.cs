@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -12,27 +10,15 @@ public class StoryTests : IDisposable
 
 	public void Dispose()
 	{
-		m_server?.Stop();
-		Player.BaseUrl = null;
+		Play.Unserve(m_server);
 	}
 
 	/// <summary>A new player by the debug login, with master data and profile, then the scene (and stage) through the scene manager.</summary>
 	private void LogIn(string scene, string story_id = null)
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 		Play.Start("LoginTest");
-		new GameObject("Login").AddComponent<WebApiBase>().PushTest("story");
-		Assert.True(Play.Until(() => Logined.Instance.IsLogined));
-		bool master = false;
-		WebMasterData.Instance.RequestGetList(error => master = true);
-		Assert.True(Play.Until(() => master));
-		UserPrefs.Instance.WebAPIUserProfile();
-		Assert.True(Play.Until(() => UserPrefs.Instance.UserProfileCallbackOk));
+		Play.LogIn("story");
 		PazzleEntrance.StoryId = story_id ?? PazzleEntrance.StoryId;
 		Play.Find<ss_SceneManager>().LoadSceneRoot(scene);
 		Assert.True(Play.Until(() => Play.Scene == scene));

@@ -1,6 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -11,18 +9,7 @@ public class TestScreenTests : IDisposable
 
 	public void Dispose()
 	{
-		m_server?.Stop();
-		Player.BaseUrl = null;
-	}
-
-	private void StartServer()
-	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		m_server = GameServer.Server.Start(port);
-		Player.BaseUrl = m_server.BaseUrl;
+		Play.Unserve(m_server);
 	}
 
 	private static CommonDialog Dialog
@@ -70,7 +57,7 @@ public class TestScreenTests : IDisposable
 	[Fact]
 	public void WebViewTestOpensItsPage()
 	{
-		StartServer();
+		m_server = Play.Serve();
 		Play.Start("WebViewTest");
 		Assert.True(Play.Until(() => Play.Find<WebViewManager>().ViewActive));
 	}
@@ -78,7 +65,7 @@ public class TestScreenTests : IDisposable
 	[Fact]
 	public void LoginTestLogsInByDebugIdAndSavesLoadsAndDeletesTheId()
 	{
-		StartServer();
+		m_server = Play.Serve();
 		string prefs = Play.Start("LoginTest");
 		bool saved = false;
 		WebMasterData.Instance.RequestGetList(err => saved = true);

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using net;
@@ -18,23 +16,12 @@ public class WebApiTests : IDisposable
 
 	public WebApiTests()
 	{
-		m_server = GameServer.Server.Start(FreePort());
-		Player.BaseUrl = m_server.BaseUrl;
+		m_server = Play.Serve();
 	}
 
 	public void Dispose()
 	{
-		m_server.Stop();
-		Player.BaseUrl = null;
-	}
-
-	private static int FreePort()
-	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		return port;
+		Play.Unserve(m_server);
 	}
 
 	private T Last<T>()
@@ -153,7 +140,7 @@ public class WebApiTests : IDisposable
 		Player.BaseUrl = m_server.BaseUrl + "/nowhere";
 		Assert.Equal(10404, Code(cb => WebAPI.AccountBoot(cb)));
 		Assert.True(CommonDialog.Instance.IsOpen());
-		Player.BaseUrl = "http://127.0.0.1:" + FreePort();
+		Player.BaseUrl = "http://127.0.0.1:" + Play.FreePort();
 		Assert.Equal(10000, Code(cb => WebAPI.AccountBoot(cb)));
 	}
 
