@@ -156,9 +156,9 @@ public class AssetBundleLoader : MonoBehaviour
 	//Start downloading version information file
 	public void StartDownloadVersion()
 	{
-		// m_dl_version is set only by DownloadVersion and is not cleared, even by ClearCache, so
-		// the version file is fetched at most once per instance.
-		if( m_dl_version ){
+		// Once the version file has been fetched it is not fetched again; a failed download is
+		// fetched again.
+		if( m_dl_version && !IsDownloadError() ){
 			return;
 		}
 

@@ -120,6 +120,7 @@ public class BundleLoadingMain : MonoBehaviour {
 				CommonDialog.ButtonId.RETRY,
 				CommonDialog.ButtonId.CACHE_CLEAR,
 			};						
+			dialog.ButtonPushAutoClose = true;
 			
 			CommonDialog.Instance.Open(dialog, null);
 

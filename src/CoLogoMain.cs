@@ -34,6 +34,8 @@ public class CoLogoMain : MonoBehaviour
     //--------------------
     private void Start()
     {
+        // 保存済みのマスターデータ (エラーダイアログの文言) を先に読む
+        WebMasterData.Instance.RequestGetList(null);
         StartCoroutine(StartScene());
     }
 

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 public class ss_SceneManager : MonoBehaviour
 {
 	private List<string>		m_history = new List<string>();
+	private List<string>		m_history_loaded = new List<string>();
 	private bool				m_busy = false;
 	private Action				m_end_callback;
 	private Action				m_after_callback;
@@ -25,6 +26,7 @@ public class ss_SceneManager : MonoBehaviour
 		DontDestroyOnLoad(transform.root.gameObject);
 		SceneManager.sceneLoaded += OnSceneLoaded;
 		m_history.Add(SceneManager.GetActiveScene().name);
+		m_history_loaded.AddRange(m_history);
 	}
 
 	void OnDestroy()
@@ -131,6 +133,13 @@ public class ss_SceneManager : MonoBehaviour
 		m_additive.Clear();
 		SceneManager.LoadScene(name);
 		yield return null;
+
+		// A scene that did not load (not in the build) leaves the history as it was.
+		if (SceneManager.GetActiveScene().name != name)
+		{
+			m_history = new List<string>(m_history_loaded);
+		}
+		m_history_loaded = new List<string>(m_history);
 
 		if (after != null) after();
 		m_busy = false;

@@ -90,6 +90,12 @@ public static class ss_uo
 	//----------------------------------------
 	public static T GetInstance<T>(string path) where T : Component
 	{
+		// 読み込み済みのものがあればそれを使う
+		T loaded = UnityEngine.Object.FindObjectOfType<T>();
+		if (loaded != null)
+		{
+			return loaded;
+		}
 		GameObject prefab = Resources.Load(path) as GameObject;
 		if (prefab == null)
 		{

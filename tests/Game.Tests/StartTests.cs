@@ -4,7 +4,7 @@ using Xunit;
 
 public class StartTests : IDisposable
 {
-	private readonly GameServer.Server m_server;
+	private GameServer.Server m_server;
 
 	public StartTests()
 	{
@@ -67,6 +67,19 @@ public class StartTests : IDisposable
 		Start("CoLogo", prefs);
 		Assert.True(Play.Until(() => Play.Scene == "BundleLoading", 3000));
 		Assert.Equal(account, UserPrefs.Instance.User.AccountId);
+	}
+
+	[Fact]
+	public void AFailedBundleDownloadIsRetriedOnceTheServerIsBack()
+	{
+		Start("CoLogo");
+		Assert.True(Play.Until(() => Play.Scene == "BundleLoading", 3000));
+		m_server.Stop();
+		Assert.True(Play.Until(() => CommonDialog.Instance.IsOpen()));
+		m_server = Play.Serve();
+		CommonDialog.Instance.OnClickRetry();
+		Assert.True(Play.Until(() => Play.Scene == "Title", 3000));
+		Assert.False(CommonDialog.Instance.IsOpen());
 	}
 
 	[Fact]
