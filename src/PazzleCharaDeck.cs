@@ -331,6 +331,7 @@ public class PazzleCharaDeck : MonoBehaviour {
 	}
 
 	public void ActiveMaking() {
+		ObjButtonMaking.SetActive(true);
 	}
 
 	public void DisableMaking() {

@@ -55,6 +55,7 @@ public class WebMasterData
 			{
 				m_master = JsonUtility.FromJson<ResponseMasterGetList>(json);
 				m_recv = true;
+				PazzleSkill.Instance.RecvMaster();
 			}
 			return;
 		}
@@ -68,6 +69,7 @@ public class WebMasterData
 		{
 			m_master = response;
 			m_recv = true;
+			PazzleSkill.Instance.RecvMaster();
 			PlayerPrefs.SetString(PREFS_KEY, JsonUtility.ToJson(response));
 			PlayerPrefs.Save();
 		}

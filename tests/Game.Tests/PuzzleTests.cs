@@ -169,6 +169,13 @@ public class PuzzleTests : IDisposable
 		Assert.True(Play.Until(() => { Play.Find<PazzleEntranceTeam>()?.PushNext(); return Play.Scene == "Game"; }));
 
 		Assert.True(Play.Until(() => Play.Find<PazzleTime>() != null && Play.Find<PazzleTime>().IsPlay(), 900));
+		net.ResponseMasterGetList master = WebMasterData.Instance.Master;
+		string skill = master.masterCard.Find(c => c.id == CharacterData.Instance.GetSelectTeam().Deck[0].CardId).skill_id;
+		PazzleCharaDeck deck = Play.Find<PazzleCharaDeck>();
+		Assert.Equal(master.masterSkill.Find(s => s.id == skill).name, deck.LabelSkillArray[0].text);
+		deck.AddCharge(0, 100000f);
+		Assert.True(Play.Until(() => { deck.PushDeckChara(deck.ObjectDeckArray[0]); return Play.Find<PazzleTime>().IsStop(); }));
+
 		Play.Find<PazzleScore>().AddScore(PazzleData.ClearScore);
 		Play.Find<PazzleTime>().ChangeGameSec(1);
 		SceneGameResult result = Play.Find<SceneGameResult>();
@@ -176,5 +183,34 @@ public class PuzzleTests : IDisposable
 		Assert.Equal("RST_success", result.SpriteJudge.spriteName);
 		Assert.Equal(3, UserPrefs.Instance.User.StoryInfo.Find(a => a.storyId == "stg_01_0101").state);
 		Assert.Equal(1, UserPrefs.Instance.User.StoryInfo.Find(a => a.storyId == "stg_01_0102").state);
+
+		Assert.True(Play.Until(() => result.RootFirstGift.activeInHierarchy, 600));
+		result.PushOkGift();
+		Assert.True(Play.Until(() => result.RootClearBonus.activeInHierarchy));
+		result.PushOkClearBonus();
+		Assert.True(Play.Until(() => Play.Scene == "OpenPanel"));
+		Assert.True(Play.Until(() =>
+		{
+			Input.SetPointer(true, new Vector2(320, 568));
+			Play.Frames(1);
+			Input.SetPointer(false, new Vector2(320, 568));
+			return Play.Scene == "StorySelect";
+		}, 600));
+	}
+
+	[Fact]
+	public void TheMakingButtonShowsOnceTheGaugesAreFullAfterAPause()
+	{
+		StartStage();
+		PazzleCharaDeck deck = Play.Find<PazzleCharaDeck>();
+		Play.Find<PazzleManager>().PushPause();
+		Play.Frames(10);
+		Play.Find<PazzlePause>().PushClose();
+		Assert.True(Play.Until(() => !ss_u.GetPause(), 300));
+		deck.AddCharge(0, 100000f);
+		deck.AddCharge(1, 100000f);
+		Assert.False(deck.ObjButtonMaking.activeSelf);
+		deck.AddCharge(2, 100000f);
+		Assert.True(Play.Until(() => deck.ObjButtonMaking.activeSelf, 60));
 	}
 }
