@@ -1,13 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Screen adaptation. Layouts are made for a BASE_WIDTH x BASE_HEIGHT screen; on a screen of
+/// Screen adaptation. Layouts are made for a 640 x 1136 screen; on a screen of
 /// another aspect, anchors above and below the centre move with the top and bottom edges.
 /// </summary>
 public static class Common
 {
 	public const float BASE_WIDTH = 640.0f;
-	public const float BASE_HEIGHT = 1136.0f;
 
 	/// <summary>The y of an anchor moved by half the extra height of the root, away from the centre.</summary>
 	public static float CalcAnchorPos(UIRoot root, float y)

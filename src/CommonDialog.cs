@@ -360,8 +360,8 @@ public class CommonDialog : MonoBehaviour
 	/// <summary>
 	/// WebAPIエラーダイアログを開く
 	/// </summary>
-	/// <param name="error_code">HTTP status (9001: no network)</param>
-	/// <param name="response_status_code">server statusCode; the buttons depend on it</param>
+	/// <param name="error_code"></param>
+	/// <param name="response_status_code"></param>
 	public void OpenWebAPIError(int error_code, int response_status_code)
 	{
 		// While disabled, errors show no dialog at all and the error callback never runs.

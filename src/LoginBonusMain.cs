@@ -254,7 +254,7 @@ public class LoginBonusMain : MonoBehaviour
 		int loginCount = LoginBonus[BonusStep].count;
 		// ログインカウントの文言
 		ResponseMasterGetList master = WebMasterData.Instance.Master;
-		string itemName = (LoginBonus[BonusStep].itemType == 3) ? WebMasterData.Instance.GetCardName(LoginBonus[BonusStep].itemId) : master.masterItem.Find(a => a.id == LoginBonus[BonusStep].itemId).name;
+		string itemName = master.masterItem.Find(a => a.id == LoginBonus[BonusStep].itemId).name;
 		// DialogMessage takes {0} as the item name and {1} as the count.
 		dialog.Body.Sentence  = string.Format(this.DialogMessage, itemName, loginCount);
 		CommonDialog.Instance.Open(dialog);

@@ -82,10 +82,4 @@ public class RhythmAction : MonoBehaviour
 	{
 		return m_start && !m_part.ExecRhythm;
 	}
-
-	//-----------------------------------------------------------
-	public void OnClickAuto()
-	{
-		m_part.AutoEnable = !m_part.AutoEnable;
-	}
 }

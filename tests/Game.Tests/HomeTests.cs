@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -49,16 +48,6 @@ public class HomeTests : IDisposable
 		Assert.Contains("Cheer coins", DialogBody());
 		Play.Find<CommonDialog>().OnClickOk();
 		Assert.True(Play.Until(() => Play.Scene == "FriendSelect"));
-	}
-
-	[Fact]
-	public void LoginBonusNamesACardFromTheCardMaster()
-	{
-		LogInTo("LoginBonus", false);
-		LoginBonusMain main = Play.Find<LoginBonusMain>();
-		net.LoginBonusInfo card = new net.LoginBonusInfo("lgb_0001", 7, 3, "cad_04_0004_0001", 1);
-		main.UserHomeCallback(new net.ResponseUserHome(new List<net.LoginBonusInfo> { card }, 0, 0, 0, new List<net.NoticeInfo>(), new List<net.StoryInfo>()) { time = GameServer.Server.Now }, 0);
-		Assert.True(Play.Until(() => { main.PushOK(); return DialogBody()?.Contains(WebMasterData.Instance.GetCardName("cad_04_0004_0001")) == true; }));
 	}
 
 	[Fact]

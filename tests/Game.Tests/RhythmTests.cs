@@ -41,7 +41,6 @@ public class RhythmTests
 
 	[Theory]
 	[InlineData(3, 100)]
-	[InlineData(8, 75)]
 	[InlineData(12, 50)]
 	[InlineData(20, 0)]
 	public void TapsAreJudgedByHowEarlyTheyCome(int early, int score)

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         static int s_frames;
 
-        public static int frameCount { get { return s_frames; } }
         // One frame is 1/60 s of game time.
         public static float time { get { return s_frames * Player.FrameTime; } }
         public static float deltaTime { get { return Player.FrameTime; } }
@@ -44,7 +43,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     /// <summary>One finger (the mouse's left button on the editor); the host sets it, a change a frame.</summary>
@@ -175,11 +173,6 @@ namespace UnityEngine
             string line = message == null ? "Null" : message.ToString();
             Console.WriteLine(line);
             Logged?.Invoke(line);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Log("Warning: " + message);
         }
 
         public static void LogError(object message)

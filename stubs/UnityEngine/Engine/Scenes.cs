@@ -30,12 +30,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get; }
         public int buildIndex { get; }
-        public bool isLoaded { get { return SceneManager.s_loaded.Contains(this); } }
-
-        public bool IsValid()
-        {
-            return m_handle > 0;
-        }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -83,17 +77,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
         {
             LoadScene(sceneBuildIndex >= 0 && sceneBuildIndex < SceneList.Names.Count ? SceneList.Names[sceneBuildIndex] : "#" + sceneBuildIndex, mode);
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            Scene s = GetSceneByName(sceneName);
-            foreach (GameObject go in s.GetRootGameObjects())
-            {
-                Player.DestroyNow(go);
-            }
-            s_loaded.Remove(s);
-            return new AsyncOperation();
         }
 
         internal static void ResetScenes()

@@ -228,10 +228,5 @@ namespace UnityEngine
             }
             return Serialization.FromNode(JsonNode.Parse(json), type, null);
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            Serialization.FromNode(JsonNode.Parse(json), objectToOverwrite.GetType(), objectToOverwrite);
-        }
     }
 }

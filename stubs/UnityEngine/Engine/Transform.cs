@@ -156,25 +156,6 @@ namespace UnityEngine
             return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (m_parent != null)
-            {
-                m_parent.m_children.Remove(this);
-                m_parent.m_children.Insert(Mathf.Clamp(index, 0, m_parent.m_children.Count), this);
-            }
-        }
-
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return m_children.ToList().GetEnumerator();

@@ -114,11 +114,6 @@ namespace UnityEngine
             }
         }
 
-        public void AddField(string fieldName, string value)
-        {
-            m_data.AddRange(Encoding.UTF8.GetBytes("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + fieldName + "\"\r\n\r\n" + value + "\r\n"));
-        }
-
         public void AddBinaryData(string fieldName, byte[] contents, string fileName)
         {
             m_data.AddRange(Encoding.UTF8.GetBytes("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + fieldName

@@ -9,8 +9,6 @@ public class WebViewObject : MonoBehaviour
 	Callback m_callback;
 	Callback m_onError;
 	Callback m_onLoaded;
-	bool m_visible;
-	int m_left, m_top, m_right, m_bottom;
 
 	/// <summary>
 	/// cb gets the messages of the page, err its load errors (cb when err is not given), ld the
@@ -49,16 +47,12 @@ public class WebViewObject : MonoBehaviour
 		}
 	}
 
+	// Nothing is drawn, so visibility and margins change nothing.
 	public void SetVisibility(bool v)
 	{
-		m_visible = v;
 	}
 
 	public void SetMargins(int left, int top, int right, int bottom)
 	{
-		m_left = left;
-		m_top = top;
-		m_right = right;
-		m_bottom = bottom;
 	}
 }
