@@ -11,6 +11,8 @@ namespace GameServer
 	{
 		private const string INHERIT_CHARS = "abcdefghjkmnpqrstuvwxyz23456789";
 
+		private bool m_paid_next;
+
 		private void RegisterApi()
 		{
 			Api<RequestAccountBoot, ResponseAccountBoot>("account/boot", AccountBoot, false);
@@ -442,7 +444,16 @@ namespace GameServer
 			return new ResponseShopRecoverStamina(u.Resource);
 		}
 
-		/// <summary>Credits the product's stones; the receipt and signature are not checked.</summary>
+		/// <summary>For tests only: the next shop/purchase is taken as paid, as SoomlaStore.PayNextPurchaseForTest does on the client.</summary>
+		public void PayNextPurchaseForTest()
+		{
+			lock (m_lock)
+			{
+				m_paid_next = true;
+			}
+		}
+
+		/// <summary>Credits the product's stones if a test has marked the purchase paid, else refuses it as unpaid; the receipt and signature are not checked.</summary>
 		private ResponseShopPurchase ShopPurchase(RequestShopPurchase req, User u)
 		{
 			MasterPurchase product = m_master.List.masterPurchase.Find(a => a.product_id == req.productId);
@@ -450,6 +461,11 @@ namespace GameServer
 			{
 				throw new ApiError(SystemErrorCode.UNKNOWN_ITEM, "Unknown product.");
 			}
+			if (!m_paid_next)
+			{
+				throw new ApiError(SystemErrorCode.SHOP_INVALID_RECEIPT, "The purchase has not been paid.");
+			}
+			m_paid_next = false;
 			u.Resource.payJewel += product.pay_num;
 			u.Resource.freeJewel += product.free_num;
 			return new ResponseShopPurchase(u.Resource);

@@ -106,6 +106,7 @@ public class GachaShopTests : IDisposable
 		main.BuyCancel.OnClickOk();
 		Assert.True(Play.Until(() => { main.OnClickBuyStone(); return main.Mode == ShopMain.ModeT.BuyStone; }));
 		SoomlaStore.PayNextPurchaseForTest("{\"productId\":\"stone_0060\"}", "signature");
+		m_server.PayNextPurchaseForTest();
 		main.BuyStone.OnClickBuy(main.BuyStone.BannerGrid.GetChild(0).gameObject);
 		Assert.True(Play.Until(() => main.Mode == ShopMain.ModeT.BuyStoneConfirm));
 		Assert.Equal("60", main.StoneConfirm.BuyPayValue.text);

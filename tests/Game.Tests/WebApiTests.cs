@@ -92,7 +92,7 @@ public class WebApiTests : IDisposable
 				("CardSell", () => new object[] { new List<long> { card(4) } }),
 				("ShopGacha", () => new object[] { "gch_01_001", 1 }),
 				("ShopExpandBox", () => new object[0]),
-				("ShopPurchase", () => new object[] { "stone_0060", "receipt", "signature" }),
+				("ShopPurchase", () => { m_server.PayNextPurchaseForTest(); return new object[] { "stone_0060", "receipt", "signature" }; }),
 				("PresentGetList", () => new object[0]),
 				("PresentReceive", () => new object[] { new List<long> { Last<ResponsePresentGetList>().presents[0].presentId } }),
 				("StoryPuzzleStart", () => new object[] { 1, "stg_01_0101" }),
