@@ -167,7 +167,7 @@ namespace GameServer
 				version = "1.0.0",
 				url = BaseUrl,
 				abUrl = BaseUrl + "/ab/",
-				webUrl = BaseUrl + "/web/",
+				webUrl = BaseUrl + "/web",
 			};
 			return JsonSerializer.Serialize(new
 			{

@@ -62,7 +62,7 @@ public class LegalTests : IDisposable
 	{
 		Login();
 		AgreementMain agreement = Open<AgreementMain>("Agreement");
-		string web = drop.Web.GetWebBaseUrl();
+		string web = m_server.BaseUrl + "/web";
 		agreement.PushUserPolicy();
 		Assert.True(Play.Until(() => agreement.WebView.ViewActive));
 		Assert.True(Logged("WebViewObject: " + web + "/agreement/Terms_of_Use.html loaded"));
@@ -98,7 +98,7 @@ public class LegalTests : IDisposable
 			labels.Where(l => l.name == "title").Select(l => l.text));
 		help.PushBanner(labels.Where(l => l.name == "path").ElementAt(1));
 		Assert.True(Play.Until(() => help.WebView.ViewActive));
-		Assert.True(Logged("WebViewObject: " + drop.Web.GetWebBaseUrl() + "help/team.html loaded"));
+		Assert.True(Logged("WebViewObject: " + m_server.BaseUrl + "/web/help/team.html loaded"));
 		Assert.False(help.GridObj.activeSelf);
 	}
 
