@@ -202,6 +202,7 @@ public class CharaTests : IDisposable
 		Assert.True(Play.Until(() => { Tap(); return !anime.Root.gameObject.activeSelf; }));
 		Assert.Equal(("cad_02_0001_0001", 1), (aoi.CardId, aoi.Level));
 		Assert.Equal(5, CharacterData.Instance.GetCharaCount());
+		Assert.DoesNotContain(Profile().cards, c => c.cardId == "cad_01_0004_0001");
 	}
 
 	[Fact]

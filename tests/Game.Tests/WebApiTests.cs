@@ -86,10 +86,10 @@ public class WebApiTests : IDisposable
 				("CardFavorite", () => new object[] { card(0) }),
 				("CardUnfavorite", () => new object[] { card(0) }),
 				("CardModifyFavorites", () => new object[] { new List<long> { card(1) }, new List<long> { card(0) } }),
-				// the two lesson cards bring the first card to its top level, and its twin evolves it
+				// the two lesson cards bring the first card to its top level, and Dana N evolves it
 				("CardComposite", () => new object[] { card(0), new List<long> { card(6), card(7) } }),
-				("CardEvolution", () => new object[] { card(0), new List<long> { card(3) } }),
-				("CardSell", () => new object[] { new List<long> { card(4) } }),
+				("CardEvolution", () => new object[] { card(0), new List<long> { card(4) } }),
+				("CardSell", () => new object[] { new List<long> { card(3) } }),
 				("ShopGacha", () => new object[] { "gch_01_001", 1 }),
 				("ShopExpandBox", () => new object[0]),
 				("ShopPurchase", () => { m_server.PayNextPurchaseForTest(); return new object[] { "stone_0060", "receipt", "signature" }; }),
