@@ -88,7 +88,15 @@ namespace UnityEngine
             Input.BeginFrame();
             while (s_posted.TryDequeue(out Action a))
             {
-                a();
+                // A network answer's callback that throws is logged, as an exception in a message method is.
+                try
+                {
+                    a();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
             foreach (MonoBehaviour mb in Behaviours())
             {
