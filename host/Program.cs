@@ -30,6 +30,9 @@ static class Program
                 continue;
             }
             Console.WriteLine("> " + line);
+            // Pacing starts again at each command: the time spent waiting for input owes no frames.
+            s_clock.Restart();
+            s_frames = 0;
             try
             {
                 if (!Run(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)))
