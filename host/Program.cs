@@ -72,7 +72,16 @@ static class Program
                 Show();
                 break;
             case "scene":
-                Player.Start(cmd[1]);
+                // The game's own scene change: the persistent objects stay.
+                ss_SceneManager mana = UnityEngine.Object.FindObjectOfType<ss_SceneManager>();
+                if (!mana.LoadSceneRoot(cmd[1]))
+                {
+                    Console.WriteLine("! the scene manager is busy");
+                }
+                while (mana.IsBusy() && !Player.QuitRequested)
+                {
+                    Frames(1);
+                }
                 break;
             case "itest":
                 IntegrationTests(cmd[1]);
