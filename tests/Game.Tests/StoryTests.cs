@@ -132,9 +132,10 @@ public class StoryTests : IDisposable
 	{
 		LogIn("PazzleEntrance", "stg_01_0101");
 		Assert.Equal("First audition", Play.Find<PazzleEntranceStage>().LabelTitle.text);
-		Assert.Equal("5", Play.Find<PazzleEntranceTeam>().LabelStamina.text);
 		Play.Find<PazzleEntranceStage>().PushNext();
 		Assert.True(Play.Until(() => !Play.Find<PazzleEntranceStage>()));
+		Play.Frames(1);
+		Assert.Equal("5", Play.Find<PazzleEntranceTeam>().LabelStamina.text);
 
 		// the second team is empty: three cards are asked for
 		CharacterTeamRoot root = Play.Find<CharacterTeamRoot>();

@@ -341,8 +341,10 @@ namespace UnityEngine
                     }
                     else if (token.Contains("="))
                     {
-                        // a setting of a script of this object, before its fields are filled
+                        // a setting of a script of this object, before its fields are filled (one that a root's setting
+                        // made is filled again, for what the setting adds)
                         Apply(new List<GameObject> { go }, token);
+                        added.AddRange(go.m_components.Where(x => x.GetType().Name == token.Split('.')[0] && !added.Contains(x)));
                     }
                     else if (AddScript(go, token) is Component c)
                     {
