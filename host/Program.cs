@@ -115,16 +115,19 @@ static class Program
     //--------------------
     static Component Find(string type)
     {
+        // OBJECT:TYPE: the one on the active object of that name, when several objects carry the type
+        string[] named = type.Split(':');
+        type = named[named.Length - 1];
         Type t = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
             .FirstOrDefault(x => typeof(Component).IsAssignableFrom(x) && (x.Name == type || x.FullName == type));
         if (t == null)
         {
             throw new ArgumentException("no script " + type);
         }
-        Component c = (Component)UnityEngine.Object.FindObjectOfType(t);
+        Component c = UnityEngine.Object.FindObjectsOfType(t).Cast<Component>().FirstOrDefault(x => named.Length == 1 || x.name == named[0]);
         if (c == null)
         {
-            throw new ArgumentException("no active " + type);
+            throw new ArgumentException("no active " + string.Join(":", named));
         }
         return c;
     }
@@ -144,7 +147,12 @@ static class Program
         object[] values = new object[args.Length];
         for (int i = 0; i < args.Length; i++)
         {
-            values[i] = Value(args[i], ps[i].ParameterType, c);
+            values[i] = Value(args[i], ps[i].ParameterType, c, target.Contains(':'));
+            // A tap on a toggle turns it on before its handler runs, as NGUI's does.
+            if (values[i] is GameObject go && go.GetComponents<UIToggle>().FirstOrDefault() is UIToggle toggle)
+            {
+                toggle.value = true;
+            }
         }
         object r = m.Invoke(m.IsStatic ? null : c, values);
         if (m.ReturnType != typeof(void))
@@ -188,14 +196,17 @@ static class Program
         }
     }
 
-    /// <summary>A number, a text, or the name of a GameObject under the component (for a GameObject or component argument).</summary>
-    static object Value(string text, Type type, Component owner)
+    /// <summary>
+    /// A number, a text, or the name of a GameObject under the component's root, or under its object when the call
+    /// names that (for a GameObject or component argument).
+    /// </summary>
+    static object Value(string text, Type type, Component owner, bool below = false)
     {
         if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
         {
             // NAME#N: the N-th object of that name (from 0), for lists of banners that share one name.
             string[] nameIndex = text.Split('#');
-            Transform t = owner.transform.root.GetComponentsInChildren<Transform>(true).Where(x => x.name == nameIndex[0])
+            Transform t = (below ? owner.transform : owner.transform.root).GetComponentsInChildren<Transform>(true).Where(x => x.name == nameIndex[0])
                 .Skip(nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 0).FirstOrDefault();
             if (t == null)
             {
