@@ -48,10 +48,11 @@ public class CharaTests : IDisposable
 		return list.Grid.gameObject.FindChildContains("_" + i + "_idx", false);
 	}
 
-	private static GameObject Toggle(string name)
+	/// <summary>The sort toggle of that name in the scene's sort panel, turned on as a tap does.</summary>
+	private static GameObject Toggle(CharacterList list, string name)
 	{
-		GameObject go = new GameObject(name);
-		go.AddComponent<UIToggle>().value = true;
+		GameObject go = list.RootSort.FindChildContains(name, false);
+		go.GetComponent<UIToggle>().value = true;
 		return go;
 	}
 
@@ -107,8 +108,8 @@ public class CharaTests : IDisposable
 		CharacterList list = Online<CharacterList>("CharaList");
 		Assert.Equal("Chika SR", list.ListChara[0].Name);
 		list.PushSort();
-		list.ChangeSortActive(Toggle("btn_sort_1"));
-		list.ChangeSortUpper(Toggle("btn_upper"));
+		list.ChangeSortActive(Toggle(list, "btn_sort_1"));
+		list.ChangeSortUpper(Toggle(list, "btn_upper"));
 		list.PushSortOk();
 		Assert.Equal("Aoi N", list.ListChara[0].Name);
 		Assert.True(list.ListChara[7].SynthesisOnly);
