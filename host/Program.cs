@@ -89,7 +89,7 @@ static class Program
             case "quit":
                 return false;
             default:
-                Console.WriteLine("! commands: wait N | call TYPE.METHOD [ARG...] | set TYPE.FIELD[.MEMBER...] VALUE | press X Y | move X Y | release | show | scene NAME | itest GROUP | quit");
+                Console.WriteLine("! commands: wait N | call [OBJECT:]TYPE.METHOD [ARG...] | set TYPE.FIELD[.MEMBER...] VALUE | press X Y | move X Y | release | show | scene NAME | itest GROUP | quit");
                 break;
         }
         return true;
