@@ -97,7 +97,7 @@ public class TestScreenTests : IDisposable
 		load.SelectDownload();
 		Assert.True(Play.Until(() => load.LabelMessage.text != ""));
 		Assert.Equal("ダウンロードが完了しました", load.LabelMessage.text);
-		Assert.Equal("19 / 19", load.LabelStep.text);
+		Assert.Equal("20 / 20", load.LabelStep.text);
 		Assert.False(load.RootButton.activeSelf);
 	}
 
