@@ -137,8 +137,17 @@ public class StoryTests : IDisposable
 		Play.Frames(1);
 		Assert.Equal("5", Play.Find<PazzleEntranceTeam>().LabelStamina.text);
 
-		// the second team is empty: three cards are asked for
+		// member 2 changed through the card window and the list
 		CharacterTeamRoot root = Play.Find<CharacterTeamRoot>();
+		root.PushCharacter(root.TexCharaArray[1].gameObject);
+		root.PushWindowOk();
+		CharacterList list = Play.Find<CharacterList>();
+		list.PushChara(list.Grid.gameObject.FindChildContains("_2_idx", false));
+		Play.Find<CharacterChange>().PushOk();
+		long member = CharacterData.Instance.GetTeam(0).Deck[1].Id;
+		Assert.Equal(list.ListChara[2].Id, member);
+
+		// the second team is empty: three cards are asked for
 		root.PushRight();
 		Play.Find<PazzleEntranceTeam>().PushNext();
 		Assert.Equal("Set three cards to start the live.", CommonDialog.Instance.Body.text);
@@ -153,6 +162,7 @@ public class StoryTests : IDisposable
 		net.WebAPI.UserProfile((res, error) => profile = res);
 		Assert.True(Play.Until(() => profile != null));
 		Assert.Equal(3, profile.teams[1].memberUids.Count(a => a != 0));
+		Assert.Equal(member, profile.teams[0].memberUids[1]);
 		Assert.Equal(2, profile.mainTeamId);
 	}
 }
