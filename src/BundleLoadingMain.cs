@@ -72,7 +72,7 @@ public class BundleLoadingMain : MonoBehaviour {
 
 		// ヒントの開始
 		WebMasterData wms = WebMasterData.Instance;
-		if(wms != null) {
+		if(wms != null && HintIdNo != null && HintIdNo.Length > 0) {
 			// Uses the first shuffled hint, which requires master messages to be loaded and at
 			// least one hint to exist.
 			HintTitle.text = wms.GetMessage("msg_ht_" + HintIdNo[0]);
@@ -216,7 +216,7 @@ public class BundleLoadingMain : MonoBehaviour {
 				HintIndex = 0;
 			}
 			WebMasterData wms = WebMasterData.Instance;
-			if(wms != null) {
+			if(wms != null && HintIdNo != null && HintIdNo.Length > 0) {
 				HintTitle.text = wms.GetMessage("msg_ht_" + HintIdNo[HintIndex]);
 				HintText.text = wms.GetMessage("msg_hd_" + HintIdNo[HintIndex]);
 			}
