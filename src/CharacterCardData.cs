@@ -411,6 +411,7 @@ public class CharacterCardData
 			cur_exp -= GetNeedExp(level + 1, rare, base_exp);
 			if (cur_exp >= 0) {
 				++level;
+				rest_exp = cur_exp;
 			}
 		}
 		return level - lv;

@@ -254,6 +254,8 @@ public class CharaTests : IDisposable
 		int rest = 0;
 		Assert.Equal(1, card.GetLevelUp(120, ref rest));
 		Assert.Equal(20, rest);
+		Assert.Equal(1, card.GetLevelUp(100, ref rest));
+		Assert.Equal(0, rest);
 		card.AddExp(120);
 		Assert.Equal((2, 20, 200, 130), (card.Level, card.Exp, card.Power, card.GetNeedExp()));
 		card.AddExp(10000);
