@@ -343,7 +343,7 @@ public class CharacterData : MonoBehaviour
 			chara.PriceEvol = (int)(rare_st.evolution_cost_rate * 1000);
 			chara.ExpBase = rare_st.base_exp;
 			// card_type 2 uses the special lesson exp instead of the base exp.
-			chara.ExpLesson = card_st.card_type == 2 ? rare_st.sp_exp : rare_st.base_exp;
+			chara.ExpLesson = (card_st != null && card_st.card_type == 2) ? rare_st.sp_exp : rare_st.base_exp;
 			chara.LevelMax = rare_st.max_level;
 			chara.LuckMax = rare_st.max_luck_point;
 		}
