@@ -118,6 +118,7 @@ public class CharacterListObj : MonoBehaviour
 	public void SetRenderActive( bool active, bool always = false )
 	{
 		m_on_render = active;
+		m_render_active = active;
 		m_render_always = always;
 	}
 
