@@ -50,6 +50,7 @@ public class CharacterStatus : MonoBehaviour
 	private ss_SystemInputFlick		m_flick;				// フリック入力
 	private float					m_chara_scale;			// キャラサイズ
 	private Vector3					m_chara_pos = Vector3.zero;// キャラ位置
+	private Vector3					m_status_pos = Vector3.zero;// ステータスウインドウ位置
 	private float					m_chara_move_speed;		// キャラ移動スピード
 	private bool					m_chara_scaling;		// キャラ拡大中
 	private int						m_wait_frame;			// ウエイトフレーム
@@ -312,6 +313,7 @@ public class CharacterStatus : MonoBehaviour
 		RootProfile.SetActive(false);
 		m_window.TexChara.enabled = false;
 		Vector3 pos = m_window.ObjStatusWindow.transform.localPosition;
+		m_status_pos = pos;
 		// Pushes the status window off to the side instead of deactivating it, leaving only the
 		// character visible.
 		pos.x = 1000.0f;
@@ -341,6 +343,8 @@ public class CharacterStatus : MonoBehaviour
 	{
 		RootStatus.SetActive(true);
 		m_chara_tex.enabled = false;
+		m_window.TexChara.enabled = true;
+		m_window.ObjStatusWindow.transform.localPosition = m_status_pos;
 		// Undoes the zoom so the next CloseProfile starts from scale 1.
 		m_chara_tex.transform.localScale = Vector3.one;
 		m_chara_tex.transform.localPosition = m_chara_pos;
