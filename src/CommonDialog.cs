@@ -264,7 +264,7 @@ public class CommonDialog : MonoBehaviour
 		Vector2 button_pos = Vector2.zero;
 		// With the frame at 0, height 500, inside gap 40 and an 80-high button, the button row
 		// sits at y = -(250 - 40 - 40) = -170.
-		button_pos.y =  -( info.FramePos.y + info.FrameSize.y/2.0f - info.FrameInsideGap.y - button_size.y/2.0f );
+		button_pos.y =  info.FramePos.y - ( info.FrameSize.y/2.0f - info.FrameInsideGap.y - button_size.y/2.0f );
 		// Gaps are equal, including both outer edges. For two 200-wide buttons, the gap is (520 -
 		// 400) / 3 = 40, and the buttons are centred at x = -120 and x = 120. Too many buttons
 		// make the gap negative and the buttons overlap.
