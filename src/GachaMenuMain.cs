@@ -588,9 +588,9 @@ public class GachaMenuMain : MonoBehaviour
 			yield break;
 		}
 
-		// Drawing is allowed while the box is at or under capacity. Only a count above CardBoxSize
-		// triggers the full-collection prompt.
-		if(Data.User.CardCnt <= Data.User.CardBoxSize)
+		// Drawing is allowed only while the box is under capacity. A count at or above CardBoxSize
+		// triggers the full-box prompt.
+		if(Data.User.CardCnt < Data.User.CardBoxSize)
 		{
 			/* カードBox満杯じゃないとき */
 			Confirm.OnHud();
