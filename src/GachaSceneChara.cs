@@ -252,9 +252,9 @@ public class SceneGachaChara : MonoBehaviour
 
 		DspCardEffect2D.SetActive(true);
 
-		// Cards are shown by GachaCnt, not by GachaCard.Count, so skipped master cards would make
-		// the list index run out of range.
-		for (int i = 0; i < GachaCnt; i++)
+		// Cards are shown up to GachaCnt, but never past the end of GachaCard, since master cards
+		// may have been skipped.
+		for (int i = 0; i < GachaCnt && i < Data.GachaCard.Count; i++)
 		{
 			if (i > 0)
 			{
