@@ -126,6 +126,7 @@ public class InheritMain : MonoBehaviour
 	public void PushOKButton()
 	{
 		if (this.busy == false) {
+			this.busy = true;
 			// UUID作成
 			this.TmpUuid = System.Guid.NewGuid().ToString(); 
 			// API叩く(新端末と引き継ぎ)
@@ -182,6 +183,7 @@ public class InheritMain : MonoBehaviour
 		// goes to the retry/close dialog.
 		if (response.statusCode == 0 && error_code == 0) {
 			WebMasterData wms = WebMasterData.Instance;
+			this.busy = (response.state == 1);
 			if (response.state == 1)
 			{
 				// 端末内のデータ削除(Save入ってるの滅亡)
@@ -215,7 +217,7 @@ public class InheritMain : MonoBehaviour
 			});
 
 			WebApiErrorDialogCommand.Instance.SetCloseAction(() => {
-				/* NONE */
+				this.busy = false;
 			});
 		}
 	}

@@ -138,6 +138,7 @@ public class LegalTests : IDisposable
 		InheritMain inherit = Open<InheritMain>("Inherit");
 		inherit.InputID.value = code;
 		inherit.PushOKButton();
+		inherit.PushOKButton();
 		Assert.True(Play.Until(() => CommonDialog.Instance.IsOpen()));
 		Assert.Equal(WebMasterData.Instance.GetMessage("msg_lb_0197"), CommonDialog.Instance.Title.text);
 		CommonDialog.Instance.OnClickOk();
