@@ -68,7 +68,7 @@ public class LoginBonusMain : MonoBehaviour
 			// Drops bonuses whose master entry is not data_type 1, or whose open to close window
 			// does not contain the server time. lcnt-- rechecks the index that RemoveAt shifted
 			// down. A bonus id missing from the master throws.
-			for (int lcnt = 0; lcnt < LoginBonus.Count; lcnt ++)
+			for (int lcnt = 0; LoginBonus != null && lcnt < LoginBonus.Count; lcnt ++)
 			{
 				MasterLoginBonus sp_mlb = mlb.Find(a => a.id == this.LoginBonus[lcnt].loginBonusId);
 				long open_unixtime = DateTimeHelper.ConvertStringDateToUnixtime(sp_mlb.open_at);
