@@ -110,9 +110,13 @@ public class MapAreaManager : MonoBehaviour
   //=========================================================
   public GameObject GetAreaObject( int area )
   {
-    // Areas are found by a "_" + number substring in child names, which is why LoadArea keeps the
+    // Areas are found by a "_" + number suffix in child names, which is why LoadArea keeps the
     // clone's name equal to the asset name "Area_N".
-    return ss_uo.FindChildContains( gameObject, "_" + area, false );
+    foreach ( Transform child in transform )
+    {
+      if ( child.name.EndsWith( "_" + area, System.StringComparison.Ordinal ) ) { return child.gameObject; }
+    }
+    return null;
   }
 
   //=========================================================
