@@ -217,11 +217,19 @@ public class PazzleBlockLot : MonoBehaviour {
 			}
 		}
 
-		// With no positive types the previous timer and callback stay as they were.
+		// With no positive types the previous timer ends now and its callback fires.
 		if(m_list_sub.Count > 0 )
 		{
 			m_sub_time = sec;
 			m_callback_sub = func;
+		}
+		else
+		{
+			if( m_callback_sub != null && m_callback_sub == func ){
+				m_callback_sub();
+			}
+			m_sub_time = 0f;
+			m_callback_sub = null;
 		}
 	}
 
