@@ -118,7 +118,7 @@ public class PazzleMusicAnim : MonoBehaviour
 		m_beat = csv.GetItem<int>();
 		csv.NextLine();
 		// 基準データから8小節分の時間を秒で求める：60 / BPM * (拍子 / 4)
-		m_measure_time = 60.0f / m_bpm * (float)(m_beat / 4);
+		m_measure_time = 60.0f / m_bpm * ((float)m_beat / 4.0f);
 		// 基準データから1小節の時間を秒で求める：8小節分の時間 / 拍子
 		m_beat_par_mt = m_measure_time / (float)m_beat;
 
