@@ -253,6 +253,7 @@ public class PazzlePanelFront : MonoBehaviour {
 			m_anim_play.gameObject.SetActive(true);
 			m_anim_play.Play("Play",0,0f);	// 最初から再生
 			m_anim_callback = callback;
+			m_type = type;
 			m_anim_check = false;
 
 			if((AnimType)type == AnimType.START){
