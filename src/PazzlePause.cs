@@ -107,6 +107,7 @@ public class PazzlePause : MonoBehaviour {
 
 			if(active){
 				Root.SetActive(true);
+				m_anim_out = null;
 				AnimWindow.Play("pause_in",0,0f);
 				ss_u.SetPause(true);
 				Setup();
