@@ -14,7 +14,7 @@ public class PazzleStage : MonoBehaviour
 	private Animator m_anim_live					= null;
 	private string m_anim_live_out					= null;
 	private PazzleData m_data						= null;
-	private bool m_setup							= false;
+	private bool m_setup							= true;
 
 	/// <summary>
 	/// Awake this instance.
@@ -41,6 +41,7 @@ public class PazzleStage : MonoBehaviour
 			if( m_data.IsRecv() )
 			{
 				m_setup = false;
+				SetupCyalume();
 			}
 		}
 	}
