@@ -342,6 +342,10 @@ public class RhythmCharaAnim : MonoBehaviour
 	public void StartRhythmPart( RhythmPart.SceneT scene )
 	{
 		NowScene = scene;
+		for( int i = 0; i < 3; ++i )
+		{
+			AnimeExecIdx[i] = 0;
+		}
 
 		ExecRhythm	= true;
 	}
