@@ -114,6 +114,8 @@ public class RhythmMain : MonoBehaviour
 	void OnEnable() {
 		if( m_start_call ){
 			if( m_game != null ){
+				ProcCnt = 0;
+				RSound.ClipBgm[0].Clip = CommonResourceLoad.LoadBgmRhythm( MusicIdx );
 				StartCoroutine(StartScene());
 			}
 		}
