@@ -29,8 +29,8 @@ public class SceneGachaData : MonoBehaviour
 	{
 		WebAPIDone = false;
 		WebAPIOk = false;
-		// GachaCard is not cleared here, so each call that succeeds adds its cards to any already
-		// in the list.
+		// GachaCard is cleared here, so the list holds only the cards of this draw.
+		GachaCard.Clear();
 		if (Logined.Instance.IsLogined)
 		{
 			net.WebAPI.ShopGacha(ShopGachaCallback, gacha_id, gacha_cnt);
