@@ -939,7 +939,7 @@ public class SceneGameResult : MonoBehaviour
 		{
 			return null;
 		}
-		int num_friend = sparam.friendRewards.Count;
+		int num_friend = (sparam.friendRewards != null) ? sparam.friendRewards.Count : 0;
 		if ((num >= 0) && (num < num_friend))
 		{
 			return sparam.friendRewards[num];
@@ -1055,7 +1055,10 @@ public class SceneGameResult : MonoBehaviour
 	public void PushOkClearBonus()
 	{
 		// Sets the gallery to open and leaves for the gallery scene instead of returning normally.
-		OpenPanelMain.GalleryID = m_get_gallery.galleryId;
+		if (m_get_gallery != null)
+		{
+			OpenPanelMain.GalleryID = m_get_gallery.galleryId;
+		}
 		LoadSceneBack(false, true);
 		m_phase_dialog = PhaseDialog.END;
 		m_sound.PlaySe("SE_OK");

@@ -77,6 +77,22 @@ public class PuzzleTests : IDisposable
 	}
 
 	[Fact]
+	public void OfflineAClearEndsWithTheClearBonusAndItsOkOpensThePanel()
+	{
+		StartStage();
+		Play.Find<PazzleScore>().AddScore(PazzleData.ClearScore);
+		Play.Find<PazzleTime>().ChangeGameSec(1);
+		SceneGameResult result = Play.Find<SceneGameResult>();
+		Assert.True(Play.Until(() => result.RootRankUp.activeInHierarchy, 1500));
+		result.PushOkRankUp();
+		Assert.True(Play.Until(() => result.RootFirstGift.activeInHierarchy));
+		result.PushOkGift();
+		Assert.True(Play.Until(() => result.RootClearBonus.activeInHierarchy));
+		result.PushOkClearBonus();
+		Assert.True(Play.Until(() => Play.Scene == "OpenPanel"));
+	}
+
+	[Fact]
 	public void ChainsEraseFromTheMinimumAndRefillTheirColumns()
 	{
 		PazzleBlockRoot root = StartStage();
