@@ -134,6 +134,7 @@ public class ShopMain : MonoBehaviour
 		BuyStone.SoomlaInit();
 
 		OnHud();
+		Touched = true;
 
 		// 画面開始
 		StartCoroutine(StartScene());
