@@ -213,6 +213,7 @@ class SoundCtrl
 		if( Audio && Audio.isPlaying == false )
 		{
 			// A plain play always starts at full fade volume and switches off rhythm monitoring.
+			FadeExec			= false;
 			FadeVolume			= 1.0f;
 			Audio.volume		= FadeVolume * Volume;
 			RhythmUse			= false;
@@ -276,9 +277,10 @@ class SoundCtrl
 	{
 		if( Audio )
 		{
-			// Multiplies the clip's default volume and does not touch FadeVolume, so a running
-			// fade overwrites this on its next update.
-			Audio.volume = Volume * volume;
+			// Multiplies the clip's default volume and becomes the fade level, so a fade
+			// continues from this volume.
+			FadeVolume = volume;
+			Audio.volume = Volume * FadeVolume;
 		}
 	}
 
@@ -478,6 +480,7 @@ public class RhythmSound : MonoBehaviour
 				BgmList[ channel ].Stop();
 				BgmList[ channel ].SetAudio( ClipBgm[ bgm_idx ] );
 				BgmList[ channel ].Play();
+				BgmList[ channel ].SetVolume( BgmVolume );
 				BgmNowId = bgm_idx;
 			}
 		}
@@ -655,6 +658,7 @@ public class RhythmSound : MonoBehaviour
 				{
 					SeList[ i ].SetAudio( ClipSe[ se_idx ] );
 					SeList[ i ].Play();
+					SeList[ i ].SetVolume( SeVolume );
 					return;
 				}
 				// もっとも長く再生しているSEの情報取得
@@ -669,6 +673,7 @@ public class RhythmSound : MonoBehaviour
 			SeList[ find ].Stop();
 			SeList[ find ].SetAudio( ClipSe[ se_idx ] );
 			SeList[ find ].Play();
+			SeList[ find ].SetVolume( SeVolume );
 		}
 		else
 		{
