@@ -43,6 +43,7 @@ public class StoryScenarioSelect : MonoBehaviour
     void CreateBanner()
     {
         if (Main.Data.EpisodeList.Count > 0) {
+            BannerBase.SetActive(true);
             // Starts at 1 because the grid's first child is taken to be BannerBase itself; the
             // loop adds clones until there is one child per episode.
             for (int i = 1; i < Main.Data.EpisodeList.Count; i++) {
