@@ -109,12 +109,7 @@ public class CoLogoMain : MonoBehaviour
 
     private void ConfigCallback(int error_code)
     {
-        // 9001 comes first and the request's own result follows, so only the latter counts. The config
-        // download has no dialog of its own.
-        if (error_code == 9001)
-        {
-            return;
-        }
+        // The config download has no dialog of its own.
         if (error_code != 0)
         {
             CommonDialog.Instance.OpenWebAPIError(error_code, 0);

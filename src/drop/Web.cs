@@ -143,15 +143,15 @@ namespace drop
 			// request.
 			string config_url = "https://asset.puzzle.example/web/config/config_android.json";
 			ss_DebugLog.I ("CallDownloadBaseUrl");
-			// The method does not return after reporting 9001, so the loading screen still opens
-			// and the request is still sent. The callback may then run a second time with the
-			// request's result.
+			// The method returns after reporting 9001, so the loading screen is not opened and no
+			// request is sent.
 			if (!IsNetworkReachable())
 			{
 				if (callback != null)
 				{
 					callback (9001);
 				}
+				return;
 			}
 			CommonLoading.Instance.Open (CommonLoading.ScreenType.DATA_COMMUNICATION);
 

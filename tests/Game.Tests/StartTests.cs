@@ -92,5 +92,10 @@ public class StartTests : IDisposable
 		Assert.Equal(9001, code);
 		Assert.True(CommonDialog.Instance.IsOpen());
 		Assert.True(CommonDialog.Instance.Buttons[(int)CommonDialog.ButtonId.RETRY].gameObject.activeSelf);
+
+		int calls = 0;
+		drop.Web.DownloadBaseUrl(error_code => calls++);
+		Play.Frames(600);
+		Assert.Equal(1, calls);
 	}
 }
