@@ -131,7 +131,7 @@ public class PazzleTelop : MonoBehaviour
 		if(param != null)
 		{
 			// プレゼントが参照できるサポート数はサーバ依存
-			for(int i=0; i<param.friendRewards.Count; i++)
+			for(int i=0; param.friendRewards != null && i<param.friendRewards.Count; i++)
 			{
 				var rd = param.friendRewards[i];
 				PazzleTelopBox box =new PazzleTelopBox(rd, i);
@@ -139,7 +139,7 @@ public class PazzleTelop : MonoBehaviour
 			}
 			// The list holds one box per friend reward, then the drama reward at index
 			// m_item_friend_count, then the perfect reward after it.
-			m_item_friend_count	= param.friendRewards.Count;
+			m_item_friend_count	= (param.friendRewards != null) ? param.friendRewards.Count : 0;
 			PazzleTelopBox box0 =new PazzleTelopBox(param.doramaReward, m_item_friend_count);
 			m_item_list.Add( box0 );
 			PazzleTelopBox box1 =new PazzleTelopBox(param.perfectReward, m_item_friend_count+1);
