@@ -345,13 +345,13 @@ public class RhythmPart : MonoBehaviour
 			reader.NextLine();
 
 			//BPMとビートからリズム時間を求める
-			MeasureTime	= (float)(60.0f / Bpm) * (Beat/4);
+			MeasureTime	= (float)(60.0f / Bpm) * (Beat/4.0f);
 			// One chart row covers this time, so 2.0 s / 16 = 0.125 s per row in the example
 			// above.
 			BeatParMeasureTime	= MeasureTime / (float)Beat;
 			// The finer unit that DspTiming and MoveTiming count in: sixteen ticks per quarter
 			// measure, so 2.0 / 64 = 0.03125 s with Bpm 120 and Beat 16.
-			BeatMoreParMeasureTime = MeasureTime / (float)((Beat/4) * 16);
+			BeatMoreParMeasureTime = MeasureTime / (Beat/4.0f * 16);
 			print ("BPM=" + Bpm + ", BEAT=" + Beat);
 
 			// Every chart row is pushed two measures later than the given start time.
