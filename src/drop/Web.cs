@@ -149,7 +149,7 @@ namespace drop
 			{
 				if (callback != null)
 				{
-					callback (9001);
+					callback (AppErrorCode.NETWORK_NOT_REACHABLE_ERROR);
 				}
 				return;
 			}
@@ -175,7 +175,7 @@ namespace drop
 
 						if (configJson.ContainsKey ("service")) {
 							if (configJson ["service"].ToString () != "ok") {
-								err = 9000;
+								err = AppErrorCode.MAINTENANCE;
 							}
 						}
 
@@ -201,7 +201,7 @@ namespace drop
 							}
 						}
 					} else {
-						err = 1000;
+						err = AppErrorCode.FATAL_ERROR;
 					}
 					if (callback != null) {
 						callback (err);
@@ -215,7 +215,7 @@ namespace drop
 					ss_DebugLog.I (exception.ToString ());
 					ss_DebugLog.I ("---");
 					if (callback != null) {
-						callback (1000);
+						callback (AppErrorCode.FATAL_ERROR);
 					}
 				}, 
 				() => {} // OnCompleted

@@ -45,7 +45,7 @@ namespace net
                 int body_error_code = 0;
                 // Every method in this class uses 9001 to report an unreachable network. It is
                 // passed as the dialog's first argument and also used as the callback's status.
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 // The callback still runs exactly once. It gets a new response whose only set
                 // field is statusCode, and 9001 again as the second argument, so callers can
@@ -108,7 +108,7 @@ namespace net
                         // This is the fallback for any exception that is not one of the three
                         // types checked below. Such an exception reaches the callback as 1000 and
                         // the dialog as (0, 0).
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         // The checks run in order and only the first matching type is used.
                         if (exception is drop.AppException)
@@ -126,7 +126,7 @@ namespace net
                             // A WWW error is numbered 10000 plus the status digits at the start of
                             // the raw message. A message starting "404" gives 10404. A null
                             // message leaves the value at 10000.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -229,7 +229,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -267,7 +267,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -279,7 +279,7 @@ namespace net
                         {
                             // For example, a raw message starting "500" gives 10500 here and 500
                             // to the dialog.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -359,7 +359,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -396,7 +396,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -408,7 +408,7 @@ namespace net
                         {
                             // For example, a message starting "401" gives 10401 for the callback
                             // and 401 for the dialog.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -485,7 +485,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -522,7 +522,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -534,7 +534,7 @@ namespace net
                         {
                             // For example, "403" at the start of the message gives 10403. Letters
                             // in the first three characters leave 10000.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -608,7 +608,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -644,7 +644,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -656,7 +656,7 @@ namespace net
                         {
                             // For example, a message starting "502" gives 10502 here and 502 to
                             // the dialog.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -729,7 +729,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -764,7 +764,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -776,7 +776,7 @@ namespace net
                         {
                             // For example, a message starting "503" gives 10503. A message shorter
                             // than three characters is parsed whole if it is all digits.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -850,7 +850,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -886,7 +886,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -898,7 +898,7 @@ namespace net
                         {
                             // For example, a message starting "404" gives 10404. Only the parsed
                             // 404 goes to the dialog.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -976,7 +976,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1012,7 +1012,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1023,7 +1023,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "400" gives 10400.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1099,7 +1099,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1135,7 +1135,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1146,7 +1146,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "413" gives 10413.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1225,7 +1225,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1260,7 +1260,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1271,7 +1271,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "422" gives 10422.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1349,7 +1349,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1385,7 +1385,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1396,7 +1396,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1469,7 +1469,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1504,7 +1504,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1516,7 +1516,7 @@ namespace net
                         {
                             // For example, a message starting "500" gives 10500 and sends 500 to
                             // the dialog.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1591,7 +1591,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1626,7 +1626,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1637,7 +1637,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1721,7 +1721,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1757,7 +1757,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1768,7 +1768,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "400" gives 10400.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1842,7 +1842,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1878,7 +1878,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -1889,7 +1889,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -1962,7 +1962,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -1997,7 +1997,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2008,7 +2008,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2085,7 +2085,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2121,7 +2121,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2132,7 +2132,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "400" gives 10400.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2210,7 +2210,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2246,7 +2246,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2257,7 +2257,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "500" gives 10500.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2335,7 +2335,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2370,7 +2370,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2381,7 +2381,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2456,7 +2456,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2491,7 +2491,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2502,7 +2502,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "400" gives 10400.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2579,7 +2579,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2615,7 +2615,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2626,7 +2626,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "402" gives 10402.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2698,7 +2698,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2733,7 +2733,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2744,7 +2744,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2816,7 +2816,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2851,7 +2851,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2862,7 +2862,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "500" gives 10500.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -2941,7 +2941,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -2977,7 +2977,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -2988,7 +2988,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "500" gives 10500.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3059,7 +3059,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3094,7 +3094,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3105,7 +3105,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "503" gives 10503.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3180,7 +3180,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3215,7 +3215,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3226,7 +3226,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3300,7 +3300,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3335,7 +3335,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3346,7 +3346,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3421,7 +3421,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3457,7 +3457,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3468,7 +3468,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "400" gives 10400.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3540,7 +3540,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3575,7 +3575,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3586,7 +3586,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "500" gives 10500.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3661,7 +3661,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3696,7 +3696,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3707,7 +3707,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3781,7 +3781,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3816,7 +3816,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3827,7 +3827,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -3900,7 +3900,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -3936,7 +3936,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -3947,7 +3947,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4020,7 +4020,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4055,7 +4055,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4066,7 +4066,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4140,7 +4140,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4175,7 +4175,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4186,7 +4186,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4259,7 +4259,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4294,7 +4294,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4305,7 +4305,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "429" gives 10429.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4378,7 +4378,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4413,7 +4413,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4424,7 +4424,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "404" gives 10404.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4499,7 +4499,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4534,7 +4534,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4545,7 +4545,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "500" gives 10500.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4631,7 +4631,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4667,7 +4667,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4678,7 +4678,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "409" gives 10409.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4753,7 +4753,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4789,7 +4789,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4800,7 +4800,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "413" gives 10413.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
@@ -4874,7 +4874,7 @@ namespace net
             if (!drop.Web.IsNetworkReachable())
             {
                 int body_error_code = 0;
-                int status_code = 9001;
+                int status_code = drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR;
                 CommonDialog.Instance.OpenWebAPIError(status_code, body_error_code);
                 if (callback != null)
                 {
@@ -4909,7 +4909,7 @@ namespace net
                         int error_code_body = 0;
                         int web_error_code = 0;
 
-                        error_code = 1000;
+                        error_code = drop.AppErrorCode.FATAL_ERROR;
 
                         if (exception is drop.AppException)
                         {
@@ -4920,7 +4920,7 @@ namespace net
                         else if (exception is UniRx.WWWErrorException)
                         {
                             // For example, a message starting "401" gives 10401.
-                            error_code = 10000;
+                            error_code = drop.AppErrorCode.WWW_ERROR;
 
                             UniRx.WWWErrorException e = exception as UniRx.WWWErrorException;
                             string message = e.RawErrorMessage;
