@@ -49,7 +49,7 @@ public class StoryMain : MonoBehaviour
 
 	private int SelectScenarioNo;	// 選択中のシナリオ
 	private int SelectChapter;		// 選択中のチャプター
-	private GameObject SelectScenarioBanner;	// 選択中のシナリオ		//1.7.11
+	private GameObject SelectScenarioBanner;	// 選択中のシナリオ
 
 	private bool Exit = true;
 	private CommonDialog.ButtonId SkipResult = CommonDialog.ButtonId.NONE;
@@ -67,7 +67,7 @@ public class StoryMain : MonoBehaviour
 
 		m_scene_mana = FindObjectOfType<ss_SceneManager>();
 
-		SetScrollViewAnchor();		//1.7.11
+		SetScrollViewAnchor();
 		SetAnchor();
 	}
 
@@ -90,7 +90,7 @@ public class StoryMain : MonoBehaviour
 
 		Data.Init();
 		ScenarioSelect.OnHud();
-		ScenarioSelect.MakeHud();				//1.7.11
+		ScenarioSelect.MakeHud();
 
 		// A Home event banner opens the matching event directly: an active event (active_flag 1)
 		// opens its detail, any other opens its ranking; an unknown id leaves the plain scenario

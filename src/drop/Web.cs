@@ -408,7 +408,7 @@ namespace drop
 			UniRx.IObservable<TO> result = null;
 
 			// start HTTP処理（ここから）
-			// 4.0レスポンス待ち。
+			// レスポンス待ち。
 			// HTTPリクエストが完了するまで、Observableは待つ
 			result = Observable.Select(ObservableWWW.Post(url, postData, headerParam).Retry(3), (string s) =>
 			{
