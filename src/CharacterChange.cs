@@ -41,7 +41,7 @@ public class CharacterChange : MonoBehaviour
 	void Init()
 	{
 		// 変更前カード
-		GameObject go = Instantiate(CharaWindowRes) as GameObject;
+		GameObject go = Instantiate(CharaWindowRes);
 		m_window_from = go.GetComponent<CharacterWindow>();
 		go.name = "CharaFrom";
 		// false keeps the prefab's local layout instead of preserving its world position under the
@@ -49,13 +49,13 @@ public class CharacterChange : MonoBehaviour
 		go.transform.SetParent(RootCharaFrom.transform, false);
 		m_window_from.SpriteBefore.gameObject.SetActive(true);
 		// 変更後カード
-		go = Instantiate(CharaWindowRes) as GameObject;
+		go = Instantiate(CharaWindowRes);
 		m_window_to = go.GetComponent<CharacterWindow>();
 		go.name = "CharaTo";
 		go.transform.SetParent(RootCharaTo.transform, false);
 		m_window_to.SpriteAfter.gameObject.SetActive(true);
 		// ステータス
-		go = Instantiate(CharaStatusRes) as GameObject;
+		go = Instantiate(CharaStatusRes);
 		m_status = go.GetComponent<CharacterStatus>();
 		m_status.ButtonLockEnable = true;
 		m_status.Init();

@@ -425,7 +425,7 @@ public class CharacterList : MonoBehaviour
 
 		for( int i=0; i < m_list_friend.Count; i ++ )
 		{
-			GameObject res = Instantiate( ResSortFriend ) as GameObject;
+			GameObject res = Instantiate( ResSortFriend );
 			res.SetActive( true );
 			res.transform.SetParent( GridFriend.transform, false );
 

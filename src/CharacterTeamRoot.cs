@@ -102,7 +102,7 @@ public class CharacterTeamRoot : MonoBehaviour
 
 		// Tutorial mode turns off the buttons in TutoDisableArray and the member icon buttons.
 		m_tutorial_mode = PazzleData.TutorialNum > 0;
-		GameObject obj = GameObject.Instantiate(WindowRes) as GameObject;
+		GameObject obj = GameObject.Instantiate(WindowRes);
 		obj.transform.SetParent(CameraFront.transform, false);
 		m_window = obj.GetComponent<CharacterWindow>();
 		obj.SetActive(false);

@@ -31,7 +31,7 @@ public class FriendSelectBanner : MonoBehaviour {
 	protected void InstantiateBanner() {
 		// Copies keep BannerBase's name; SetParent with false keeps the local layout of the
 		// prefab.
-		GameObject gResult = Instantiate(BannerBase) as GameObject;
+		GameObject gResult = Instantiate(BannerBase);
 		gResult.transform.SetParent(BannerGrid, false);
 		gResult.name = BannerBase.name;
 	}

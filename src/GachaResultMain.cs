@@ -166,7 +166,7 @@ public class GachaResultMain : MonoBehaviour
 		// this makes 10 copies.
 		for (int i = 1; i < Data.GachaCard.Count; i++)
 		{
-			GameObject new_prefab = Instantiate(CardBase) as GameObject;
+			GameObject new_prefab = Instantiate(CardBase);
 			new_prefab.transform.SetParent(CardGrid, false);
 			new_prefab.name = CardBase.name;
 		}

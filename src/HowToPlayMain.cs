@@ -47,7 +47,7 @@ public class HowToPlayMain : MonoBehaviour
 		path.text = mhList[0].path;
 		// それ以降は複製してリストの数だけ設置
 		for (int CreCount = 1; CreCount < mhList.Count ; CreCount++) {
-			GameObject insBanner = UnityEngine.Object.Instantiate(BannerBase) as GameObject;
+			GameObject insBanner = UnityEngine.Object.Instantiate(BannerBase);
 			// Passing false keeps the copy's local layout instead of its world position, so the
 			// grid places it.
 			insBanner.transform.SetParent(this.GridObj.transform, false);

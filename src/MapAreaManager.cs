@@ -86,7 +86,7 @@ public class MapAreaManager : MonoBehaviour
     if( obj )
     {
       ss_u.PRINT( "Load Area_" + num );
-      GameObject cloneObj = Instantiate( obj ) as GameObject ;
+      GameObject cloneObj = Instantiate( obj );
       // Instantiate appends "(Clone)" to the name; restoring it keeps the lookup in GetAreaObject
       // matching.
       cloneObj.name = obj.name ;

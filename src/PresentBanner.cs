@@ -74,7 +74,7 @@ public class PresentBanner : MonoBehaviour
         // Starts at 1 because BannerBase is itself child 0 and serves as the first banner, giving
         // one child per item.
         for (int idx = 1; idx < Data.ItemList.Count; idx++) {
-            GameObject banner = Instantiate(BannerBase) as GameObject;
+            GameObject banner = Instantiate(BannerBase);
             banner.transform.SetParent(BannerGrid, false);
 
             banner.name = BannerBase.name;

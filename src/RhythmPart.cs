@@ -414,9 +414,9 @@ public class RhythmPart : MonoBehaviour
 			// scene's lucky star is not NORMAL. RhythmIconLuckyStar is indexed by the LuckyStarT
 			// value.
 			if (button.LuckyStar == 0 || lucky_star == LuckyStarT.NORMAL) {
-				obj = Instantiate(RhythmIconOriginal[button.ColorType]) as GameObject;
+				obj = Instantiate(RhythmIconOriginal[button.ColorType]);
 			} else {
-				obj = Instantiate(RhythmIconLuckyStar[(int)lucky_star]) as GameObject;
+				obj = Instantiate(RhythmIconLuckyStar[(int)lucky_star]);
 			}
 			obj.transform.SetParent (RhythmIconRoot, false);
 			obj.name = button.Tag;

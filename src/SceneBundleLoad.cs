@@ -143,7 +143,7 @@ public class SceneBundleLoad : MonoBehaviour
         GameObject prefab = AssetBundleLoader.Instance.Load("SoundManager", "SoundManager") as GameObject;
         // No sound is played when the SoundManager bundle asset cannot be loaded.
         if (prefab) {
-            GameObject obj = GameObject.Instantiate( prefab ) as GameObject;
+            GameObject obj = GameObject.Instantiate( prefab );
             ss_SystemSound ssys_sound = obj.GetComponent<ss_SystemSound>();
             ssys_sound.PlaySe( "SE_COMPLETE" );
         }

@@ -107,13 +107,13 @@ public class SceneCharaEvolution : MonoBehaviour
 	void Init()
 	{
 		// 編成.
-		GameObject obj_from = Instantiate(CharaWindowRes) as GameObject;
+		GameObject obj_from = Instantiate(CharaWindowRes);
 		m_window_from = obj_from.GetComponent<CharacterWindow>();
 		obj_from.name = "CharaFrom";
 		obj_from.transform.SetParent(RootCharaFrom.transform, false);
 		m_window_from.SpriteBeforeEvo.gameObject.SetActive(true);
 
-		GameObject obj_to = Instantiate(CharaWindowRes) as GameObject;
+		GameObject obj_to = Instantiate(CharaWindowRes);
 		m_window_to = obj_to.GetComponent<CharacterWindow>();
 		obj_to.name = "CharaTo";
 		obj_to.transform.SetParent(RootCharaTo.transform, false);

@@ -157,7 +157,7 @@ public class SceneCharaLesson : MonoBehaviour
   /// </summary>
   void Init()
   {
-    var obj = Instantiate(WindowRes) as GameObject;
+    var obj = Instantiate(WindowRes);
     obj.transform.SetParent(CameraFront.transform, false);
     m_window = obj.GetComponent<CharacterWindow>();
     obj.SetActive(false);

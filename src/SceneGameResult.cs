@@ -481,7 +481,7 @@ public class SceneGameResult : MonoBehaviour
 				item_id = ((i & 1) == 0) ? "itm_agepo" : "itm_freejewel";
 			}
 
-			GameObject go = Instantiate(PresentArray[idx]) as GameObject;
+			GameObject go = Instantiate(PresentArray[idx]);
 			go.SetActive(true);
 			go.transform.SetParent(RootPresent.transform, false);
 			Vector3 pos = PresentArray[idx].transform.localPosition;

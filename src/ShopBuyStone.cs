@@ -122,7 +122,7 @@ public class ShopBuyStone : MonoBehaviour
 		// this adds two copies for three banners in total.
 		for (int data_index = 1; data_index < Main.Data.PurchaseList.Count; data_index++)
 		{
-			GameObject banner	= Instantiate(BannerBase) as GameObject;
+			GameObject banner	= Instantiate(BannerBase);
 			banner.transform.SetParent(BannerGrid, false);
 			banner.name = BannerBase.name;
 		}

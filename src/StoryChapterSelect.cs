@@ -32,7 +32,7 @@ public class StoryChapterSelect : MonoBehaviour
 	
 	public void MakeHud(int scenario_no, GameObject banner_obj)
 	{
-		GameObject obj = Instantiate(banner_obj) as GameObject;
+		GameObject obj = Instantiate(banner_obj);
 		obj.transform.SetParent(ScenarioBannerRoot, false);
 		obj.transform.localPosition = Vector3.zero;
 		obj.SetActive(true);
@@ -51,7 +51,7 @@ public class StoryChapterSelect : MonoBehaviour
 	{
 		for( int i = 1; i < Main.Data.EpisodeList[ scenario_no ].Chapter.Count; i++ )
 		{
-			GameObject obj = GameObject.Instantiate(BannerBase) as GameObject;
+			GameObject obj = GameObject.Instantiate(BannerBase);
 			obj.transform.SetParent(BannerGrid, false);
 			obj.name = BannerBase.name;
 		}

@@ -30,7 +30,7 @@ public class StoryEventDifficulty : MonoBehaviour
 	{
 		if (banner_obj)
 		{
-			GameObject obj = GameObject.Instantiate(banner_obj) as GameObject;
+			GameObject obj = GameObject.Instantiate(banner_obj);
 			obj.transform.SetParent(EventBannerRoot, false);
 			obj.transform.localPosition = Vector3.zero;
 			// The copied banner is turned into a display-only header by disabling its collider.
@@ -49,7 +49,7 @@ public class StoryEventDifficulty : MonoBehaviour
 		// Child 0 already exists in the grid, so only Count - 1 banners are added.
 		for( int i = 1; i < Main.Data.EpisodeList[ scenario_no ].Chapter.Count; i++ )
 		{
-			GameObject obj = GameObject.Instantiate(BannerBase) as GameObject;
+			GameObject obj = GameObject.Instantiate(BannerBase);
 			obj.transform.SetParent(BannerGrid, false);
 			obj.name = BannerBase.name;
 		}

@@ -79,7 +79,7 @@ public class StoryEventRankingDetail : MonoBehaviour
 		// Child 0 of the grid is the template, so Count - 1 banners are added.
 		for( int i = 1; i < Main.Data.EpisodeList[ scenario_no ].EventReward.Count; i++ )
 		{
-			GameObject obj = GameObject.Instantiate(BannerBase) as GameObject;
+			GameObject obj = GameObject.Instantiate(BannerBase);
 			obj.transform.SetParent(BannerGrid, false);
 			obj.name = BannerBase.name;
 		}

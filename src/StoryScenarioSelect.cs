@@ -48,7 +48,7 @@ public class StoryScenarioSelect : MonoBehaviour
             // loop adds clones until there is one child per episode.
             for (int i = 1; i < Main.Data.EpisodeList.Count; i++) {
                 if (i >= BannerGrid.childCount) {
-                    GameObject obj = Object.Instantiate (BannerBase) as GameObject;
+                    GameObject obj = Object.Instantiate (BannerBase);
                     obj.transform.SetParent(BannerGrid, false);
                     obj.name = BannerBase.name;
                 }

@@ -101,7 +101,7 @@ public static class ss_uo
 		{
 			return null;
 		}
-		GameObject obj = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		GameObject obj = UnityEngine.Object.Instantiate(prefab);
 		return obj.GetComponent<T>();
 	}
 
