@@ -220,7 +220,7 @@ public class PazzleBlock : MonoBehaviour
                 // A release only counts if the pad is no longer pressed. Sliding off the tile
                 // while still pressing just clears m_touch. The bomb and MD release functions are
                 // called without a null check, so they must be set before such tiles take touch.
-                if( m_pad.CheckPress(2097152) == false ){
+                if( m_pad.CheckPress(ss_PadButtonEx.Touch) == false ){
                     if( Type == BlockType.BOMB ){
                         m_func_bomb_release( this );
                     }else if( Type == BlockType.MD ){
@@ -584,7 +584,7 @@ public class PazzleBlock : MonoBehaviour
 
     protected bool CheckTouch()
     {
-        if( !m_pad.CheckPress(2097152) )
+        if( !m_pad.CheckPress(ss_PadButtonEx.Touch) )
             return false;
 
         Vector2 pos = GetUiPos( m_pad.GetTouchPos() );

@@ -129,7 +129,7 @@ public class SceneBundleLoad : MonoBehaviour
             //--------------------
             // ゲームへ行く
             //--------------------
-            if (m_pad.CheckTrigger( 16777216 )) {
+            if (m_pad.CheckTrigger( ss_PadButtonEx.Decide )) {
                 if (!m_scene_mana.IsBusy()) {
                     m_scene_mana.LoadSceneNext();
                 }

@@ -62,7 +62,7 @@ public class SceneCharaEvolutionAnime : MonoBehaviour {
 
 
 		// 追加演出からの戻りボタン待ち.
-		if ( m_end_anim != null && m_pad.CheckTrigger( 16777216 ) == true ) {
+		if ( m_end_anim != null && m_pad.CheckTrigger( ss_PadButtonEx.Decide ) == true ) {
 			if ( m_end_anim.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f ) {
 				if ( m_end_callback != null ) {
 					m_end_callback();

@@ -37,7 +37,7 @@ public class TapEffect : MonoBehaviour
 		//  Unity Editor & Windows では左ボタン(マウス)で判定
 		if(m_pad != null)
 		{
-			if(m_pad.CheckTrigger(0x01000000))
+			if(m_pad.CheckTrigger(ss_PadButtonEx.Decide))
 			{
 				PlayAnim(Input.mousePosition);
 			}

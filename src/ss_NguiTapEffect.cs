@@ -45,7 +45,7 @@ public class ss_NguiTapEffect : MonoBehaviour
 		if( m_pad != null )
 		{
 			// With a pad, the tap position comes from the mouse, not from a touch.
-			if( m_pad.CheckTrigger( 16777216 ) )
+			if( m_pad.CheckTrigger( ss_PadButtonEx.Decide ) )
 			{
 				PlayAnim( Input.mousePosition );
 			}
