@@ -136,8 +136,8 @@ public class ShopBuyStone : MonoBehaviour
 		{
 			Transform banner = BannerGrid.GetChild(i);
 			// The shown count is paid plus free gems, for example 24 + 12 = 36.
-			int setteing_val = Main.Data.PurchaseList[i].pay_num + Main.Data.PurchaseList[i].free_num;
-			banner.GetChild(2).GetComponent<UILabel>().text	= "個数　" + setteing_val.ToString() + "個";
+			int stone_count = Main.Data.PurchaseList[i].pay_num + Main.Data.PurchaseList[i].free_num;
+			banner.GetChild(2).GetComponent<UILabel>().text	= "個数　" + stone_count.ToString() + "個";
 			banner.GetChild(3).GetComponent<UILabel>().text	= "金額　" + Main.Data.PurchaseList[i].currency_num.ToString() + "円";
 		}
 	}

@@ -55,10 +55,10 @@ public class ShopBuyStoneConfirm : MonoBehaviour
 	{
 		// Uses SelectBanner from ShopBuyStone, so that index must still point at the purchased
 		// pack when this screen opens.
-		int buyment				= Main.Data.PurchaseList[Main.BuyStone.SelectBanner].pay_num + Main.Data.PurchaseList[Main.BuyStone.SelectBanner].free_num;
+		int stone_count				= Main.Data.PurchaseList[Main.BuyStone.SelectBanner].pay_num + Main.Data.PurchaseList[Main.BuyStone.SelectBanner].free_num;
 		// Message 64 is a template where {0} receives the gem count and {1} the price.
 		string buy_str			= WebMasterData.Instance.GetMessage(64); 
-		buy_str					= buy_str.Replace("{0}", buyment.ToString());
+		buy_str					= buy_str.Replace("{0}", stone_count.ToString());
 		buy_str					= buy_str.Replace("{1}", Main.Data.PurchaseList[Main.BuyStone.SelectBanner].currency_num.ToString());
 		BuyText.text			= buy_str;
 		BuyFreeValue.text		= Main.Data.User.FreeJewel.ToString();

@@ -291,8 +291,8 @@ public class ShopMain : MonoBehaviour
 	public void SetTitle(ModeT mode)
 	{
 		for (int i = 0; i < TitleObjs.childCount; i++) {
-			Transform childParent = TitleObjs.GetChild(i);
-			childParent.gameObject.SetActive(false);
+			Transform child = TitleObjs.GetChild(i);
+			child.gameObject.SetActive(false);
 		}
 		// Only TopMenu and BuyStone have a title. TitleObjs must have at least two children, in
 		// the order top menu then buy stone.

@@ -24,13 +24,13 @@ public class StaminaAutoRecovery : MonoBehaviour
 		// seconds.
 		if(!IsExec)
 		{
-			var sg = WebMasterData.Instance.Master;
-			var list = (sg != null)? sg.masterGameConfig : null;
+			var master = WebMasterData.Instance.Master;
+			var list = (master != null)? master.masterGameConfig : null;
 			if(list != null)
 			{
-				var aut = list.Find (a => a.name == "stamina_recover_second");
-				if (aut != null) {
-					RecoverSecond = int.Parse (aut.value);
+				var recover_config = list.Find (a => a.name == "stamina_recover_second");
+				if (recover_config != null) {
+					RecoverSecond = int.Parse (recover_config.value);
 				}
 			}
 			IsExec = true;
@@ -43,9 +43,9 @@ public class StaminaAutoRecovery : MonoBehaviour
 
 		if(UserPrefs.Instance.User.Resource.stamina < UserPrefs.Instance.User.StaminaMax)
 		{
-			int sta = (UserPrefs.Instance.User.StaminaMax - UserPrefs.Instance.User.Resource.stamina);
+			int missing_stamina = (UserPrefs.Instance.User.StaminaMax - UserPrefs.Instance.User.Resource.stamina);
 			// Full refill time is the missing stamina times the interval, counted from recover_at.
-			FullRecoverAt = sta * RecoverSecond + RecoverAt;
+			FullRecoverAt = missing_stamina * RecoverSecond + RecoverAt;
 		}
 		else
 		{

@@ -67,8 +67,7 @@ public class StoryEventDifficulty : MonoBehaviour
 			Transform banner = BannerGrid.GetChild( chapter_cnt );
 			
 			Transform TexObj = banner.GetChild(0);//UITexture
-			// Child 2 shows the stamina cost, in spite of the variable name.
-			Transform ConditionLabelObj = banner.GetChild(2);//UILabel
+			Transform StaminaLabelObj = banner.GetChild(2);//UILabel
 			Transform StateObj = banner.GetChild(3);//UISprite
 			Transform StaminaGaugeObj = banner.GetChild(4);
 			
@@ -76,7 +75,7 @@ public class StoryEventDifficulty : MonoBehaviour
 			int section_id = data.Stage.section_id - 1;//Master 0~
 			
 			TexObj.GetComponent<UITexture>().mainTexture = CommonResourceLoad.LoadTextureBanner( data.Stage.stage_image_path );
-			ConditionLabelObj.GetComponent<UILabel>().text = data.Stage.stamina.ToString();
+			StaminaLabelObj.GetComponent<UILabel>().text = data.Stage.stamina.ToString();
 			
 			StateObj.gameObject.SetActive(true);
 			switch (data.State)

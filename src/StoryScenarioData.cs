@@ -79,21 +79,21 @@ public class StoryScenarioData : MonoBehaviour
                                 // the same set.
                                 if (ms.data_type != 0) {    // デバック用
                                     // カテゴリー・条件チェック
-                                    bool lv = false;
-                                    // Any category other than 1, 2 or 3 leaves lv false, so that
+                                    bool listed = false;
+                                    // Any category other than 1, 2 or 3 leaves listed false, so that
                                     // stage is dropped.
                                     switch (ms.category) {
                                         case 1:     // メイン          (ログ用クエスト)
-                                            lv = true;
+                                            listed = true;
                                             break;
                                         case 2:     // サブ
                                             if (ms.condition_week == 0)  {     // 通常
                                                 if (HomeEvent.GetSubScenario(ms) == HomeEvent.SubScenarioT.Open) {
-                                                    lv = true;
+                                                    listed = true;
                                                 }
                                             } else {        // 曜日
                                                 if (HomeEvent.GetWeeklyQuest(ms) == HomeEvent.WeeklyQuestT.MatchDay) {
-                                                    lv = true;
+                                                    listed = true;
                                                 }
                                             }
                                             break;
@@ -106,19 +106,19 @@ public class StoryScenarioData : MonoBehaviour
                                                     case HomeEvent.TimeRangeT.Announce:
                                                     case HomeEvent.TimeRangeT.Open:
                                                     case HomeEvent.TimeRangeT.Close:
-                                                        lv = true;
+                                                        listed = true;
                                                         break;
                                                 }
                                             } else {
                                                 if (HomeEvent.GetEventTimeRange(ms) == HomeEvent.TimeRangeT.Open) {
                                                     // バナーは、開催中のみ表示
-                                                    lv = true;
+                                                    listed = true;
                                                 }
                                             }
                                             break;
                                     }
 
-                                    if (lv == true) {
+                                    if (listed == true) {
                                         ChapterInfoT works = new ChapterInfoT();
                                         works.Stage = ms;
                                         works.State = UserPrefs.Instance.User.StoryInfo[i].state;
@@ -277,16 +277,16 @@ public class StoryScenarioData : MonoBehaviour
         List<EpisodeInfoT> work = new List<EpisodeInfoT>();
         for (int i = 0; i < StoryList.Count; i++) {
             ChapterInfoT cw = StoryList[i];
-            bool lv = false;
+            bool found = false;
             for (int j = 0; j < work.Count; j++) {
                 EpisodeInfoT ew = work[j];
                 if (ew.Category == cw.Stage.category && ew.EpisodeId == cw.Stage.episode_id) {
                     ew.Chapter.Add(cw);
-                    lv = true;
+                    found = true;
                     break;
                 }
             }
-            if (lv == false) {
+            if (found == false) {
                 EpisodeInfoT ew = new EpisodeInfoT();
                 ew.Category = cw.Stage.category;
                 ew.EpisodeId = cw.Stage.episode_id;
