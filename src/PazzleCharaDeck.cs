@@ -257,8 +257,8 @@ public class PazzleCharaDeck : MonoBehaviour {
 		string[] objName = obj.transform.parent.parent.name.Split('_');
 		if( objName.Length > 2 ) {
 			int num = int.Parse(objName[2]);
-			bool fork = SetChargeButton(num);
-			if( fork ) {
+			bool is_full = SetChargeButton(num);
+			if( is_full ) {
 				if( CheckChargeFull() ) {
 					ActiveMaking();
 				}
@@ -404,13 +404,13 @@ public class PazzleCharaDeck : MonoBehaviour {
 			if( m_root.IsAutoErasePlay() ) return;
 
 			if( CheckChargeFull(num) ) {
-				Action[] begin_act = new Action[] {
+				Action[] end_act = new Action[] {
 					DisableSkill0,
 					DisableSkill1,
 					DisableSkill2,
 				};
 				// Disable callbacks exist only for slots 0–2; any higher slot passes null.
-				Action act = (num < begin_act.Length) ? begin_act[num] : null;
+				Action act = (num < end_act.Length) ? end_act[num] : null;
 				PazzleSkill.SkillType type = m_skill.UseSkill((PazzleSkill.SkillSlotNum)num, act);
 				if( type != PazzleSkill.SkillType.NONE ) {
 					// Charge is reset only when the skill actually fired, meaning UseSkill

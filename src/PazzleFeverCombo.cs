@@ -182,11 +182,11 @@ public class PazzleFeverCombo : MonoBehaviour
 	/// </summary>
 	private bool CheckComboActiveBlock(PazzleFeverComboData data)
 	{
-		PazzleBlockRoot bloot = GameObject.FindObjectOfType<PazzleBlockRoot>();
+		PazzleBlockRoot block_root = GameObject.FindObjectOfType<PazzleBlockRoot>();
 		int chk = 0;
 		for (int pi = 0; pi < data.Pattern.Length; pi++) {
 			int chara_type = data.Pattern[pi];
-			if (bloot.List.Find((PazzleBlock dt)=>{
+			if (block_root.List.Find((PazzleBlock dt)=>{
 				return dt.CharaType == chara_type;
 			}) != null) {
 				chk++;
@@ -266,7 +266,7 @@ public class PazzleFeverCombo : MonoBehaviour
 	private PazzleFeverComboData EntryPattern(int chara_type)
 	{
 		//チェインしてるいずれかにマッチしているかをチェック
-		bool nomatch = false;
+		bool match = false;
 		// The loop goes on after a hit but only sets the flag again, so the result just tells
 		// whether any active combo contains the type.
 		for (int i = 0; i < this.m_list.Count; i++) {
@@ -274,12 +274,12 @@ public class PazzleFeverCombo : MonoBehaviour
 			for (int pi = 0; pi < data.Pattern.Length; pi++) {
 				int next_chara = data.Pattern[pi];
 				if (next_chara == chara_type) {
-					nomatch = true;
+					match = true;
 					break;
 				}
 			}
 		}
-		if (!nomatch) {
+		if (!match) {
 			//成功しない場合はリセット
 			this.ResetChain();
 			this.SetupCharaSprite(false);

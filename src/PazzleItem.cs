@@ -112,16 +112,16 @@ public class PazzleItem : MonoBehaviour
 				pos = PazzleLocus.PosType.PRESENT_0 + num;
 				break;
 			}
-			bool plok = false;
+			bool played = false;
 			if (pos != PazzleLocus.PosType.VALUE) {
 				// The effect is applied only when the flight ends; if no locus sprite is free, it
 				// is applied at once instead.
-				plok = this.m_locus.Play(block.transform.localPosition, pos, this.GetItem);
-				if (plok) {
+				played = this.m_locus.Play(block.transform.localPosition, pos, this.GetItem);
+				if (played) {
 					this.m_list_get.Add(block.ItemBox);
 				}
 			}
-			if (!plok) {
+			if (!played) {
 				this.GetItem(block.ItemBox);
 			}
 			ss_uo.GetSound().PlaySe("ITEM_GET");

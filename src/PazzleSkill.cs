@@ -175,17 +175,17 @@ public class PazzleSkill : MonoBehaviour
 
 		// ここでコピーするからResetが必要
 		m_list.Clear();
-		foreach(net.MasterSkill home in master.masterSkill)
+		foreach(net.MasterSkill skill in master.masterSkill)
 		{
-			PazzleSkillData dt = GetMasterSkill(home);
+			PazzleSkillData dt = GetMasterSkill(skill);
 			if(dt != null)
 			{
 				m_list.Add(dt);
 			}
 		}
-		foreach(net.MasterDorama home in master.masterDorama)
+		foreach(net.MasterDorama dorama in master.masterDorama)
 		{
-			PazzleSkillData dt = GetMasterDorama(home);
+			PazzleSkillData dt = GetMasterDorama(dorama);
 			if(dt != null)
 			{
 				m_list.Add(dt);
@@ -662,13 +662,13 @@ public class PazzleSkill : MonoBehaviour
 				break;
 			case PazzleSkill.SkillType.ERASE_LINE_X:
 				// 横消し
-				int stx_l = Mathf.Max( m_root.BlockLineY/2 - num0/2, 0 );
-				m_root.PlayAutoErase( PazzleBlockRoot.AutoErasePattern.LINE_X, stx_l, num0 );
+				int first_row = Mathf.Max( m_root.BlockLineY/2 - num0/2, 0 );
+				m_root.PlayAutoErase( PazzleBlockRoot.AutoErasePattern.LINE_X, first_row, num0 );
 				break;
 			case PazzleSkill.SkillType.ERASE_LINE_Y:
 				// 縦消し
-				int sty_l = Mathf.Max( m_root.BlockLineX/2 - num0/2, 0 );
-				m_root.PlayAutoErase( PazzleBlockRoot.AutoErasePattern.LINE_Y, sty_l, num0 );
+				int first_col = Mathf.Max( m_root.BlockLineX/2 - num0/2, 0 );
+				m_root.PlayAutoErase( PazzleBlockRoot.AutoErasePattern.LINE_Y, first_col, num0 );
 				break;
 			case PazzleSkill.SkillType.ERASE_CROSS:
 				// 十字消し

@@ -399,11 +399,11 @@ public class PresentMain : MonoBehaviour
         NoReceiveCard = false;
         ValidSelectItem.Clear();
         for (int idx = 0; idx < SelectItem.Count; idx++) {
-            bool saved = false;
+            bool receivable = false;
             switch (Data.ItemList[ SelectItem[idx] ].Present.itemType) {
             case 3: // カードアイテム
                 if (now_chara_cnt < UserPrefs.Instance.User.CardBoxMax) {
-                    saved = true;
+                    receivable = true;
                 }
                 else {
                     NoReceiveCard = true;
@@ -413,10 +413,10 @@ public class PresentMain : MonoBehaviour
                 now_chara_cnt++;    // 先んじて+1しておく。
                 break;
             default:
-                saved = true;
+                receivable = true;
                 break;
             }
-            if (saved) {
+            if (receivable) {
                 ValidSelectItem.Add( SelectItem[idx] );
             }
         }

@@ -484,11 +484,11 @@ public class RhythmPart : MonoBehaviour
 		//始端と終端の計算
 		for (int i = 0; i <= 1; i++) {
 			//始端
-			Vector3 II = BSplineRoute[i, 1] - BSplineRoute[i, 2];
-			BSplineRoute[i, 0] = BSplineRoute[i, 1] + II;
+			Vector3 start_ext = BSplineRoute[i, 1] - BSplineRoute[i, 2];
+			BSplineRoute[i, 0] = BSplineRoute[i, 1] + start_ext;
 
-			Vector3 I = BSplineRoute[i, cnt-2] - BSplineRoute[i, cnt-3];
-			BSplineRoute[i, cnt-1] = BSplineRoute[i, cnt-2] + I;
+			Vector3 end_ext = BSplineRoute[i, cnt-2] - BSplineRoute[i, cnt-3];
+			BSplineRoute[i, cnt-1] = BSplineRoute[i, cnt-2] + end_ext;
 		}
 
 		//デバッグ
@@ -768,7 +768,7 @@ public class RhythmPart : MonoBehaviour
 	{
 		button.MovingTimer += delta_time;
 		int dir = (int)button.RouteDir;
-		float	scale = 0.0f;
+		float	t = 0.0f;
 		int		route_idx = 0;
 
 		int cnt = IconRouteRight.Length;
@@ -777,14 +777,14 @@ public class RhythmPart : MonoBehaviour
 		// into t from 0 to 1. Once MovingTime has passed, the icon is held at the end of the last
 		// span, which is the marker.
 		if (button.MovingTimer < button.MovingTime) {
-			float endtime = button.MovingTime / cnt;
-			route_idx	= Mathf.Clamp((int)(button.MovingTimer / endtime), 0, route_cnt-4);
-			scale		= (button.MovingTimer - (endtime * route_idx)) / endtime;
+			float span_time = button.MovingTime / cnt;
+			route_idx	= Mathf.Clamp((int)(button.MovingTimer / span_time), 0, route_cnt-4);
+			t			= (button.MovingTimer - (span_time * route_idx)) / span_time;
 		} else {
 			route_idx	= route_cnt-4;
-			scale		= 1.0f;
+			t			= 1.0f;
 		}
-		Vector3 pos = BSpline3(dir, scale, route_idx);
+		Vector3 pos = BSpline3(dir, t, route_idx);
 		button.Obj.localPosition = pos;
 	}
 

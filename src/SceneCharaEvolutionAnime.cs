@@ -94,14 +94,14 @@ public class SceneCharaEvolutionAnime : MonoBehaviour {
 
 	public void UnloadTexture()
 	{
-		CharacterData walk = CharacterData.Instance;
-		walk.UnloadTexture( TexChara.mainTexture );
-		walk.UnloadTexture( TexCharaEvol.mainTexture );
+		CharacterData chara_data = CharacterData.Instance;
+		chara_data.UnloadTexture( TexChara.mainTexture );
+		chara_data.UnloadTexture( TexCharaEvol.mainTexture );
 	}
 
 	public void Setup( CharacterCardData chara, CharacterCardData evol )
 	{
-		CharacterData walk = CharacterData.Instance;
+		CharacterData chara_data = CharacterData.Instance;
 
 		// Activating Root marks the animation as playing; the scene's back, cancel, OK and status
 		// inputs are blocked while it is active.

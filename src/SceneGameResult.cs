@@ -589,10 +589,10 @@ public class SceneGameResult : MonoBehaviour
 
 	static void ReleaseObjects()
 	{
-		SceneGame go = GameObject.FindObjectOfType<SceneGame>();
-		if (go != null)
+		SceneGame game = GameObject.FindObjectOfType<SceneGame>();
+		if (game != null)
 		{
-			go.Release();
+			game.Release();
 		}
 
 		ss_uo.GetSound().GetComponent<ss_SoundLoader>().Load(CharacterData.Instance.TeamNum, null);

@@ -101,14 +101,14 @@ public class ScenePazzleMenu : MonoBehaviour
     //--------------------
     public void PushGame( GameObject self )
     {
-        int cd = 0;
+        int difficulty = 0;
         // Difficulty comes from the button object's name: the third '_'-separated part, e.g.
         // "Btn_Game_2" gives 2; fewer parts give 0. A non-numeric third part throws.
         string[] name = self.name.Split('_');
         if (2 < name.Length) {
-            cd = int.Parse( name[2] );
+            difficulty = int.Parse( name[2] );
         }
-        PazzleData.DebugDifficult = cd;
+        PazzleData.DebugDifficult = difficulty;
 
         m_scene_mana.LoadSceneNextAdd( "Game" );
     }
@@ -119,18 +119,18 @@ public class ScenePazzleMenu : MonoBehaviour
     public void PushPazzleChara( UILabel uil )
     {
         // Cycles through 1 to DebugPieceArray.Length as wrapped by ss_u.Repeat.
-        int cd = ss_u.Repeat( PazzleData.DebugPieceChara + 1, 1, PazzleData.DebugPieceArray.Length );
-        PazzleData.DebugPieceChara = cd;
-        uil.text = cd.ToString();
+        int piece_chara = ss_u.Repeat( PazzleData.DebugPieceChara + 1, 1, PazzleData.DebugPieceArray.Length );
+        PazzleData.DebugPieceChara = piece_chara;
+        uil.text = piece_chara.ToString();
     }
     
     // ボム消し
     public void PushPazzleBombErase( UILabel uil )
     {
         // Cycles the bomb erase count within 1 to 9 as wrapped by ss_u.Repeat.
-        int cd = ss_u.Repeat( PazzleData.DebugBombEraseCount + 1, 1, 9 );
-        PazzleData.DebugBombEraseCount = cd;
-        uil.text = cd.ToString();
+        int bomb_count = ss_u.Repeat( PazzleData.DebugBombEraseCount + 1, 1, 9 );
+        PazzleData.DebugBombEraseCount = bomb_count;
+        uil.text = bomb_count.ToString();
     }
 
     // パズル秒数指定
@@ -191,9 +191,9 @@ public class ScenePazzleMenu : MonoBehaviour
     // 再生時ScenarioNumを指定する
     public void ChangeScenarioNum( UILabel uil )
     {
-        int cd = 0;
-        if (int.TryParse( uil.text, out cd )) {
-            ss_u.PRINT( "ScenarioNum: " + cd );
+        int scenario_num = 0;
+        if (int.TryParse( uil.text, out scenario_num )) {
+            ss_u.PRINT( "ScenarioNum: " + scenario_num );
         }
         else {
             // Invalid input resets the label to "0".
