@@ -12,8 +12,8 @@ public class RhythmCharaAnim : MonoBehaviour
 {
 	public GameObject[] Charas;
 	/// <summary>
-	/// Index order for Charas and the second index of Animes; only three slots are allocated
-	/// everywhere, so Cnt must stay 3.
+	/// Index order for Charas and the second index of Animes; each per-character array has Cnt
+	/// slots.
 	/// </summary>
 	private enum CharaT
 	{
@@ -31,7 +31,7 @@ public class RhythmCharaAnim : MonoBehaviour
 		public TweenScale		Scale;
 		public TweenRotation	Rot;
 	}
-	ObjTweenT[] ObjTween = new ObjTweenT[3];
+	ObjTweenT[] ObjTween = new ObjTweenT[(int)CharaT.Cnt];
 
 	/// <summary>
 	/// One scheduled move for one character; a zero duration means that channel is left untouched
@@ -54,17 +54,16 @@ public class RhythmCharaAnim : MonoBehaviour
 		public bool					Exec;
 	}
 	/// <summary>
-	/// Indexed [scene, character]; the scene index is the SceneT value cast to int, so only the
-	/// first three scene values fit.
+	/// Indexed [scene, character]; the scene index is the SceneT value cast to int.
 	/// </summary>
-	List<AnimeT>[,] Animes = new List<AnimeT>[3, 3];
-	List<AnimeT>[]	IntroAnimes = new List<AnimeT>[3];
+	List<AnimeT>[,] Animes = new List<AnimeT>[(int)RhythmPart.SceneT.MAX, (int)CharaT.Cnt];
+	List<AnimeT>[]	IntroAnimes = new List<AnimeT>[(int)CharaT.Cnt];
 
 	/// <summary>
 	/// Per-character index of the next move to fire, so UpdateSub skips moves already started.
 	/// </summary>
-	int[] AnimeExecIdx = new int[3];
-	int[] IntroAnimeExecIdx = new int[3];
+	int[] AnimeExecIdx = new int[(int)CharaT.Cnt];
+	int[] IntroAnimeExecIdx = new int[(int)CharaT.Cnt];
 	
 	RhythmPart.SceneT	NowScene = RhythmPart.SceneT.MAX;
 	RhythmSound			RSound;
@@ -83,20 +82,20 @@ public class RhythmCharaAnim : MonoBehaviour
 	//-----------------------------------------------------------
 	public void Init()
 	{
-		for( int i = 0; i < 3; ++i )
+		for( int i = 0; i < (int)RhythmPart.SceneT.MAX; ++i )
 		{
-			for( int j = 0; j < 3; ++j )
+			for( int j = 0; j < (int)CharaT.Cnt; ++j )
 			{
 				Animes[i,j] = new List<AnimeT>();
 			}
 		}
-		for( int i = 0; i < 3; ++i )
+		for( int i = 0; i < (int)CharaT.Cnt; ++i )
 		{
 			IntroAnimes[i] = new List<AnimeT>();
 		}
 
 
-		for( int i = 0; i < 3; ++i )
+		for( int i = 0; i < (int)CharaT.Cnt; ++i )
 		{
 			ObjTweenT tw = new ObjTweenT();
 			tw.Obj		= Charas[i].transform;
@@ -158,15 +157,15 @@ public class RhythmCharaAnim : MonoBehaviour
 			int cnt = 0;
 			do{
 
-				float[] posX = new float[3];
-				float[] posY = new float[3];
-				float[] scale = new float[3];
-				float[] rot = new float[3];
+				float[] posX = new float[(int)CharaT.Cnt];
+				float[] posY = new float[(int)CharaT.Cnt];
+				float[] scale = new float[(int)CharaT.Cnt];
+				float[] rot = new float[(int)CharaT.Cnt];
 
-				int[] pos_time = new int[3];
-				int[] scale_time = new int[3];
-				int[] rot_time = new int[3];
-				int[] depth = new int[3];
+				int[] pos_time = new int[(int)CharaT.Cnt];
+				int[] scale_time = new int[(int)CharaT.Cnt];
+				int[] rot_time = new int[(int)CharaT.Cnt];
+				int[] depth = new int[(int)CharaT.Cnt];
 
 				// Column order must match the sheet layout exactly; these columns are read only to
 				// advance the cursor.
@@ -192,7 +191,7 @@ public class RhythmCharaAnim : MonoBehaviour
 					csv.GetItem<string>();		// Effect Depth
 				}
 
-				for( int i=0; i<3; i++ ){
+				for( int i=0; i<(int)CharaT.Cnt; i++ ){
 					posX[i] = csv.GetItem<float>();
 					posY[i] = csv.GetItem<float>();
 					pos_time[i] = csv.GetItem<int>();
@@ -284,20 +283,20 @@ public class RhythmCharaAnim : MonoBehaviour
 			int cnt = 0;
 			do{
 
-				float[] posX = new float[3];
-				float[] posY = new float[3];
-				float[] scale = new float[3];
-				float[] rot = new float[3];
+				float[] posX = new float[(int)CharaT.Cnt];
+				float[] posY = new float[(int)CharaT.Cnt];
+				float[] scale = new float[(int)CharaT.Cnt];
+				float[] rot = new float[(int)CharaT.Cnt];
 
-				int[] pos_time = new int[3];
-				int[] scale_time = new int[3];
-				int[] rot_time = new int[3];
-				int[] depth = new int[3];
+				int[] pos_time = new int[(int)CharaT.Cnt];
+				int[] scale_time = new int[(int)CharaT.Cnt];
+				int[] rot_time = new int[(int)CharaT.Cnt];
+				int[] depth = new int[(int)CharaT.Cnt];
 
 				csv.GetItem<int>();		// Measure No
 				csv.GetItem<int>();		// Beat No
 
-				for( int i=0; i<3; i++ ){
+				for( int i=0; i<(int)CharaT.Cnt; i++ ){
 					posX[i] = csv.GetItem<float>();
 					posY[i] = csv.GetItem<float>();
 					pos_time[i] = csv.GetItem<int>();
@@ -342,7 +341,7 @@ public class RhythmCharaAnim : MonoBehaviour
 	public void StartRhythmPart( RhythmPart.SceneT scene )
 	{
 		NowScene = scene;
-		for( int i = 0; i < 3; ++i )
+		for( int i = 0; i < (int)CharaT.Cnt; ++i )
 		{
 			AnimeExecIdx[i] = 0;
 		}
@@ -370,7 +369,7 @@ public class RhythmCharaAnim : MonoBehaviour
 
 		if( ExecRhythm )
 		{
-			for( int i=0; i<3; i++ )
+			for( int i=0; i<(int)CharaT.Cnt; i++ )
 			{
 				List< AnimeT > Anime = Animes[(int)NowScene,i];
 				// Moves must be in ExecTime order: the index advances only once per fired move,
@@ -390,7 +389,7 @@ public class RhythmCharaAnim : MonoBehaviour
 
 		if( ExecIntro )
 		{
-			for( int i=0; i<3; i++ )
+			for( int i=0; i<(int)CharaT.Cnt; i++ )
 			{
 				List< AnimeT > Anime = IntroAnimes[i];
 				for( int j=IntroAnimeExecIdx[i]; j<Anime.Count; j++ )

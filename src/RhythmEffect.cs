@@ -26,8 +26,8 @@ public class RhythmEffect : MonoBehaviour
 	/// <summary>
 	/// Both arrays are indexed by the SceneT value cast to int.
 	/// </summary>
-	List<EffectT>[]		EffectsFix	= new List<EffectT>[3];
-	List<EffectT>[]		Effects		= new List<EffectT>[3];
+	List<EffectT>[]		EffectsFix	= new List<EffectT>[(int)RhythmPart.SceneT.MAX];
+	List<EffectT>[]		Effects		= new List<EffectT>[(int)RhythmPart.SceneT.MAX];
 
 	RhythmPart.SceneT	NowScene = RhythmPart.SceneT.MAX;
 	RhythmSound			RSound;
@@ -53,7 +53,7 @@ public class RhythmEffect : MonoBehaviour
 	//-----------------------------------------------------------
 	public void Init()
 	{
-		for( int i=0; i<3; i++ ){
+		for( int i=0; i<(int)RhythmPart.SceneT.MAX; i++ ){
 			EffectsFix[i] = new List<EffectT>();
 			Effects[i]	 = new List<EffectT>();
 		}

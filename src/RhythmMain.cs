@@ -31,7 +31,7 @@ public class RhythmMain : MonoBehaviour
 	public GameObject		BgFront;
 	public GameObject		SoundTitle;
 
-	public	RhythmPart.LuckyStarT[] LuckyStars	= new RhythmPart.LuckyStarT[3];
+	public	RhythmPart.LuckyStarT[] LuckyStars	= new RhythmPart.LuckyStarT[(int)RhythmPart.SceneT.MAX];
 
 	/// <summary>
 	/// Starts true so taps and Mainproc are ignored until StartScene has finished fading in.
@@ -201,7 +201,7 @@ public class RhythmMain : MonoBehaviour
 	{
 		CharacterTeamData team_data = CharacterData.Instance.GetSelectTeam();
 
-		for( int i=0; i<3; i++ ){
+		for( int i=0; i<CharacterTeamData.MEMBER_COUNT; i++ ){
 			UITexture tex = CharaObj[i].GetComponent< UITexture >();
 			tex.mainTexture	= team_data.Deck[i].LoadTexWhole();
 		}

@@ -32,18 +32,18 @@ public class RhythmMessage : MonoBehaviour
 	/// kind. An inactive object means its slot is free.
 	/// </summary>
 	IineTextT[,]							IineText;
-	MetyaIineT[]							MetyaIine = new MetyaIineT[3];
+	MetyaIineT[]							MetyaIine = new MetyaIineT[(int)RhythmPart.SuccessT.CNT];
 	float									IineYPos;
 	Vector3									MetyaIinesPos = Vector3.zero;
 	
 	
 	public void Init() // 最初に1回だけ
 	{
-		IineText = new IineTextT[3,IineTextCnt];
+		IineText = new IineTextT[(int)RhythmPart.SuccessT.CNT,IineTextCnt];
 
 		CreateIineText();
 
-		for(int Cnt=0; Cnt<3; ++Cnt){
+		for(int Cnt=0; Cnt<(int)RhythmPart.SuccessT.CNT; ++Cnt){
 			MetyaIineT Mi = new MetyaIineT();
 			Mi.Obj = MetyaIines[Cnt];
 			Mi.TweenPos = MetyaIines[Cnt].GetComponent<TweenPosition>();
@@ -68,14 +68,14 @@ public class RhythmMessage : MonoBehaviour
 	void CreateIineText() // 最初に1回だけ
 	{
 		// 最初の１個は初期表示したものそのまま
-		for(int SubDrop=0; SubDrop<3; ++SubDrop){
+		for(int SubDrop=0; SubDrop<(int)RhythmPart.SuccessT.CNT; ++SubDrop){
 			GameObject Obj0 = IineTextRoots[SubDrop].GetChild(0).gameObject;
 			var Iine0 = new IineTextT();
 			Iine0.Obj = Obj0;
 			Iine0.TweenPos = Iine0.Obj.GetComponent<TweenPosition>();
 			IineText[SubDrop,0] = Iine0;
 			for(int Cnt=1; Cnt<IineTextCnt; ++Cnt){
-				var Obj = (GameObject)Instantiate(Obj0);
+				var Obj = Instantiate(Obj0);
 				var Iine = new IineTextT();
 				Iine.Obj = Obj;
 				Iine.Obj.transform.SetParent(IineTextRoots[SubDrop], false);
@@ -84,7 +84,7 @@ public class RhythmMessage : MonoBehaviour
 				IineText[SubDrop,Cnt] = Iine;
 			}
 		}
-		for(int SubDrop=0; SubDrop<3; ++SubDrop){
+		for(int SubDrop=0; SubDrop<(int)RhythmPart.SuccessT.CNT; ++SubDrop){
 			for(int Cnt=0; Cnt<IineTextCnt; ++Cnt){
 				IineText[SubDrop,Cnt].Obj.SetActive(false);
 			}
@@ -93,7 +93,7 @@ public class RhythmMessage : MonoBehaviour
 
 	void OffMetyaIine()
 	{
-		for(int Cnt=0; Cnt<3; ++Cnt){
+		for(int Cnt=0; Cnt<(int)RhythmPart.SuccessT.CNT; ++Cnt){
 			MetyaIine[Cnt].Obj.SetActive(false);
 		}
 	}
@@ -181,7 +181,7 @@ public class RhythmMessage : MonoBehaviour
 		// shows only the banner.
 		switch(idx){
 		case 0:
-			for(int SubDrop=0; SubDrop<3; ++SubDrop){
+			for(int SubDrop=0; SubDrop<(int)RhythmPart.SuccessT.CNT; ++SubDrop){
 				for(int Cnt=0; Cnt<IineTextCnt; ++Cnt){
 					if(IineText[SubDrop,Cnt].Obj.activeSelf == false){
 						StartIineMove(IineText[SubDrop,Cnt], FinishBonusIineDelayTime);
@@ -190,7 +190,7 @@ public class RhythmMessage : MonoBehaviour
 			}
 			break;
 		case 1:
-			for(int SubDrop=0; SubDrop<3; ++SubDrop){
+			for(int SubDrop=0; SubDrop<(int)RhythmPart.SuccessT.CNT; ++SubDrop){
 				// The truncated count with the default 6 is 4 slots here, and 3 for the 0.5 cases.
 				for(int Cnt=0; Cnt<(int)((float)IineTextCnt * 0.8f); ++Cnt){
 					if(IineText[SubDrop,Cnt].Obj.activeSelf == false){
@@ -200,7 +200,7 @@ public class RhythmMessage : MonoBehaviour
 			}
 			break;
 		case 2:
-			for(int SubDrop=0; SubDrop<3; ++SubDrop){
+			for(int SubDrop=0; SubDrop<(int)RhythmPart.SuccessT.CNT; ++SubDrop){
 				for(int Cnt=0; Cnt<(int)((float)IineTextCnt * 0.5f); ++Cnt){
 					if(IineText[SubDrop,Cnt].Obj.activeSelf == false){
 						StartIineMove(IineText[SubDrop,Cnt], FinishBonusIineDelayTime);
