@@ -258,8 +258,8 @@ public class PazzleBlock : MonoBehaviour
 
         // Integer halving comes first. With size 88 and rate 0.9 the radius is 44*0.9 = 39.6, and
         // the square side is 79.2.
-        m_touch_radius  = (float)((m_block_size/2) *TouchRadiusRate);
-        m_touch_sq_size = (float)( m_block_size    *TouchSquareRate);
+        m_touch_radius  = (m_block_size/2) *TouchRadiusRate;
+        m_touch_sq_size = m_block_size *TouchSquareRate;
 
         SetupGravityBottom( py );
         SetupBlockType( type,param );

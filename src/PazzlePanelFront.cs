@@ -256,7 +256,7 @@ public class PazzlePanelFront : MonoBehaviour {
 			m_type = type;
 			m_anim_check = false;
 
-			if((AnimType)type == AnimType.START){
+			if(type == AnimType.START){
 				m_audio_start = m_sound.PlayVoice("VO_PAZ_READY");
 			}
 		}

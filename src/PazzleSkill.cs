@@ -62,7 +62,7 @@ public class PazzleSkill : MonoBehaviour
 
 	public PazzleSkillData[] Personal = new PazzleSkillData[1];
 	public PazzleSkillData[] Making = new PazzleSkillData[1];
-	public int[] DebugSlotArray = new int[4];
+	public int[] DebugSlotArray = new int[SKILL_SLOT_COUNT];
 
 	private PazzleSkillData			m_current;
 	private Action					m_skill_end_callback;

@@ -82,7 +82,7 @@ public class PazzleStage : MonoBehaviour
 		var n = (int)type;
 		// Block types 0 to 6 each have their own screen clip, e.g. type 3 plays p_screen_03; 7 and
 		// above share the excellent clip, which is followed by an out clip.
-		if(n < 7)
+		if(n < PazzleBlock.NORMAL_BLOCK_COUNT)
 		{
 			LiveAnim.Play("p_screen_"+n.ToString("d02"), 0, 0f);
 			m_anim_live_out = null;

@@ -345,7 +345,7 @@ public class RhythmPart : MonoBehaviour
 			reader.NextLine();
 
 			//BPMとビートからリズム時間を求める
-			MeasureTime	= (float)(60.0f / Bpm) * (Beat/4.0f);
+			MeasureTime	= 60.0f / Bpm * (Beat/4.0f);
 			// One chart row covers this time, so 2.0 s / 16 = 0.125 s per row in the example
 			// above.
 			BeatParMeasureTime	= MeasureTime / (float)Beat;
