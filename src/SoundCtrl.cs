@@ -739,21 +739,21 @@ public class RhythmSound : MonoBehaviour
 	//----------------------------------------
 	// リズム再生（再生）
 	//----------------------------------------
-	public void PlayRhythmSe( int se_idx )
+	public void PlayRhythmSe( int slot_idx )
 	{
-		// se_idx here is the slot returned by PrePlayRhythmSe. A slot whose priming has not yet
+		// slot_idx is the slot returned by PrePlayRhythmSe. A slot whose priming has not yet
 		// paused is skipped without a message.
-		if( se_idx >= 0 && se_idx < RhythmList.Count )
+		if( slot_idx >= 0 && slot_idx < RhythmList.Count )
 		{
-			if( RhythmList[ se_idx ].IsRhythmPrePlay() )
+			if( RhythmList[ slot_idx ].IsRhythmPrePlay() )
 			{
-				RhythmList[ se_idx ].PlayRhythm();
-				RhythmDspIdx = se_idx;
+				RhythmList[ slot_idx ].PlayRhythm();
+				RhythmDspIdx = slot_idx;
 			}
 		}
 		else
 		{
-			print( "PlayRhythmSe() idx=" + se_idx + " Err!" );
+			print( "PlayRhythmSe() idx=" + slot_idx + " Err!" );
 		}
 	}
 

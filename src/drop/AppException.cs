@@ -13,11 +13,11 @@ namespace drop
         /// <summary>
         /// Constructors taking no code use 1.
         /// </summary>
-        public AppException() : this(1, null, null)
+        public AppException() : this(WebApiErrorCode.FAITAL, null, null)
         { }
-        public AppException(string message) : this(1, message, null)
+        public AppException(string message) : this(WebApiErrorCode.FAITAL, message, null)
         { }
-        public AppException(Exception ex) : this(1, null, ex)
+        public AppException(Exception ex) : this(WebApiErrorCode.FAITAL, null, ex)
         { }
         public AppException(int errorCode, string message):base("errorCode: " + errorCode + ", " + message)
         {
@@ -71,7 +71,7 @@ namespace drop
         /// Fixed code 2; a null asset name shows as '' in Message.
         /// </summary>
         public AssetLoadException(string assetName, Exception innerEx):
-            base(2, "assetName: '" + (assetName ?? "") + "'", innerEx)
+            base(WebApiErrorCode.ASSET_LOAD, "assetName: '" + (assetName ?? "") + "'", innerEx)
         {
             this.assetName = assetName;
         }
