@@ -102,8 +102,7 @@ public class PazzleScore : MonoBehaviour {
 	/// </summary>
 	//============================================================
 	public int AddScore(int erase_count,PazzleBlock.BlockType block_type,int chara_type = -1){
-		int val = GetScoreAdd(erase_count,block_type,chara_type);
-		return AddScore(val);
+		return AddScore(GetScoreAdd(erase_count,block_type,chara_type));
 	}
 	/// <summary>
 	/// Returns the change actually applied after clamping; with a score of 10 and val -30, the

@@ -448,8 +448,7 @@ public class WebViewManager : MonoBehaviour
 	bool	IsNetworkEnable()
 	{
 		// Any reachability other than NotReachable counts as online.
-		var ret = (Application.internetReachability != NetworkReachability.NotReachable);
-		return( ret );
+		return Application.internetReachability != NetworkReachability.NotReachable;
 	}
 	//-------------------------------------------------------------------------
 	bool	IsTimeout(System.DateTime startTime)

@@ -532,8 +532,7 @@ namespace UnityEngine
             {
                 return child.transform;
             }
-            Component comp = Player.MakePlaceholderComponent(child, type);
-            return comp;
+            return Player.MakePlaceholderComponent(child, type);
         }
 
         /// <summary>
