@@ -89,7 +89,7 @@ public class StartTests : IDisposable
 		Player.NetworkOn = false;
 		int code = 0;
 		net.WebAPI.AccountBoot((res, error_code) => code = error_code);
-		Assert.Equal(9001, code);
+		Assert.Equal(drop.AppErrorCode.NETWORK_NOT_REACHABLE_ERROR, code);
 		Assert.True(CommonDialog.Instance.IsOpen());
 		Assert.True(CommonDialog.Instance.Buttons[(int)CommonDialog.ButtonId.RETRY].gameObject.activeSelf);
 

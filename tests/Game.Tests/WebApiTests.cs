@@ -141,7 +141,7 @@ public class WebApiTests : IDisposable
 		Assert.Equal(10404, Code(cb => WebAPI.AccountBoot(cb)));
 		Assert.True(CommonDialog.Instance.IsOpen());
 		Player.BaseUrl = "http://127.0.0.1:" + Play.FreePort();
-		Assert.Equal(10000, Code(cb => WebAPI.AccountBoot(cb)));
+		Assert.Equal(drop.AppErrorCode.WWW_ERROR, Code(cb => WebAPI.AccountBoot(cb)));
 	}
 
 	[Fact]
