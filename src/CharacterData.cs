@@ -480,7 +480,7 @@ public class CharacterData : MonoBehaviour
 		m_team_list.Clear();
 		// Always builds five teams of three slots, even when the server sends fewer; missing teams
 		// and slots are filled with m_chara_null.
-		for(int i = 0; i < 5; i++) {
+		for(int i = 0; i < CharacterTeamData.TEAM_COUNT; i++) {
 			net.TeamInfo team_st = null;
 			if(i < response.teams.Count) {
 				team_st = response.teams[i];
@@ -490,7 +490,7 @@ public class CharacterData : MonoBehaviour
 			team.TeamNum = i;
 
 			//	チーム入り確認
-			for(int i2 = 0; i2 < 3; i2++) {
+			for(int i2 = 0; i2 < CharacterTeamData.MEMBER_COUNT; i2++) {
 				bool update = false;
 				if(team_st != null && i2 < team_st.memberUids.Count) {
 					//	所持カードリストからチームリストと一致する情報を探す
@@ -529,7 +529,7 @@ public class CharacterData : MonoBehaviour
 		// The server team id counts from 1; values 1..5 map to index 0..4, anything else falls
 		// back to the first team.
 		int select_num = response.mainTeamId;
-		if(select_num > 0 && select_num <= 5) {
+		if(select_num > 0 && select_num <= CharacterTeamData.TEAM_COUNT) {
 			select_num -= 1;
 		}else{
 			select_num = 0;
@@ -543,11 +543,11 @@ public class CharacterData : MonoBehaviour
 	/// </summary>
 	private void RecvTeamDebug()
 	{
-		for(int i = 0; i < 5; i++) {
+		for(int i = 0; i < CharacterTeamData.TEAM_COUNT; i++) {
 			//	チームデータ作成
 			var team = new CharacterTeamData();
 			//	チームエントリー
-			for(int i2 = 0; i2 < 3; i2++) {
+			for(int i2 = 0; i2 < CharacterTeamData.MEMBER_COUNT; i2++) {
 				if(i == 0) {
 					// Only the first debug team is filled, from the first three owned cards, so
 					// the debug list must yield at least three cards.
@@ -617,7 +617,7 @@ public class CharacterData : MonoBehaviour
 	{
 		if(num >= 0 && num < m_team_list.Count) {
 			// A team can be selected only when all three slots are filled.
-			if(m_team_list[num].GetMemberCount() == 3) {
+			if(m_team_list[num].GetMemberCount() == CharacterTeamData.MEMBER_COUNT) {
 				m_team_select = num;
 				return m_team_list[num];
 			}
@@ -894,7 +894,7 @@ public class CharacterData : MonoBehaviour
 		if(m_team_num == team) {
 			min = 1;	//	主人公チームのときは主人公を動かさない
 		}
-		for(int i = min; i < 3; i++) {
+		for(int i = min; i < CharacterTeamData.MEMBER_COUNT; i++) {
 			ClearTeamChara(team, i);
 		}
 		m_team_list[team].UpdateMakingSkill();
@@ -907,25 +907,25 @@ public class CharacterData : MonoBehaviour
 	{
 		if(team >= 0 && team < m_team_list.Count) {
 			//	一回クリア
-			for(int i = 0; i < 3; i++) {
+			for(int i = 0; i < CharacterTeamData.MEMBER_COUNT; i++) {
 				ClearTeamChara(team, i);
 			}
 			var my_team = m_team_list[team];
 			// Sorts a copy so the owned list order and ListNum values stay unchanged.
-			var list = new List<CharacterCardData>((CharacterCardData[])m_chara_list.ToArray());
+			var list = new List<CharacterCardData>(m_chara_list.ToArray());
 			list.Sort(delegate(CharacterCardData a, CharacterCardData b) {
 				// Highest power first; subtraction is fine while powers stay within int range.
 				return b.Power - a.Power;	//	数値の大きい順
 			});
 
 			int cur = 0;
-			int den = 0;
-			while(cur < 3) {
+			int next = 0;
+			while(cur < CharacterTeamData.MEMBER_COUNT) {
 				// Stops early when the owned cards run out, leaving the remaining slots empty.
-				if(den >= list.Count) {
+				if(next >= list.Count) {
 					break;
 				}
-				var card = list[den++];
+				var card = list[next++];
 
 				//	既存チームと同じキャラならすっ飛ばす
 				if(my_team.Deck.Find(dt => dt.CharaId == card.CharaId) != null) {

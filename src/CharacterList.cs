@@ -203,7 +203,7 @@ public class CharacterList : MonoBehaviour
 
 		for( int i=0; i < amount; i++ )
 		{
-			GameObject obj = (GameObject)Instantiate( ResButton );
+			GameObject obj = Instantiate( ResButton );
 			obj.SetActive( true );
 			obj.transform.SetParent( Grid.transform, false );
 
@@ -753,9 +753,9 @@ public class CharacterList : MonoBehaviour
 	/// </summary>
 	private void CheckCameraView()
 	{
-		float arrow = Grid.cellHeight * ViewSpaceCount;
-		float view_min = GridViewport.bottomRight.localPosition.y - arrow + GridCamera.transform.localPosition.y;
-		float view_max = GridViewport.topLeft.localPosition.y + arrow + GridCamera.transform.localPosition.y;
+		float margin = Grid.cellHeight * ViewSpaceCount;
+		float view_min = GridViewport.bottomRight.localPosition.y - margin + GridCamera.transform.localPosition.y;
+		float view_max = GridViewport.topLeft.localPosition.y + margin + GridCamera.transform.localPosition.y;
 
 		int num = m_list_obj.Count;
 
@@ -765,14 +765,14 @@ public class CharacterList : MonoBehaviour
 			
 			float y = obj.transform.localPosition.y;
 			
-			bool select = ( y >= view_min && y <= view_max );
+			bool in_view = ( y >= view_min && y <= view_max );
 
 			UIButton btn = obj.GetComponent<UIButton>();
 			
-			btn.enabled = select;
+			btn.enabled = in_view;
 			CharacterListObj chara = obj.GetComponent<CharacterListObj>();
 			
-			chara.SetRenderActive( select );
+			chara.SetRenderActive( in_view );
 		}
 	}
 

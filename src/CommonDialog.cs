@@ -411,16 +411,16 @@ public class CommonDialog : MonoBehaviour
 			
 			switch(response_status_code)
 			{
-				case 102002:
+				case drop.SystemErrorCode.INVALID_APP_VERSION:
 					info.Body.Sentence += WebMasterData.Instance.GetMessage(174);
 					info.Buttons = new CommonDialog.ButtonId[] { CommonDialog.ButtonId.OK };
 					break;
 
 				// These codes offer only OK and also clear the received data through ClearRecv.
-				case 102001:
-				case 102003:
-				case 102004:
-				case 101003:
+				case drop.SystemErrorCode.MAINTENANCE:
+				case drop.SystemErrorCode.INVALID_ASSET_VERSION:
+				case drop.SystemErrorCode.INVALID_MASTER_VERSION:
+				case drop.SystemErrorCode.MISSMATCH_SESSION_ID:
 					info.Buttons = new CommonDialog.ButtonId[] { CommonDialog.ButtonId.OK };	
 					WebMasterData.Instance.ClearRecv();
 					break;

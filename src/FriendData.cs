@@ -120,7 +120,7 @@ public class FriendData : MonoBehaviour
             UserPrefs.Instance.User.FriendReceiveCount = 0;
             for (int i = 0; i < FriendList.Count; i++)
             {
-                if (FriendList[i].friendState == 2)
+                if (FriendList[i].friendState == (int)FriendDataDefine.StatusType.Requesting)
                 {
                     UserPrefs.Instance.User.FriendReceiveCount++;
                 }

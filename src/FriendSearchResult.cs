@@ -42,7 +42,7 @@ public class FriendSearchResult : FriendSelectBanner {
 		// Any friendState other than 0 hides the banner, so an already-related player shows as no
 		// data.
 		if (Data.SearchList.Count >= 1 && 
-			OtherProfileInfoFriendState == 0) {
+			OtherProfileInfoFriendState == (int)FriendDataDefine.StatusType.NoRelation) {
 			BannerBase.SetActive(true);
 			// BannerBase counts as the first banner, so copies start from index 1.
 			for (int i = 1; i < Data.SearchList.Count; i++) {
@@ -55,7 +55,7 @@ public class FriendSearchResult : FriendSelectBanner {
 
 	private void SettingBanner() {
 		if (Data.SearchList.Count >= 1 && 
-			OtherProfileInfoFriendState == 0) {
+			OtherProfileInfoFriendState == (int)FriendDataDefine.StatusType.NoRelation) {
 			
 			for(int i = 0; i < Data.SearchList.Count; i++) {
 				SetCharaIcon(i, Data.SearchList[i]);
@@ -82,7 +82,7 @@ public class FriendSearchResult : FriendSelectBanner {
 	/// </summary>
 	override public bool IsNoneData() {
 		if (Data.SearchList.Count >= 1 && 
-			OtherProfileInfoFriendState == 0) {
+			OtherProfileInfoFriendState == (int)FriendDataDefine.StatusType.NoRelation) {
 			
 			bool is_none = true;
 			for (int i = 0; i < Data.SearchList.Count; i++) {

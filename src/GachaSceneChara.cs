@@ -329,7 +329,7 @@ public class SceneGachaChara : MonoBehaviour
 		print("RevolPattern=" + RevolPattern);
 
 		// Mode 0 uses gold and prism; any other mode uses white and red.
-		if (GachaMode == 0)
+		if (GachaMode == (int)GachaMenuMain.ModeT.PayGacha)
 		{
 			for (int i = 0; i < RevolColorArray.Length; i++)
 			{
@@ -499,7 +499,7 @@ public class SceneGachaChara : MonoBehaviour
 		// The top rarity is PPR in mode 0 and SR in mode 1. This relies on RarityT being ordered
 		// from low to high.
 		RarityT highest_rarity = RarityT.PPR;
-		if (GachaMode == 1)
+		if (GachaMode == (int)GachaMenuMain.ModeT.FreeGacha)
 		{
 			highest_rarity = RarityT.SR;
 		}
