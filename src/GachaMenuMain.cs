@@ -158,11 +158,11 @@ public class GachaMenuMain : MonoBehaviour
 	private void ResizeDialog()
 	{
 		Transform offset = DialogFrame.transform.GetChild(0);
-		int math_y	= (int)(offset.GetChild(0).localPosition.y) + AnchorToDialogGap[0];
-		int mesh_y	= (int)(offset.GetChild(1).localPosition.y) + AnchorToDialogGap[1];
+		int top_y	= (int)(offset.GetChild(0).localPosition.y) + AnchorToDialogGap[0];
+		int bottom_y	= (int)(offset.GetChild(1).localPosition.y) + AnchorToDialogGap[1];
 		// The height becomes the distance between the adjusted top and bottom lines, measured from
 		// 0, so the frame follows the re-anchored children.
-		DialogFrame.height = (Mathf.Abs(math_y) + Mathf.Abs(mesh_y));
+		DialogFrame.height = (Mathf.Abs(top_y) + Mathf.Abs(bottom_y));
 	}
 
 	void Update()
@@ -648,14 +648,14 @@ public class GachaMenuMain : MonoBehaviour
 		if(jewel >= GachaCost) /* ガチャ実行可能 */
 		{
 			/* 無料ストーン計算 */
-			int castRet = (free_jewel - GachaCost);
-			if(castRet >= 0)
+			int free_rest = (free_jewel - GachaCost);
+			if(free_rest >= 0)
 			{
-				CalcFreeJewel = castRet;
+				CalcFreeJewel = free_rest;
 			}
 			else
 			{
-				CalcPayJewel = (pay_jewel + castRet);
+				CalcPayJewel = (pay_jewel + free_rest);
 				CalcFreeJewel = 0;
 			}
 		}

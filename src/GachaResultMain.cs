@@ -166,9 +166,9 @@ public class GachaResultMain : MonoBehaviour
 		// this makes 10 copies.
 		for (int i = 1; i < Data.GachaCard.Count; i++)
 		{
-			GameObject new_prefab = Instantiate(CardBase);
-			new_prefab.transform.SetParent(CardGrid, false);
-			new_prefab.name = CardBase.name;
+			GameObject card_obj = Instantiate(CardBase);
+			card_obj.transform.SetParent(CardGrid, false);
+			card_obj.name = CardBase.name;
 		}
 	}
 
@@ -178,16 +178,16 @@ public class GachaResultMain : MonoBehaviour
 		for (int i = 0; i < Data.GachaCard.Count; i++)
 		{
 			// Child order must match Data.GachaCard order, since card i is read from child i.
-			Transform card_grid = CardGrid.GetChild(i);
+			Transform card_cell = CardGrid.GetChild(i);
 
 			// The indices 1, 2/0 and 3 depend on the child layout of the CardBase prefab.
-			Transform touch_img = card_grid.GetChild(1);
-			Transform card_tex = card_grid.GetChild(2).GetChild(0);
-			Transform new_img = card_grid.GetChild(3);
+			Transform touch_img = card_cell.GetChild(1);
+			Transform level_label = card_cell.GetChild(2).GetChild(0);
+			Transform new_img = card_cell.GetChild(3);
 
-			string chara_id = Data.GachaCard[i].Card.cardId;
-			touch_img.GetComponent<UITexture>().mainTexture = CharacterData.Instance.GetCharaTexture(chara_id, CharacterData.CharaTexType.CARD);
-			card_tex.GetComponent<UILabel>().text = "Lv" + Data.GachaCard[i].Card.level;
+			string card_id = Data.GachaCard[i].Card.cardId;
+			touch_img.GetComponent<UITexture>().mainTexture = CharacterData.Instance.GetCharaTexture(card_id, CharacterData.CharaTexType.CARD);
+			level_label.GetComponent<UILabel>().text = "Lv" + Data.GachaCard[i].Card.level;
 			// isNew is an int flag; only the value 1 shows the badge.
 			new_img.gameObject.SetActive(Data.GachaCard[i].Card.isNew == 1);
 		}
