@@ -226,7 +226,7 @@ public class CharacterTeamData
 	{
 		if (WebMasterData.Instance.IsRecv)
 		{
-			List<net.MasterTeamName> m_team = WebMasterData.Instance.Master.masterTeamName;
+			List<net.MasterTeamName> team_names = WebMasterData.Instance.Master.masterTeamName;
 			net.MasterTeamName info = null;
 			
 			// 2種類以上同じメンバー
@@ -242,7 +242,7 @@ public class CharacterTeamData
 			if (info != null) return info.name;
 			
 			// 何も当てはまらない場合
-			info = m_team.Find(dt => { return dt.id_type == 0; });
+			info = team_names.Find(dt => { return dt.id_type == 0; });
 			if (info != null) return info.name;
 		}
 		// Used when master data has not arrived or no row matches.
@@ -254,11 +254,11 @@ public class CharacterTeamData
 	//============================================================
 	private static net.MasterTeamName CheckTeamMember(List<CharacterCardData> deck, int id_type, int same, bool chara_id)
 	{
-		List<net.MasterTeamName> m_team = WebMasterData.Instance.Master.masterTeamName;
+		List<net.MasterTeamName> team_names = WebMasterData.Instance.Master.masterTeamName;
 
-		for (int i = 0; i < m_team.Count; i++)
+		for (int i = 0; i < team_names.Count; i++)
 		{
-			net.MasterTeamName team = m_team[i];
+			net.MasterTeamName team = team_names[i];
 			if (team.id_type == id_type)
 			{
 				int same_count = 0;

@@ -115,29 +115,29 @@ public class HomeEvent : MonoBehaviour
 	{
 		if (Logined.Instance.IsLogined == true)
 		{// ログイン中
-			string banner_name = string.Empty;
 			string banner_id = string.Empty;
+			string size_suffix = string.Empty;
 			switch (banner)
 			{
 			case BannerTypeT.Home:
-				banner_name = evt.home_banner_id;
-				banner_id = "_L";
+				banner_id = evt.home_banner_id;
+				size_suffix = "_L";
 				break;
 			case BannerTypeT.Select:
-				banner_name = evt.event_select_banner_id;
-				banner_id = "_S";
+				banner_id = evt.event_select_banner_id;
+				size_suffix = "_S";
 				break;
 			case BannerTypeT.Detail:
-				banner_name = evt.event_info_banner_id;
-				banner_id = "_L";
+				banner_id = evt.event_info_banner_id;
+				size_suffix = "_L";
 				break;
 			}
-			if (string.IsNullOrEmpty(banner_name) == false)
+			if (string.IsNullOrEmpty(banner_id) == false)
 			{
-				string path = WebMasterData.Instance.GetBannerImagePath(banner_name);
+				string path = WebMasterData.Instance.GetBannerImagePath(banner_id);
 				if (string.IsNullOrEmpty(path) == false)
 				{
-					path += banner_id;
+					path += size_suffix;
 					switch (GetEventTimeRange(evt))
 					{
 					case TimeRangeT.Before:
@@ -155,7 +155,7 @@ public class HomeEvent : MonoBehaviour
 					return path;
 				}
 			}
-			print("Event=" + evt.id + " BannerId=[" + banner_name + "] no find master");
+			print("Event=" + evt.id + " BannerId=[" + banner_id + "] no find master");
 		}
 		return (string.Empty);
 	}

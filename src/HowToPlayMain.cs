@@ -143,7 +143,7 @@ public class HowToPlayMain : MonoBehaviour
 	/// 閉じるボタン押下時シーン遷移を行う
 	/// </summary>
 	/// <returns>The scene.</returns>
-	private IEnumerator busyScene()
+	private IEnumerator ExitScene()
 	{
 		this.busy = true;
 
@@ -171,7 +171,7 @@ public class HowToPlayMain : MonoBehaviour
 			ss_uo.GetSound().PlaySe("SE_CANCEL");
 			// 閉じる前にwebview削除
 			this.WebView.Close();
-			this.StartCoroutine(this.busyScene());
+			this.StartCoroutine(this.ExitScene());
 		}
 	}
 

@@ -95,7 +95,7 @@ public class InheritMain : MonoBehaviour
 	/// 戻るボタン押下時シーン遷移を行う
 	/// </summary>
 	/// <returns>The scene.</returns>
-	private IEnumerator busyScene()
+	private IEnumerator ExitScene()
 	{
 		this.busy = true;
 
@@ -116,7 +116,7 @@ public class InheritMain : MonoBehaviour
 	{
 		if (this.busy == false) {
 			ss_uo.GetSound().PlaySe("SE_CANCEL");
-			this.StartCoroutine(this.busyScene());
+			this.StartCoroutine(this.ExitScene());
 		}
 	}
 

@@ -163,8 +163,8 @@ public class MapAreaManager : MonoBehaviour
       for ( int i=0; i<data.List.Length; i++ )
       {
         MapStageOpenDataUnit unit = data.List[ i ];
-        GameObject m = m_road.GetRoad( area.GetAreaNum(), stage, unit.Area, unit.Stage );
-        if ( m == null )
+        GameObject road = m_road.GetRoad( area.GetAreaNum(), stage, unit.Area, unit.Stage );
+        if ( road == null )
         {
           area.OpenNext( obj, stage, i );
           break;

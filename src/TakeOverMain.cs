@@ -68,7 +68,7 @@ public class TakeOverMain : MonoBehaviour
 		
 	}
 
-	private IEnumerator  busyScene()
+	private IEnumerator  ExitScene()
 	{
 		busy = true;
 
@@ -87,7 +87,7 @@ public class TakeOverMain : MonoBehaviour
 	{
 		if (busy == false){
 			ss_uo.GetSound().PlaySe("SE_CANCEL");
-			StartCoroutine(busyScene());
+			StartCoroutine(ExitScene());
 		}
 	}
 
@@ -96,7 +96,7 @@ public class TakeOverMain : MonoBehaviour
 		if (busy == false){
 			ss_uo.GetSound().PlaySe("SE_OK");
 
-			StartCoroutine(busyScene());
+			StartCoroutine(ExitScene());
 		}
 	}
 
@@ -127,7 +127,7 @@ public class TakeOverMain : MonoBehaviour
 				net.WebAPI.UserRegisterInherit( UserRegisterInheritCallback );
 			} );
 			WebApiErrorDialogCommand.Instance.SetCloseAction( () => {
-	            StartCoroutine(busyScene());
+	            StartCoroutine(ExitScene());
 			} );
 		} 
 	}
