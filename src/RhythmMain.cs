@@ -114,8 +114,12 @@ public class RhythmMain : MonoBehaviour
 	void OnEnable() {
 		if( m_start_call ){
 			if( m_game != null ){
-				ProcCnt = 0;
-				RSound.ClipBgm[0].Clip = CommonResourceLoad.LoadBgmRhythm( MusicIdx );
+				// After an earlier play the steps start over and the unloaded song is loaded
+				// again; the first play uses the song that Start loaded.
+				if( ProcCnt != 0 ){
+					ProcCnt = 0;
+					RSound.ClipBgm[0].Clip = CommonResourceLoad.LoadBgmRhythm( MusicIdx );
+				}
 				StartCoroutine(StartScene());
 			}
 		}
