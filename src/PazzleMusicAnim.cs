@@ -29,8 +29,8 @@ public class PazzleMusicAnim : MonoBehaviour
 	public float OutCharaWaitTime = 1.0f;
 
 	/// <summary>
-	/// One step list and one next-step index per target. The indexes are never reset, so Setup does
-	/// not rewind playback that has already run.
+	/// One step list and one next-step index per target. Setup reads a new list and starts its
+	/// indexes at the first step.
 	/// </summary>
 	List<PazzleMusicAnimData>[] m_anim_array = new List<PazzleMusicAnimData>[TARGET_COUNT];
 	int[] m_anim_exec = new int[TARGET_COUNT];
@@ -96,6 +96,7 @@ public class PazzleMusicAnim : MonoBehaviour
 		for( int i=0; i<m_anim_array.Length; i++ )
 		{
 			m_anim_array[i].Clear();
+			m_anim_exec[i] = 0;
 		}
 
 		// Rows are skipped up to the first one starting with '*'; the BPM row follows it, then the
