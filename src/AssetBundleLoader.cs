@@ -141,9 +141,11 @@ public class AssetBundleLoader : MonoBehaviour
 			m_dl_step++;
 		}
 		if( !wait_dl ){
-			// When downloads were only started, this waits just on the last name in the list
-			// before reporting the batch finished.
-			yield return StartCoroutine( DownloadManager.Instance.WaitDownload( m_dl_current ) );
+			// When downloads were only started, this waits on every name in the list before
+			// reporting the batch finished.
+			foreach( var name in m_dl_list ){
+				yield return StartCoroutine( DownloadManager.Instance.WaitDownload( name ) );
+			}
 		}
 
 		m_dl_request = false;

@@ -93,7 +93,7 @@ public class BundleLoadingMain : MonoBehaviour {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep; // theScreen never sleep.
 
 		//-------------------------
-		while (!Caching.ready || !Caching.enabled) {
+		while (!Caching.ready || !Caching.enabled || !AssetBundleLoader.Instance.IsConfigLoaded()) {
 			yield return null;
 		}
 
@@ -189,7 +189,7 @@ public class BundleLoadingMain : MonoBehaviour {
 			// Stored volumes are on a 0-6 scale and converted to 0-1 here.
 			ss.SetVolumeBgm(UserPrefs.Instance.User.BGMVolume / 6f);
 			ss.SetVolumeSe(UserPrefs.Instance.User.SEVolume / 6f);
-			ss.SetVolumeSe(UserPrefs.Instance.User.VoiceVolume / 6f);
+			ss.SetVolumeVoice(UserPrefs.Instance.User.VoiceVolume / 6f);
 			ss.PlaySe("SE_COMPLETE");
 			ss_SystemSound inst = ss_SystemSound.Instance;
 		}

@@ -103,7 +103,7 @@ public class ss_SystemSound : MonoBehaviour
 	}
 
 	//----------------------------------------
-	// 音量（ボイスは SE の音量）
+	// 音量（SE はボイスにも掛かり、ボイスだけは SetVolumeVoice で）
 	//----------------------------------------
 	public void SetVolumeBgm(float volume)
 	{
@@ -115,6 +115,11 @@ public class ss_SystemSound : MonoBehaviour
 	{
 		m_volume_se = volume;
 		m_se.volume = volume;
+		m_voice.volume = volume;
+	}
+
+	public void SetVolumeVoice(float volume)
+	{
 		m_voice.volume = volume;
 	}
 

@@ -70,6 +70,33 @@ public class StartTests : IDisposable
 	}
 
 	[Fact]
+	public void BundleLoadingWaitsForTheConfigAndEveryBundleThenSetsTheSavedVolumes()
+	{
+		string prefs = Start("Boot");
+		Assert.True(Play.Until(() => Play.Scene == "Title", 3000));
+		UserPrefs.Instance.User.VoiceVolume = 3;
+		UserPrefs.Instance.Save();
+
+		// A second start: the version is the cached one, so the bundles are fetched side by side.
+		Start("Boot", prefs);
+		string root = DownloadManager.Instance.DownloadRootUrl;
+		DownloadManager.Instance.DownloadRootUrl = "";
+		Assert.True(Play.Until(() => Play.Scene == "BundleLoading", 3000));
+		Play.Frames(120);
+		Assert.False(AssetBundleLoader.Instance.IsFinish());
+		DownloadManager.Instance.DownloadRootUrl = root;
+		DownloadManager.Instance.StartDownload("MapArea.assetBundle");
+		Assert.True(Play.Until(() => DownloadManager.Instance.GetWWW("MapArea.assetBundle").isDone));
+		Assert.True(Play.Until(() => Play.Find<BundleLoadingMain>().LoadingIcon.activeSelf, 3000));
+		Assert.Equal("100%", Play.Find<BundleLoadingMain>().RateLabel.text);
+
+		Assert.True(Play.Until(() => Play.Scene == "Title", 3000));
+		ss_SystemSound sound = ss_SystemSound.Instance;
+		Assert.Equal(1f, sound.GetMasterVolumeSe());
+		Assert.Equal(0.5f, sound.GetComponents<AudioSource>()[2].volume);
+	}
+
+	[Fact]
 	public void AFailedBundleDownloadIsRetriedOnceTheServerIsBack()
 	{
 		Start("CoLogo");
