@@ -85,6 +85,7 @@ public class StartTests : IDisposable
 		Play.Frames(120);
 		Assert.False(AssetBundleLoader.Instance.IsFinish());
 		DownloadManager.Instance.DownloadRootUrl = root;
+		// The last bundle of the list is fetched already, so waiting on it alone would end while the others still load.
 		DownloadManager.Instance.StartDownload("MapArea.assetBundle");
 		Assert.True(Play.Until(() => DownloadManager.Instance.GetWWW("MapArea.assetBundle").isDone));
 		Assert.True(Play.Until(() => Play.Find<BundleLoadingMain>().LoadingIcon.activeSelf, 3000));
